@@ -1,0 +1,1177 @@
+using iCalendar;
+using System;
+using System.Collections.Generic;
+
+internal partial class Module1
+{
+	internal static unsafe List<Talsalor.FenbeTro.CalendarManager.EventId> ToEventIdList(CalendarMgr.CEventIdList* List)
+	{
+		List<Talsalor.FenbeTro.CalendarManager.EventId> list = new List<Talsalor.FenbeTro.CalendarManager.EventId>();
+		// Walks the native list from its head pointer at offset 4; each node's first field is the
+		// next-node pointer, so the loop stops at a null link and an empty list yields an empty
+		// managed list.
+		for (NodeList.CNode* ptr = *(NodeList.CNode**)((byte*)List + 4); ptr != null; ptr = *(NodeList.CNode**)ptr)
+		{
+			// The element payload starts 8 bytes into each node, after the next and previous
+			// links; each id is wrapped in a new managed EventId in list order.
+			Talsalor.FenbeTro.CalendarManager.EventId item = new Talsalor.FenbeTro.CalendarManager.EventId((CalendarMgr.CEventId*)((byte*)ptr + 8));
+			list.Add(item);
+		}
+		return list;
+	}
+	internal static unsafe void* DisposeCalendar(CalendarMgr.CCalendar* p, uint s)
+	{
+		// The published view list at offset 8 is cleaned up before the calendar's own storage can
+		// be freed.
+		cqj((CalendarMgr.CPublishedCalendarViewList*)((byte*)p + 8));
+		// Bit 0 of the flag asks for the memory itself to be freed after cleanup; without it only
+		// the contents are torn down and the caller keeps the storage. The pointer is returned
+		// either way.
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe __POSITION* GetHeadPosition(NodeList* p)
+	{
+		return *(__POSITION**)((byte*)p + 4);
+	}
+	internal static unsafe CalendarMgr.CEventId* GetNextEventId(NodeList* p, __POSITION** rPosition)
+	{
+		// A position is the node address itself; the caller's position is moved to the next node,
+		// so it becomes null after the last element and ends the iteration.
+		NodeList.CNode* ptr = *(NodeList.CNode**)rPosition;
+		CalendarMgr.CEventId* result = (CalendarMgr.CEventId*)((byte*)ptr + 8);
+		*(int*)rPosition = *(int*)ptr;
+		return result;
+	}
+	internal static unsafe void ClearEventIds(NodeList* p)
+	{
+		// Each stored id is torn down in place before the list's bookkeeping is reset; the node
+		// memory itself goes back with the block released below.
+		for (NodeList.CNode* ptr = *(NodeList.CNode**)((byte*)p + 4); ptr != null; ptr = *(NodeList.CNode**)ptr)
+		{
+			CalendarMgr.CEventId* p2 = (CalendarMgr.CEventId*)((byte*)ptr + 8);
+			cpg(p2);
+		}
+		*(int*)((byte*)p + 12) = 0;
+		*(int*)((byte*)p + 16) = 0;
+		*(int*)((byte*)p + 8) = 0;
+		*(int*)((byte*)p + 4) = 0;
+		// Node storage comes from the block chain at offset 20, so releasing that chain frees
+		// every node at once; the count, free list, tail and head are zeroed first so the list
+		// reads as empty.
+		eqq(*(void**)((byte*)p + 20));
+		*(int*)((byte*)p + 20) = 0;
+	}
+	internal static unsafe void SerializeEventIds(CArchive* ar, CalendarMgr.CEventId* pElements, int nCount)
+	{
+		// A nonzero count with a null buffer is rejected before any chunk is written or read; a
+		// zero count with a null buffer passes and moves no bytes.
+		if (nCount != 0 && pElements == null)
+		{
+			AfxThrowInvalidArgException();
+		}
+		// Bit 0 of the archive's mode word at offset 24 selects the direction: clear means the
+		// elements are written, set means they are read back into the same buffer.
+		if ((*(int*)((byte*)ar + 24) & 1) == 0)
+		{
+			uint num = (uint)nCount;
+			CalendarMgr.CEventId* ptr = pElements;
+			// The loop runs only for a positive count, so zero or a negative count leaves the
+			// archive untouched.
+			if (nCount > 0)
+			{
+				do
+				{
+					uint num2;
+					// Chunks are capped at 89478485 elements so the byte count stays within 32
+					// bits: 89478485 * 24 = 2147483640, just under 2^31. A count of 100000000 goes
+					// out as 89478485 then 10521515 elements.
+					if (num < 89478485u)
+					{
+						num2 = num;
+					}
+					else
+					{
+						num2 = 89478485u;
+					}
+					uint num3 = num2 * 24u;
+					epu(ar, ptr, num3);
+					num -= num2;
+					// The pointer advances by the bytes just moved, so the next chunk starts where
+					// this one ended.
+					ptr = (CalendarMgr.CEventId*)((int)num3 + (int)ptr);
+				}
+				while (num > 0u);
+			}
+		}
+		else
+		{
+			uint num4 = (uint)nCount;
+			CalendarMgr.CEventId* ptr2 = pElements;
+			if (nCount > 0)
+			{
+				do
+				{
+					uint num5;
+					if (num4 < 89478485u)
+					{
+						num5 = num4;
+					}
+					else
+					{
+						num5 = 89478485u;
+					}
+					uint num3 = num5 * 24u;
+					// A short read means the archive ran out before the whole chunk arrived, so it
+					// throws an archive exception with code 3 instead of leaving a partly filled
+					// element.
+					if (ept(ar, ptr2, num3) != num3)
+					{
+						AfxThrowArchiveException(3, null);
+					}
+					num4 -= num5;
+					ptr2 = (CalendarMgr.CEventId*)((int)num3 + (int)ptr2);
+				}
+				while (num4 > 0u);
+			}
+		}
+	}
+	internal static unsafe void* DestroyEventId(CalendarMgr.CEventId* p, uint s)
+	{
+		cpg(p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void* DestroyCalendarManager(CalendarMgr.CCalendarMgr* p, uint s)
+	{
+		fbb(p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void* DestroyPublishedViewId(CalendarMgr.CPublishedCalendarViewId* p, uint s)
+	{
+		eol((ATL.ValueHandle*)p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void ClearCalendarIds(CalendarIdList* p)
+	{
+		for (CalendarIdList.CNode* ptr = *(CalendarIdList.CNode**)((byte*)p + 4); ptr != null; ptr = *(CalendarIdList.CNode**)ptr)
+		{
+			CalendarMgr.CCalendarId* ptr2 = (CalendarMgr.CCalendarId*)((byte*)ptr + 8);
+			eol((ATL.ValueHandle*)ptr2);
+		}
+		*(int*)((byte*)p + 12) = 0;
+		*(int*)((byte*)p + 16) = 0;
+		*(int*)((byte*)p + 8) = 0;
+		*(int*)((byte*)p + 4) = 0;
+		eqq(*(void**)((byte*)p + 20));
+		*(int*)((byte*)p + 20) = 0;
+	}
+	internal static unsafe void SerializeCalendarIds(CArchive* ar, CalendarMgr.CCalendarId* pElements, int nCount)
+	{
+		if (nCount != 0 && pElements == null)
+		{
+			AfxThrowInvalidArgException();
+		}
+		if ((*(int*)((byte*)ar + 24) & 1) == 0)
+		{
+			uint num = (uint)nCount;
+			CalendarMgr.CCalendarId* ptr = pElements;
+			if (nCount > 0)
+			{
+				do
+				{
+					uint num2;
+					// Elements are 4 bytes here, so the cap is 536870911 elements: 536870911 * 4 =
+					// 2147483644, which still fits in a signed 32-bit count.
+					if (num < 536870911u)
+					{
+						num2 = num;
+					}
+					else
+					{
+						num2 = 536870911u;
+					}
+					epu(ar, ptr, num2 * 4u);
+					num -= num2;
+					ptr = (CalendarMgr.CCalendarId*)((int)(num2 * 4u) + (int)ptr);
+				}
+				while (num > 0u);
+			}
+		}
+		else
+		{
+			uint num3 = (uint)nCount;
+			CalendarMgr.CCalendarId* ptr2 = pElements;
+			if (nCount > 0)
+			{
+				do
+				{
+					uint num4;
+					if (num3 < 536870911u)
+					{
+						num4 = num3;
+					}
+					else
+					{
+						num4 = 536870911u;
+					}
+					uint num5 = num4 * 4u;
+					if (ept(ar, ptr2, num5) != num5)
+					{
+						AfxThrowArchiveException(3, null);
+					}
+					num3 -= num4;
+					ptr2 = (CalendarMgr.CCalendarId*)((int)(num4 * 4u) + (int)ptr2);
+				}
+				while (num3 > 0u);
+			}
+		}
+	}
+	internal static unsafe void* DestroyCalendarId(CalendarMgr.CCalendarId* p, uint s)
+	{
+		eol((ATL.ValueHandle*)p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void SerializeICalEventIds(CArchive* ar, iCalendar.CEventId* pElements, int nCount)
+	{
+		if (nCount != 0 && pElements == null)
+		{
+			AfxThrowInvalidArgException();
+		}
+		if ((*(int*)((byte*)ar + 24) & 1) == 0)
+		{
+			uint num = (uint)nCount;
+			iCalendar.CEventId* ptr = pElements;
+			if (nCount > 0)
+			{
+				do
+				{
+					uint num2;
+					// Elements are 8 bytes here, so the cap is 268435455 elements: 268435455 * 8 =
+					// 2147483640.
+					if (num < 268435455u)
+					{
+						num2 = num;
+					}
+					else
+					{
+						num2 = 268435455u;
+					}
+					epu(ar, ptr, num2 * 8u);
+					num -= num2;
+					ptr = (iCalendar.CEventId*)((int)(num2 * 8u) + (int)ptr);
+				}
+				while (num > 0u);
+			}
+		}
+		else
+		{
+			uint num3 = (uint)nCount;
+			iCalendar.CEventId* ptr2 = pElements;
+			if (nCount > 0)
+			{
+				do
+				{
+					uint num4;
+					if (num3 < 268435455u)
+					{
+						num4 = num3;
+					}
+					else
+					{
+						num4 = 268435455u;
+					}
+					uint num5 = num4 * 8u;
+					if (ept(ar, ptr2, num5) != num5)
+					{
+						AfxThrowArchiveException(3, null);
+					}
+					num3 -= num4;
+					ptr2 = (iCalendar.CEventId*)((int)(num4 * 8u) + (int)ptr2);
+				}
+				while (num3 > 0u);
+			}
+		}
+	}
+	internal static unsafe void* DestroyICalValue(CValueType* p, uint s)
+	{
+		erq(p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void* DestroyICalDuration(CDuration* p, uint s)
+	{
+		erv(p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void* DestroyICalTime(CTime* p, uint s)
+	{
+		esa(p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void RegisterExitCleanup()
+	{
+		// Schedules this cleanup to run at process exit through the CRT's managed atexit list.
+		_atexit_m((delegate*<void>)(&ebq));
+	}
+	internal static unsafe void* DestroyEventPropertyInfo(CEventPropertyInfo* p, uint s)
+	{
+		etf((ATL.ValueBox*)((byte*)p + 4));
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void ReleaseTracedObject(CMemTracedCObject* p)
+	{
+	}
+	internal static unsafe __POSITION* GetFirstPropertyInfoPosition(EventPropertyInfoList* p)
+	{
+		return *(__POSITION**)((byte*)p + 4);
+	}
+	internal static unsafe CEventPropertyInfo* GetNextPropertyInfo(EventPropertyInfoList* p, __POSITION** rPosition)
+	{
+		EventPropertyInfoList.CNode* ptr = *(EventPropertyInfoList.CNode**)rPosition;
+		CEventPropertyInfo* result = (CEventPropertyInfo*)((byte*)ptr + 8);
+		*(int*)rPosition = *(int*)ptr;
+		return result;
+	}
+	internal static unsafe void ClearPropertyInfos(EventPropertyInfoList* p)
+	{
+		for (EventPropertyInfoList.CNode* ptr = *(EventPropertyInfoList.CNode**)((byte*)p + 4); ptr != null; ptr = *(EventPropertyInfoList.CNode**)ptr)
+		{
+			CEventPropertyInfo* t = (CEventPropertyInfo*)((byte*)ptr + 8);
+			etf((ATL.ValueBox*)((byte*)t + 4));
+		}
+		*(int*)((byte*)p + 12) = 0;
+		*(int*)((byte*)p + 16) = 0;
+		*(int*)((byte*)p + 8) = 0;
+		*(int*)((byte*)p + 4) = 0;
+		eqq(*(void**)((byte*)p + 20));
+		*(int*)((byte*)p + 20) = 0;
+	}
+	internal static unsafe void SerializePropertyInfos(CArchive* ar, CEventPropertyInfo* pElements, int nCount)
+	{
+		if (nCount != 0 && pElements == null)
+		{
+			AfxThrowInvalidArgException();
+		}
+		if ((*(int*)((byte*)ar + 24) & 1) == 0)
+		{
+			uint num = (uint)nCount;
+			CEventPropertyInfo* ptr = pElements;
+			if (nCount > 0)
+			{
+				do
+				{
+					uint num2;
+					// Elements are 12 bytes here, so the cap is 178956970 elements: 178956970 * 12
+					// = 2147483640.
+					if (num < 178956970u)
+					{
+						num2 = num;
+					}
+					else
+					{
+						num2 = 178956970u;
+					}
+					uint num3 = num2 * 12u;
+					epu(ar, ptr, num3);
+					num -= num2;
+					ptr = (CEventPropertyInfo*)((int)num3 + (int)ptr);
+				}
+				while (num > 0u);
+			}
+		}
+		else
+		{
+			uint num4 = (uint)nCount;
+			CEventPropertyInfo* ptr2 = pElements;
+			if (nCount > 0)
+			{
+				do
+				{
+					uint num5;
+					if (num4 < 178956970u)
+					{
+						num5 = num4;
+					}
+					else
+					{
+						num5 = 178956970u;
+					}
+					uint num3 = num5 * 12u;
+					if (ept(ar, ptr2, num3) != num3)
+					{
+						AfxThrowArchiveException(3, null);
+					}
+					num4 -= num5;
+					ptr2 = (CEventPropertyInfo*)((int)num3 + (int)ptr2);
+				}
+				while (num4 > 0u);
+			}
+		}
+	}
+	internal static unsafe void FreeMemory(void* p)
+	{
+		etc(p);
+	}
+	internal static unsafe void* DestroyTimeZoneId(CTimeZoneId* p, uint s)
+	{
+		eol((ATL.ValueHandle*)p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void ClearTimeZoneIds(TimeZoneIdList* p)
+	{
+		for (TimeZoneIdList.CNode* ptr = *(TimeZoneIdList.CNode**)((byte*)p + 4); ptr != null; ptr = *(TimeZoneIdList.CNode**)ptr)
+		{
+			CTimeZoneId* ptr2 = (CTimeZoneId*)((byte*)ptr + 8);
+			eol((ATL.ValueHandle*)ptr2);
+		}
+		*(int*)((byte*)p + 12) = 0;
+		*(int*)((byte*)p + 16) = 0;
+		*(int*)((byte*)p + 8) = 0;
+		*(int*)((byte*)p + 4) = 0;
+		eqq(*(void**)((byte*)p + 20));
+		*(int*)((byte*)p + 20) = 0;
+	}
+	internal static unsafe void SerializeTimeZoneIds(CArchive* ar, CTimeZoneId* pElements, int nCount)
+	{
+		if (nCount != 0 && pElements == null)
+		{
+			AfxThrowInvalidArgException();
+		}
+		if ((*(int*)((byte*)ar + 24) & 1) == 0)
+		{
+			uint num = (uint)nCount;
+			CTimeZoneId* ptr = pElements;
+			if (nCount > 0)
+			{
+				do
+				{
+					uint num2;
+					if (num < 536870911u)
+					{
+						num2 = num;
+					}
+					else
+					{
+						num2 = 536870911u;
+					}
+					epu(ar, ptr, num2 * 4u);
+					num -= num2;
+					ptr = (CTimeZoneId*)((int)(num2 * 4u) + (int)ptr);
+				}
+				while (num > 0u);
+			}
+		}
+		else
+		{
+			uint num3 = (uint)nCount;
+			CTimeZoneId* ptr2 = pElements;
+			if (nCount > 0)
+			{
+				do
+				{
+					uint num4;
+					if (num3 < 536870911u)
+					{
+						num4 = num3;
+					}
+					else
+					{
+						num4 = 536870911u;
+					}
+					uint num5 = num4 * 4u;
+					if (ept(ar, ptr2, num5) != num5)
+					{
+						AfxThrowArchiveException(3, null);
+					}
+					num3 -= num4;
+					ptr2 = (CTimeZoneId*)((int)(num4 * 4u) + (int)ptr2);
+				}
+				while (num3 > 0u);
+			}
+		}
+	}
+	internal static unsafe void RegisterExitCleanupSecond()
+	{
+		_atexit_m((delegate*<void>)(&edd));
+	}
+	internal static unsafe void RegisterExitCleanupThird()
+	{
+		_atexit_m((delegate*<void>)(&edf));
+	}
+	internal static unsafe void* DestroyRecurrence(CRecurrence* p, uint s)
+	{
+		erl(p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void DestroyPropertyInfoSortedList(PropertyInfoSortedList* p)
+	{
+		edi((OrderedListBase*)p);
+	}
+	internal static unsafe void DestroyPropertyOrderedList(PropertyOrderedList* p)
+	{
+		edi((OrderedListBase*)p);
+	}
+	internal static unsafe PropertyOrderedList* AssignPropertyOrderedList(PropertyOrderedList* p, PropertyOrderedList* s)
+	{
+		// After copying from the source, the field at offset 28 is reset to 0 on the target.
+		ehn((OrderedListBase*)p, (OrderedListBase*)s);
+		*(int*)((byte*)p + 28) = 0;
+		return p;
+	}
+	internal static unsafe void* DisposePropertyOrderedList(PropertyOrderedList* p, uint s)
+	{
+		edi((OrderedListBase*)p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void DestroyValueList(ValueList* p)
+	{
+		edq((ValueListBase*)p);
+	}
+	internal static unsafe void DestroyValueOrderedList(ValueOrderedList* p)
+	{
+		edq((ValueListBase*)p);
+	}
+	internal static unsafe ValueOrderedList* AssignValueOrderedList(ValueOrderedList* p, ValueOrderedList* s)
+	{
+		eit((ValueListBase*)p, (ValueListBase*)s);
+		*(int*)((byte*)p + 28) = 0;
+		return p;
+	}
+	internal static unsafe void* DisposeValueOrderedList(ValueOrderedList* p, uint s)
+	{
+		edq((ValueListBase*)p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void DestroyComponentList(ComponentList* p)
+	{
+		edy((ComponentListBase*)p);
+	}
+	internal static unsafe void DestroyComponentOrderedList(ComponentOrderedList* p)
+	{
+		edy((ComponentListBase*)p);
+	}
+	internal static unsafe ComponentOrderedList* AssignComponentOrderedList(ComponentOrderedList* p, ComponentOrderedList* s)
+	{
+		ejz((ComponentListBase*)p, (ComponentListBase*)s);
+		*(int*)((byte*)p + 28) = 0;
+		return p;
+	}
+	internal static unsafe void* DisposeComponentOrderedList(ComponentOrderedList* p, uint s)
+	{
+		edy((ComponentListBase*)p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void DestroyParameterList(ParameterList* p)
+	{
+		eeg((ParameterListBase*)p);
+	}
+	internal static unsafe void DestroyParameterOrderedList(ParameterOrderedList* p)
+	{
+		eeg((ParameterListBase*)p);
+	}
+	internal static unsafe ParameterOrderedList* AssignParameterOrderedList(ParameterOrderedList* p, ParameterOrderedList* s)
+	{
+		elf((ParameterListBase*)p, (ParameterListBase*)s);
+		*(int*)((byte*)p + 28) = 0;
+		return p;
+	}
+	internal static unsafe void* DisposeParameterOrderedList(ParameterOrderedList* p, uint s)
+	{
+		eeg((ParameterListBase*)p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void ClearPropertyInfoSortedList(PropertyInfoSortedList* p)
+	{
+		*(int*)((byte*)p + 28) = 0;
+		NativeBlock.CNode* ptr = *(NativeBlock.CNode**)((byte*)p + 4);
+		if (ptr != null)
+		{
+			do
+			{
+				ptr = *(NativeBlock.CNode**)ptr;
+			}
+			while (ptr != null);
+		}
+		*(int*)((byte*)p + 12) = 0;
+		*(int*)((byte*)p + 16) = 0;
+		*(int*)((byte*)p + 8) = 0;
+		*(int*)((byte*)p + 4) = 0;
+		eqq(*(void**)((byte*)p + 20));
+		*(int*)((byte*)p + 20) = 0;
+	}
+	internal static unsafe void ClearValueList(ValueList* p)
+	{
+		*(int*)((byte*)p + 28) = 0;
+		ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)((byte*)p + 4);
+		if (ptr != null)
+		{
+			do
+			{
+				ptr = *(ValueRecordList.CNode**)ptr;
+			}
+			while (ptr != null);
+		}
+		*(int*)((byte*)p + 12) = 0;
+		*(int*)((byte*)p + 16) = 0;
+		*(int*)((byte*)p + 8) = 0;
+		*(int*)((byte*)p + 4) = 0;
+		eqq(*(void**)((byte*)p + 20));
+		*(int*)((byte*)p + 20) = 0;
+	}
+	internal static unsafe void ClearComponentList(ComponentList* p)
+	{
+		*(int*)((byte*)p + 28) = 0;
+		PointerNodeChain.CNode* ptr = *(PointerNodeChain.CNode**)((byte*)p + 4);
+		if (ptr != null)
+		{
+			do
+			{
+				ptr = *(PointerNodeChain.CNode**)ptr;
+			}
+			while (ptr != null);
+		}
+		*(int*)((byte*)p + 12) = 0;
+		*(int*)((byte*)p + 16) = 0;
+		*(int*)((byte*)p + 8) = 0;
+		*(int*)((byte*)p + 4) = 0;
+		eqq(*(void**)((byte*)p + 20));
+		*(int*)((byte*)p + 20) = 0;
+	}
+	internal static unsafe void ClearParameterList(ParameterList* p)
+	{
+		*(int*)((byte*)p + 28) = 0;
+		ParameterRecordList.CNode* ptr = *(ParameterRecordList.CNode**)((byte*)p + 4);
+		if (ptr != null)
+		{
+			do
+			{
+				ptr = *(ParameterRecordList.CNode**)ptr;
+			}
+			while (ptr != null);
+		}
+		*(int*)((byte*)p + 12) = 0;
+		*(int*)((byte*)p + 16) = 0;
+		*(int*)((byte*)p + 8) = 0;
+		*(int*)((byte*)p + 4) = 0;
+		eqq(*(void**)((byte*)p + 20));
+		*(int*)((byte*)p + 20) = 0;
+	}
+	internal static unsafe void* DisposePropertyInfoSortedList(PropertyInfoSortedList* p, uint s)
+	{
+		edi((OrderedListBase*)p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void* DisposeOrderedListBase(OrderedListBase* p, uint s)
+	{
+		edi(p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void* DisposeValueList(ValueList* p, uint s)
+	{
+		edq((ValueListBase*)p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void* DisposeValueListBase(ValueListBase* p, uint s)
+	{
+		edq(p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void* DisposeComponentList(ComponentList* p, uint s)
+	{
+		edy((ComponentListBase*)p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void* DisposeComponentListBase(ComponentListBase* p, uint s)
+	{
+		edy(p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void* DisposeParameterList(ParameterList* p, uint s)
+	{
+		eeg((ParameterListBase*)p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe void* DisposeParameterListBase(ParameterListBase* p, uint s)
+	{
+		eeg(p);
+		if ((s & 1u) != 0u)
+		{
+			etc(p);
+		}
+		return p;
+	}
+	internal static unsafe int GetPropertyInfoCount(NativeBlock* p)
+	{
+		return *(int*)((byte*)p + 12);
+	}
+	internal static unsafe int GetPropertyInfoItemCount(NativeBlock* p)
+	{
+		return *(int*)((byte*)p + 12);
+	}
+	internal static unsafe int IsPropertyInfoListEmpty(NativeBlock* p)
+	{
+		// Returns 1 or 0 rather than a bool so the result fits an int-returning native signature.
+		return ((*(int*)((byte*)p + 12) == 0) ? 1 : 0);
+	}
+	internal static unsafe ComparableUInt* GetFirstPropertyInfoPointer(NativeBlock* p)
+	{
+		// The head must not be null: on an empty list this adds 8 to a null head and returns an
+		// address that cannot be used.
+		return (ComparableUInt*)(*(byte**)((byte*)p + 4) + 8);
+	}
+	internal static unsafe ComparableUInt* GetFirstPropertyInfoAddress(NativeBlock* p)
+	{
+		return (ComparableUInt*)(*(byte**)((byte*)p + 4) + 8);
+	}
+	internal static unsafe ComparableUInt* GetLastPropertyInfoPointer(NativeBlock* p)
+	{
+		return (ComparableUInt*)(*(byte**)((byte*)p + 8) + 8);
+	}
+	internal static unsafe ComparableUInt* GetLastPropertyInfoAddress(NativeBlock* p)
+	{
+		return (ComparableUInt*)(*(byte**)((byte*)p + 8) + 8);
+	}
+	internal static unsafe void ClearPropertyInfoList(NativeBlock* p)
+	{
+		NativeBlock.CNode* ptr = *(NativeBlock.CNode**)((byte*)p + 4);
+		if (ptr != null)
+		{
+			do
+			{
+				ptr = *(NativeBlock.CNode**)ptr;
+			}
+			while (ptr != null);
+		}
+		*(int*)((byte*)p + 12) = 0;
+		*(int*)((byte*)p + 16) = 0;
+		*(int*)((byte*)p + 8) = 0;
+		*(int*)((byte*)p + 4) = 0;
+		eqq(*(void**)((byte*)p + 20));
+		*(int*)((byte*)p + 20) = 0;
+	}
+	internal static unsafe __POSITION* GetHeadPropertyInfoPosition(NativeBlock* p)
+	{
+		return *(__POSITION**)((byte*)p + 4);
+	}
+	internal static unsafe __POSITION* GetTailPropertyInfoPosition(NativeBlock* p)
+	{
+		return *(__POSITION**)((byte*)p + 8);
+	}
+	internal static unsafe ComparableUInt* GetNextPropertyInfoItem(NativeBlock* p, __POSITION** rPosition)
+	{
+		NativeBlock.CNode* ptr = *(NativeBlock.CNode**)rPosition;
+		ComparableUInt* result = (ComparableUInt*)((byte*)ptr + 8);
+		*(int*)rPosition = *(int*)ptr;
+		return result;
+	}
+	internal static unsafe ComparableUInt* GetNextPropertyInfoValue(NativeBlock* p, __POSITION** rPosition)
+	{
+		NativeBlock.CNode* ptr = *(NativeBlock.CNode**)rPosition;
+		ComparableUInt* result = (ComparableUInt*)((byte*)ptr + 8);
+		*(int*)rPosition = *(int*)ptr;
+		return result;
+	}
+	internal static unsafe ComparableUInt* GetPreviousPropertyInfoItem(NativeBlock* p, __POSITION** rPosition)
+	{
+		NativeBlock.CNode* ptr = *(NativeBlock.CNode**)rPosition;
+		ComparableUInt* result = (ComparableUInt*)((byte*)ptr + 8);
+		*(int*)rPosition = *(int*)((byte*)ptr + 4);
+		return result;
+	}
+	internal static unsafe ComparableUInt* GetPreviousPropertyInfoValue(NativeBlock* p, __POSITION** rPosition)
+	{
+		NativeBlock.CNode* ptr = *(NativeBlock.CNode**)rPosition;
+		ComparableUInt* result = (ComparableUInt*)((byte*)ptr + 8);
+		*(int*)rPosition = *(int*)((byte*)ptr + 4);
+		return result;
+	}
+	internal static unsafe ComparableUInt* GetPropertyInfoAt(NativeBlock* p, __POSITION* position)
+	{
+		return (ComparableUInt*)((byte*)position + 8);
+	}
+	internal static unsafe ComparableUInt* GetPropertyInfoValueAt(NativeBlock* p, __POSITION* position)
+	{
+		return (ComparableUInt*)((byte*)position + 8);
+	}
+	internal static unsafe __POSITION* FindPropertyInfo(NativeBlock* p, ComparableUInt* searchValue, __POSITION* startAfter)
+	{
+		NativeBlock.CNode* ptr;
+		// A null start position searches from the head; otherwise the search begins at the node
+		// after startAfter, so that node itself is never matched.
+		if ((IntPtr)startAfter == IntPtr.Zero)
+		{
+			ptr = *(NativeBlock.CNode**)((byte*)p + 4);
+		}
+		else
+		{
+			ptr = *(NativeBlock.CNode**)startAfter;
+		}
+		for (; ptr != null; ptr = *(NativeBlock.CNode**)ptr)
+		{
+			ComparableUInt* ptr2 = (ComparableUInt*)((byte*)ptr + 8);
+			// A null element or search value throws an invalid-argument exception. Elements match
+			// on their first 32-bit field and the first match wins, so duplicates later in the
+			// list are not reached.
+			if (ptr2 == null || searchValue == null)
+			{
+				AfxThrowInvalidArgException();
+				return (__POSITION*)ptr;
+			}
+			if (*(int*)ptr2 == *(int*)searchValue)
+			{
+				return (__POSITION*)ptr;
+			}
+		}
+		return null;
+	}
+	internal static unsafe __POSITION* GetPropertyInfoPositionAt(NativeBlock* p, int nIndex)
+	{
+		// Indexes outside 0 to count-1 give null. Otherwise the list is walked from the head,
+		// which costs one step per index.
+		if (nIndex < *(int*)((byte*)p + 12) && nIndex >= 0)
+		{
+			NativeBlock.CNode* ptr = *(NativeBlock.CNode**)((byte*)p + 4);
+			if (nIndex != 0)
+			{
+				do
+				{
+					nIndex--;
+					ptr = *(NativeBlock.CNode**)ptr;
+				}
+				while (nIndex != 0);
+			}
+			return (__POSITION*)ptr;
+		}
+		return null;
+	}
+	internal static unsafe void FreePropertyInfoNode(NativeBlock* p, NativeBlock.CNode* s)
+	{
+		*(int*)s = *(int*)((byte*)p + 16);
+		*(NativeBlock.CNode**)((byte*)p + 16) = s;
+		int num = *(int*)((byte*)p + 12) - 1;
+		*(int*)((byte*)p + 12) = num;
+		// When the last element is gone, the whole list is reset and its block chain freed, so
+		// memory does not stay held by an empty list.
+		if (num == 0)
+		{
+			NativeBlock.CNode* ptr = *(NativeBlock.CNode**)((byte*)p + 4);
+			if (ptr != null)
+			{
+				do
+				{
+					ptr = *(NativeBlock.CNode**)ptr;
+				}
+				while (ptr != null);
+			}
+			*(int*)((byte*)p + 12) = 0;
+			*(int*)((byte*)p + 16) = 0;
+			*(int*)((byte*)p + 8) = 0;
+			*(int*)((byte*)p + 4) = 0;
+			eqq(*(void**)((byte*)p + 20));
+			*(int*)((byte*)p + 20) = 0;
+		}
+	}
+	internal static unsafe PropertyInfoSortedList* AssignPropertyInfoSortedList(PropertyInfoSortedList* p, PropertyInfoSortedList* Other)
+	{
+		ehn((OrderedListBase*)p, (OrderedListBase*)Other);
+		*(int*)((byte*)p + 28) = 0;
+		return p;
+	}
+	internal static unsafe int GetValueRecordCount(ValueRecordList* p)
+	{
+		return *(int*)((byte*)p + 12);
+	}
+	internal static unsafe int GetValueRecordItemCount(ValueRecordList* p)
+	{
+		return *(int*)((byte*)p + 12);
+	}
+	internal static unsafe int IsValueRecordListEmpty(ValueRecordList* p)
+	{
+		return ((*(int*)((byte*)p + 12) == 0) ? 1 : 0);
+	}
+	internal static unsafe ComparableWord* GetFirstValueRecordPointer(ValueRecordList* p)
+	{
+		return (ComparableWord*)(*(byte**)((byte*)p + 4) + 8);
+	}
+	internal static unsafe ComparableWord* GetFirstValueRecordAddress(ValueRecordList* p)
+	{
+		return (ComparableWord*)(*(byte**)((byte*)p + 4) + 8);
+	}
+	internal static unsafe ComparableWord* GetLastValueRecordPointer(ValueRecordList* p)
+	{
+		return (ComparableWord*)(*(byte**)((byte*)p + 8) + 8);
+	}
+	internal static unsafe ComparableWord* GetLastValueRecordAddress(ValueRecordList* p)
+	{
+		return (ComparableWord*)(*(byte**)((byte*)p + 8) + 8);
+	}
+	internal static unsafe void ClearValueRecordList(ValueRecordList* p)
+	{
+		ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)((byte*)p + 4);
+		if (ptr != null)
+		{
+			do
+			{
+				ptr = *(ValueRecordList.CNode**)ptr;
+			}
+			while (ptr != null);
+		}
+		*(int*)((byte*)p + 12) = 0;
+		*(int*)((byte*)p + 16) = 0;
+		*(int*)((byte*)p + 8) = 0;
+		*(int*)((byte*)p + 4) = 0;
+		eqq(*(void**)((byte*)p + 20));
+		*(int*)((byte*)p + 20) = 0;
+	}
+	internal static unsafe __POSITION* GetHeadValueRecordPosition(ValueRecordList* p)
+	{
+		return *(__POSITION**)((byte*)p + 4);
+	}
+	internal static unsafe __POSITION* GetTailValueRecordPosition(ValueRecordList* p)
+	{
+		return *(__POSITION**)((byte*)p + 8);
+	}
+	internal static unsafe ComparableWord* GetNextValueRecordItem(ValueRecordList* p, __POSITION** rPosition)
+	{
+		ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)rPosition;
+		ComparableWord* result = (ComparableWord*)((byte*)ptr + 8);
+		*(int*)rPosition = *(int*)ptr;
+		return result;
+	}
+	internal static unsafe ComparableWord* GetNextValueRecordValue(ValueRecordList* p, __POSITION** rPosition)
+	{
+		ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)rPosition;
+		ComparableWord* result = (ComparableWord*)((byte*)ptr + 8);
+		*(int*)rPosition = *(int*)ptr;
+		return result;
+	}
+	internal static unsafe ComparableWord* GetPreviousValueRecordItem(ValueRecordList* p, __POSITION** rPosition)
+	{
+		ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)rPosition;
+		ComparableWord* result = (ComparableWord*)((byte*)ptr + 8);
+		*(int*)rPosition = *(int*)((byte*)ptr + 4);
+		return result;
+	}
+	internal static unsafe ComparableWord* GetPreviousValueRecordValue(ValueRecordList* p, __POSITION** rPosition)
+	{
+		ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)rPosition;
+		ComparableWord* result = (ComparableWord*)((byte*)ptr + 8);
+		*(int*)rPosition = *(int*)((byte*)ptr + 4);
+		return result;
+	}
+	internal static unsafe ComparableWord* GetValueRecordAt(ValueRecordList* p, __POSITION* position)
+	{
+		return (ComparableWord*)((byte*)position + 8);
+	}
+	internal static unsafe ComparableWord* GetValueRecordValueAt(ValueRecordList* p, __POSITION* position)
+	{
+		return (ComparableWord*)((byte*)position + 8);
+	}
+	internal static unsafe __POSITION* FindValueRecord(ValueRecordList* p, ComparableWord* searchValue, __POSITION* startAfter)
+	{
+		ValueRecordList.CNode* ptr;
+		if ((IntPtr)startAfter == IntPtr.Zero)
+		{
+			ptr = *(ValueRecordList.CNode**)((byte*)p + 4);
+		}
+		else
+		{
+			ptr = *(ValueRecordList.CNode**)startAfter;
+		}
+		for (; ptr != null; ptr = *(ValueRecordList.CNode**)ptr)
+		{
+			ComparableWord* ptr2 = (ComparableWord*)((byte*)ptr + 8);
+			if (ptr2 == null || searchValue == null)
+			{
+				AfxThrowInvalidArgException();
+				return (__POSITION*)ptr;
+			}
+			if (*(int*)ptr2 == *(int*)searchValue)
+			{
+				return (__POSITION*)ptr;
+			}
+		}
+		return null;
+	}
+	internal static unsafe __POSITION* GetValueRecordPositionAt(ValueRecordList* p, int nIndex)
+	{
+		if (nIndex < *(int*)((byte*)p + 12) && nIndex >= 0)
+		{
+			ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)((byte*)p + 4);
+			if (nIndex != 0)
+			{
+				do
+				{
+					nIndex--;
+					ptr = *(ValueRecordList.CNode**)ptr;
+				}
+				while (nIndex != 0);
+			}
+			return (__POSITION*)ptr;
+		}
+		return null;
+	}
+	internal static unsafe void FreeValueRecordNode(ValueRecordList* p, ValueRecordList.CNode* s)
+	{
+		*(int*)s = *(int*)((byte*)p + 16);
+		*(ValueRecordList.CNode**)((byte*)p + 16) = s;
+		int num = *(int*)((byte*)p + 12) - 1;
+		*(int*)((byte*)p + 12) = num;
+		if (num == 0)
+		{
+			ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)((byte*)p + 4);
+			if (ptr != null)
+			{
+				do
+				{
+					ptr = *(ValueRecordList.CNode**)ptr;
+				}
+				while (ptr != null);
+			}
+			*(int*)((byte*)p + 12) = 0;
+			*(int*)((byte*)p + 16) = 0;
+			*(int*)((byte*)p + 8) = 0;
+			*(int*)((byte*)p + 4) = 0;
+			eqq(*(void**)((byte*)p + 20));
+			*(int*)((byte*)p + 20) = 0;
+		}
+	}
+	internal static unsafe ValueList* AssignValueList(ValueList* p, ValueList* Other)
+	{
+		eit((ValueListBase*)p, (ValueListBase*)Other);
+		*(int*)((byte*)p + 28) = 0;
+		return p;
+	}
+	internal static unsafe int GetRecurrenceRecordCount(PointerNodeChain* p)
+	{
+		return *(int*)((byte*)p + 12);
+	}
+	internal static unsafe int GetRecurrenceRecordItemCount(PointerNodeChain* p)
+	{
+		return *(int*)((byte*)p + 12);
+	}
+	internal static unsafe int IsRecurrenceRecordListEmpty(PointerNodeChain* p)
+	{
+		return ((*(int*)((byte*)p + 12) == 0) ? 1 : 0);
+	}
+	internal static unsafe PointerElement* GetFirstRecurrenceRecordPointer(PointerNodeChain* p)
+	{
+		return (PointerElement*)(*(byte**)((byte*)p + 4) + 8);
+	}
+	internal static unsafe PointerElement* GetFirstRecurrenceRecordAddress(PointerNodeChain* p)
+	{
+		return (PointerElement*)(*(byte**)((byte*)p + 4) + 8);
+	}
+	internal static unsafe PointerElement* GetLastRecurrenceRecordPointer(PointerNodeChain* p)
+	{
+		return (PointerElement*)(*(byte**)((byte*)p + 8) + 8);
+	}
+	internal static unsafe PointerElement* GetLastRecurrenceRecordAddress(PointerNodeChain* p)
+	{
+		return (PointerElement*)(*(byte**)((byte*)p + 8) + 8);
+	}
+	internal static unsafe void ClearRecurrenceRecordList(PointerNodeChain* p)
+	{
+		PointerNodeChain.CNode* ptr = *(PointerNodeChain.CNode**)((byte*)p + 4);
+		if (ptr != null)
+		{
+			do
+			{
+				ptr = *(PointerNodeChain.CNode**)ptr;
+			}
+			while (ptr != null);
+		}
+		*(int*)((byte*)p + 12) = 0;
+		*(int*)((byte*)p + 16) = 0;
+		*(int*)((byte*)p + 8) = 0;
+		*(int*)((byte*)p + 4) = 0;
+		eqq(*(void**)((byte*)p + 20));
+		*(int*)((byte*)p + 20) = 0;
+	}
+}

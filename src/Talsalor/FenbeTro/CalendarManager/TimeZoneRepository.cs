@@ -1,0 +1,65 @@
+namespace Talsalor.FenbeTro.CalendarManager
+{
+  using System;
+  using System.Runtime.InteropServices;
+  using System.Xml.Serialization;
+  using Microsoft.VisualC;
+  using ComTypes = global::System.Runtime.InteropServices.ComTypes;
+  using CalendarMgr = global::CalendarMgr;
+  
+  public /* managed */ class TimeZoneRepository : MarshalByRefObject, IDisposable
+  {
+    
+    private unsafe CalendarMgr.CTimeZoneRepository* m_pTimeZoneRepository;
+    
+    private void DestroyInstance()
+    {
+      ReleaseNativeRepository();
+    }
+    
+    private unsafe void ReleaseNativeRepository()
+    {
+      CalendarMgr.CTimeZoneRepository* v1;
+      CalendarMgr.CTimeZoneRepository* v2 = m_pTimeZoneRepository;
+      if (v2 != null)
+      {
+        v1 = v2;
+        Module1.fik(v1);
+        Module1.etc(v1);
+      }
+      // Cleared even when already null, so a repeated Dispose finds null and skips the native
+      // calls.
+      m_pTimeZoneRepository = null;
+    }
+    
+    public unsafe TimeZoneIdEnumerator GetEnumerator()
+    {
+      // Each call wraps a separate enumerator, which the caller should dispose.
+      return new TimeZoneIdEnumerator(Module1.fij(m_pTimeZoneRepository));
+    }
+    
+    internal unsafe CalendarMgr.CTimeZoneRepository* UnWrap()
+    {
+      // The raw pointer stays owned by this wrapper and is null after Dispose.
+      return m_pTimeZoneRepository;
+    }
+    
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool p)
+    {
+      if (p)
+      {
+        DestroyInstance();
+      }
+      else
+      {
+        ReleaseNativeRepository();
+      }
+    }
+    
+    public void Dispose()
+    {
+      Dispose(true);
+      GC.SuppressFinalize(this);
+    }
+  }
+}

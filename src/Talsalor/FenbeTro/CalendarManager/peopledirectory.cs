@@ -1,0 +1,33 @@
+namespace Talsalor.FenbeTro.CalendarManager
+{
+    public class ParameterValues : System.Collections.Generic.List<string>
+    {
+        /// <summary>
+        /// Builds the list from a native linked list, skipping the head node itself; values are
+        /// read from each node after the head until a null Next is reached.
+        /// </summary>
+        unsafe public ParameterValues(DirectoryUtils.CParameterValues* ParameterValues)
+        {
+            DirectoryUtils.CParameterValues* pParameterValue = ParameterValues->Next;
+
+            // An empty native list (head with null Next) yields an empty list.
+            while (pParameterValue != null) {
+                DirectoryUtils.CParameterValues* pNextValue = pParameterValue;
+                pParameterValue = pParameterValue->Next;
+                string str = new string(pNextValue->Value);
+                Add(str);
+            }
+        }
+
+        public ParameterValues()
+        {
+        }
+    }
+
+    public class Parameters : System.Collections.Generic.Dictionary<string, ParameterValues>
+    {
+        public Parameters()
+        {
+        }
+    }
+}

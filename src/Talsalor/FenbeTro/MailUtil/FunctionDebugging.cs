@@ -1,0 +1,57 @@
+using Talsalor.FenbeTro.MailUtil;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+namespace Talsalor.FenbeTro.MailUtil;
+
+public partial class FunctionDebugging : IDisposable
+{
+    private unsafe CFunctionDebugging* m_pDebugging;
+
+    private unsafe void ReleaseNative()
+    {
+        // Reached only from Dispose(false). The native object is still freed with evz and then
+        // etc, and the missing Dispose() call is then reported by an exception with code 170.
+        CFunctionDebugging* ptr = m_pDebugging;
+        if (ptr != (CFunctionDebugging*)0)
+        {
+            CFunctionDebugging* debugging = ptr;
+            Module1.evz(debugging);
+            Module1.etc(debugging);
+            throw new UnmanagedApiException("FunctionDebugging::~FunctionDebugging", 170u, "FunctionDebugging object not explicitly Dispose()d");
+        }
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    public static bool TurnOff()
+    {
+        // Passes an empty rule string to SetEventCaptureRules and returns its result.
+        return SetEventCaptureRules(string.Empty);
+    }
+
+    protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool p)
+    {
+        if (p)
+        {
+            CFunctionDebugging* ptr = m_pDebugging;
+            if (ptr != (CFunctionDebugging*)0)
+            {
+                CFunctionDebugging* debugging = ptr;
+                Module1.evz(debugging);
+                Module1.etc(debugging);
+            }
+
+            // Cleared so that a later ReleaseNative finds nothing to free and does not throw.
+            m_pDebugging = null;
+            return;
+        }
+
+        ReleaseNative();
+    }
+
+    public void Dispose()
+    {
+        Dispose(p: true);
+        GC.SuppressFinalize(this);
+    }
+}

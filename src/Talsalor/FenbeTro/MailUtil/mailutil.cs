@@ -1,0 +1,214 @@
+using System;
+using System.Runtime.InteropServices;
+namespace Talsalor.FenbeTro.MailUtil;
+
+/// <summary>
+/// Owns the native address given to the constructor. Dispose frees it with cqe and then etc, so
+/// nothing else may free that pointer.
+/// </summary>
+public class MailAddress : IDisposable
+{
+    private unsafe CRfc822Address* m_Address;
+
+    internal unsafe MailAddress(CRfc822Address* pAddress)
+    {
+        m_Address = pAddress;
+    }
+
+    public unsafe bool HasComment
+    {
+        [return: MarshalAs(UnmanagedType.U1)]
+        get
+        {
+            // Offset 0 is the field EncodedComment reads, offset 4 the one EncodedName reads, and
+            // offset 8 the one EncodedDomain reads. These reads depend on that native layout.
+            var text = new string(Module1.ern((NativeChars*)m_Address));
+            return text != string.Empty;
+        }
+    }
+
+    public unsafe bool HasDomain
+    {
+        [return: MarshalAs(UnmanagedType.U1)]
+        get
+        {
+            // Reads the same field as EncodedDomain and is true only when it is non-empty.
+            var text = new string(Module1.ern((NativeChars*)((byte*)m_Address + 8)));
+            return text != string.Empty;
+        }
+    }
+
+    public unsafe string Display
+    {
+        get
+        {
+            // When the offset-0 field is non-empty, Display returns the same text as Comment.
+            // Otherwise it returns the same text as FullAddress.
+            var text = new string(Module1.ern((NativeChars*)m_Address));
+            if (text != string.Empty)
+            {
+                var text2 = new string(Module1.eui(m_Address));
+                return text2;
+            }
+            else
+            {
+                var text3 = new string(Module1.eul(m_Address));
+                return text3;
+            }
+        }
+    }
+
+    public unsafe string FullAddress
+    {
+        get
+        {
+            var text = new string(Module1.eul(m_Address));
+            return text;
+        }
+    }
+
+    public unsafe string Name
+    {
+        get
+        {
+            var text = new string(Module1.euk(m_Address));
+            return text;
+        }
+    }
+
+    public unsafe string Domain
+    {
+        get
+        {
+            var text = new string(Module1.euj(m_Address));
+            return text;
+        }
+    }
+
+    public unsafe string Comment
+    {
+        get
+        {
+            var text = new string(Module1.eui(m_Address));
+            return text;
+        }
+    }
+
+    public unsafe string RawFullAddress
+    {
+        get
+        {
+            var text = new string(Module1.euh(m_Address));
+            return text;
+        }
+    }
+
+    public unsafe string RawAddress
+    {
+        get
+        {
+            var text = new string(Module1.eug(m_Address));
+            return text;
+        }
+    }
+
+    public unsafe string EncodedName
+    {
+        get
+        {
+            var text = new string(Module1.ern((NativeChars*)((byte*)m_Address + 4)));
+            return text;
+        }
+    }
+
+    public unsafe string EncodedDomain
+    {
+        get
+        {
+            var text = new string(Module1.ern((NativeChars*)((byte*)m_Address + 8)));
+            return text;
+        }
+    }
+
+    public unsafe string EncodedComment
+    {
+        get
+        {
+            var text = new string(Module1.ern((NativeChars*)m_Address));
+            return text;
+        }
+    }
+
+    internal unsafe CRfc822Address* UnWrap()
+    {
+        return m_Address;
+    }
+
+    /// <summary>
+    /// The managed path frees inline exactly as ReleaseNative does, so either path runs cqe before
+    /// etc.
+    /// </summary>
+    protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool p)
+    {
+        if (p)
+        {
+            CRfc822Address* ptr = m_Address;
+            if (ptr != (CRfc822Address*)0)
+            {
+                CRfc822Address* pAddress = ptr;
+                Module1.cqe(pAddress);
+                Module1.etc(pAddress);
+            }
+            return;
+        }
+        ReleaseNative();
+    }
+
+    private unsafe void ReleaseNative()
+    {
+        CRfc822Address* ptr = m_Address;
+        if (ptr != (CRfc822Address*)0)
+        {
+            CRfc822Address* pAddress = ptr;
+            Module1.cqe(pAddress);
+            Module1.etc(pAddress);
+        }
+    }
+
+    public void Dispose()
+    {
+        Dispose(p: true);
+        GC.SuppressFinalize(this);
+    }
+}
+public partial class MailHeader : IDisposable
+{
+    protected unsafe CMailHeader* m_pMailHeader;
+
+    internal unsafe MailHeader(CMailHeader* pMailHeader)
+    {
+        m_pMailHeader = pMailHeader;
+    }
+
+    public unsafe string Value
+    {
+        get
+        {
+            // Reads the string stored 8 bytes into the native header through eoj, and returns a
+            // new managed copy on every read.
+            var text = new string(Module1.eoj((NativeTimeZoneId*)((byte*)m_pMailHeader + 8)));
+            return text;
+        }
+    }
+
+    internal unsafe CMailHeader* UnWrap()
+    {
+        return m_pMailHeader;
+    }
+
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+}
