@@ -15,5 +15,13 @@ internal struct ContactBuffer
     public static unsafe void AssignFrom(ContactBuffer* p, ContactBuffer* s)
     {
     }
+
+    /// <summary>
+    /// A node: next at 0, previous at 4, the ContactMgr.CContactId at 8.
+    /// </summary>
+    [DebugInfoInPDB, MiscellaneousBits(64), NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 20)]
+    internal struct CNode
+    {
+    }
 }
 #endregion

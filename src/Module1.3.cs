@@ -1,6 +1,8 @@
 using System;
 using ATL;
 using ATL._ATL_SAFE_ALLOCA_IMPL;
+using NodeList2 = NodeList;
+using PooledNodeList = NodeList;
 
 internal partial class Module1
 {
@@ -42,7 +44,7 @@ internal partial class Module1
                 // array unfilled.
                 if (ArchiveRead(ar, pElements, nReaded) != nReaded)
                 {
-                    AfxThrowArchiveException(3, 0);
+                    AfxThrowArchiveException(3, null);
                     return;
                 }
                 nRemaining -= nReadSize;
@@ -98,7 +100,7 @@ internal partial class Module1
                 UInt32 nReaded = nReadSize * 12;
                 if (ArchiveRead(ar, pElements, nReaded) != nReaded)
                 {
-                    AfxThrowArchiveException(3, 0);
+                    AfxThrowArchiveException(3, null);
                     return;
                 }
                 nRemaining -= nReadSize;
@@ -190,7 +192,7 @@ internal partial class Module1
                 UInt32 nReaded = nReadSize * 4;
                 if (ArchiveRead(ar, pElements, nReaded) != nReaded)
                 {
-                    AfxThrowArchiveException(3, 0);
+                    AfxThrowArchiveException(3, null);
                     return;
                 }
                 nRemaining -= nReadSize;
@@ -220,7 +222,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void ReadBytesExact(CArchive* p, void* lpBuf, UInt32 nCount) {
         if (ArchiveRead(p, lpBuf, nCount) != nCount) {
-            AfxThrowArchiveException(3, 0);
+            AfxThrowArchiveException(3, null);
         }
     }
 
@@ -398,7 +400,7 @@ internal partial class Module1
             // Copying by byte length keeps embedded nulls and odd byte counts intact.
             s = SysAllocStringByteLen((Char*)*((Int32*)src), SysStringByteLen(sLen));
         }
-        *(Char**)p = s;
+        *(int*)p = (int)s;
         // Allocation failure is reported only when the source was non-null, and *p has already
         // been set to null at that point.
         if (*(Int32*)src != 0 && s == null)
@@ -558,8 +560,8 @@ internal partial class Module1
         }
 
         // New nodes are pushed on the front of the chain whose head is the first pointer in p.
-        pNewNode->pNext = *(SafeAllocaBuffer.CAtlSafeAllocBufferNode**)p;
-        *(SafeAllocaBuffer.CAtlSafeAllocBufferNode**)p = pNewNode;
+        pNewNode->pNext = (SafeAllocaBuffer.CAtlSafeAllocBufferNode*)*(int*)p;
+        *(int*)p = (int)pNewNode;
 
         return (void*)((Int32)pNewNode + 8);
     }
@@ -575,7 +577,7 @@ internal partial class Module1
     {
         // The inline buffer sits 4 bytes into the object. Only a pointer elsewhere came from the
         // heap and is freed.
-        if (*(SByte**)p != (SByte*)p + 4)
+        if ((SByte*)*(int*)p != (SByte*)p + 4)
         {
             ReleaseBuffer(p);
         }
@@ -583,7 +585,7 @@ internal partial class Module1
 
     internal static unsafe SByte* GetStackBufferData(StackBuffer* p)
     {
-        return *(SByte**)p;
+        return (SByte*)*(int*)p;
     }
 
     internal static unsafe SByte* AllocateStackBuffer(StackBuffer* p, UInt32 nElements)
@@ -609,12 +611,12 @@ internal partial class Module1
             *(Int32*)p = ((Int32)p + 4);
         }
 
-        return *(SByte**)p;
+        return (SByte*)*(int*)p;
     }
 
     internal static unsafe void FreeConvertBuffer(ConvertBuffer* p)
     {
-        SByte* pszTmp = *(SByte**)p;
+        SByte* pszTmp = (SByte*)*(int*)p;
         if (pszTmp != (SByte*)p + 4)
         {
             free(pszTmp);
@@ -623,7 +625,7 @@ internal partial class Module1
 
     internal static unsafe SByte* GetConvertBufferData(ConvertBuffer* p)
     {
-        return *(SByte**)p;
+        return (SByte*)*(int*)p;
     }
 
     internal static unsafe SByte* AllocateBuffer(StackBuffer* p, UInt32 nBytes)
@@ -637,12 +639,12 @@ internal partial class Module1
             *(Int32*)p = (Int32)p + 4;
         }
 
-        return *(SByte**)p;
+        return (SByte*)*(int*)p;
     }
 
     internal static unsafe void ReleaseBuffer(StackBuffer* p)
     {
-        free(*(SByte**)p);
+        free((SByte*)*(int*)p);
     }
 
     internal static unsafe void ConvertWideToMultiByte(ConvertBuffer* p, Char* psz, UInt32 nConvertCodePage)
@@ -662,7 +664,7 @@ internal partial class Module1
             ResizeBuffer((SByte**)p, nBytes, (SByte*)p + 4, 128);
 
             // convert to ANSI
-            if (0 == WideCharToMultiByte(nConvertCodePage, 0, psz, nCharacters, *(SByte**)p, nBytes, null, null))
+            if (0 == WideCharToMultiByte(nConvertCodePage, 0, psz, nCharacters, (SByte*)*(int*)p, nBytes, null, null))
             {
                 // Only an insufficient-buffer error (122) triggers a second pass. The size query
                 // with a zero-length output returns the exact byte count needed.
@@ -671,7 +673,7 @@ internal partial class Module1
                     // need more than nBytes bytes
                     nBytes = WideCharToMultiByte(nConvertCodePage, 0, psz, nCharacters, null, 0, null, null);
                     ResizeBuffer((SByte**)p, nBytes, (SByte*)p + 4, 128);
-                    if (0 != WideCharToMultiByte(nConvertCodePage, 0, psz, nCharacters, *(SByte**)p, nBytes, null, null)) {
+                    if (0 != WideCharToMultiByte(nConvertCodePage, 0, psz, nCharacters, (SByte*)*(int*)p, nBytes, null, null)) {
                         return;
                     }
                 }
@@ -693,7 +695,7 @@ internal partial class Module1
         {
             ThrowIfFailed(-2147024882);
         }
-        *(SByte**)p = lpNew;
+        *(int*)p = (int)lpNew;
     }
 
     internal static unsafe Int32 AddUInt32Checked(UInt32* ptResult, UInt32 tLeft, UInt32 tRight)
@@ -773,7 +775,7 @@ internal partial class Module1
             ThrowIfFailed(-2147024809);
         }
 
-        SByte* pCurrent = *(SByte**)ppBuff;
+        SByte* pCurrent = (SByte*)*(int*)ppBuff;
         if (pCurrent != pszFixedBuffer) {
             if (nLength > nFixedBufferLength) {
                 // point the output buffer to a newly-allocated buffer of at least nLength
@@ -782,19 +784,19 @@ internal partial class Module1
                 if (pNew == null) {
                     ThrowIfFailed(-2147024882);
                 }
-                *(SByte**)ppBuff = (SByte*)pNew;
+                *(int*)ppBuff = (int)((SByte*)pNew);
             } else {
                 free(pCurrent);
-                *(SByte**)ppBuff = pszFixedBuffer;
+                *(int*)ppBuff = (int)pszFixedBuffer;
             }
         } else if (nLength > nFixedBufferLength) {
-            *(SByte**)ppBuff = (SByte*)calloc((UInt32)nLength, 1u);
+            *(int*)ppBuff = (int)((SByte*)calloc((UInt32)nLength, 1u));
         } else {
-            *(SByte**)ppBuff = pszFixedBuffer;
+            *(int*)ppBuff = (int)pszFixedBuffer;
         }
 
         // Catches a failed calloc in the fixed-to-large case.
-        if (*(SByte**)ppBuff == null) {
+        if ((SByte*)*(int*)ppBuff == null) {
             ThrowIfFailed(-2147024882);
         }
     }
@@ -826,7 +828,7 @@ internal partial class Module1
 
     internal static unsafe CMailOwnerImpl* GetMailOwnerImpl(CMailOwner* p)
     {
-        return *(CMailOwnerImpl**)p;
+        return (CMailOwnerImpl*)*(int*)p;
     }
 
     internal static unsafe void CleanupMailFolder(CMailFolder* p)
@@ -836,12 +838,12 @@ internal partial class Module1
 
     internal static unsafe CMailFolderImpl* GetMailFolderImpl(CMailFolder* p)
     {
-        return *(CMailFolderImpl**)((Int32)p + 4);
+        return (CMailFolderImpl*)*(int*)((Int32)p + 4);
     }
 
     internal static unsafe bool HasMailFolderImpl(CMailFolder* p)
     {
-        return *(CMailFolderImpl**)((Int32)p + 4) != null;
+        return (CMailFolderImpl*)*(int*)((Int32)p + 4) != null;
     }
 
     /// <summary>
@@ -875,7 +877,7 @@ internal partial class Module1
 
     internal static unsafe CMailMessageImpl* GetMailMessageImpl(CMailMessage* p)
     {
-        return *(CMailMessageImpl**)((Int32)p + 4);
+        return (CMailMessageImpl*)*(int*)((Int32)p + 4);
     }
 
     internal static unsafe CMailMessage* CopyMailMessage(CMailMessage* p, CMailMessage* s)
@@ -889,7 +891,7 @@ internal partial class Module1
 
     internal static unsafe __POSITION* GetListHead(NodeList2* p)
     {
-        return *(__POSITION**)((Int32)p + 4);
+        return (__POSITION*)*(int*)((Int32)p + 4);
     }
 
     internal static unsafe UInt32* RemoveListHead(NodeList2* p, __POSITION** rPosition)
@@ -948,7 +950,7 @@ internal partial class Module1
 
                 if (ArchiveRead(ar, pElements, nReaded) != nReaded)
                 {
-                    AfxThrowArchiveException(3, 0);
+                    AfxThrowArchiveException(3, null);
                     return;
                 }
                 nRemaining -= nReadSize;

@@ -111,7 +111,7 @@ internal partial class Module1
 
 	internal static unsafe void* DestroyMailbox(CMailbox* p, uint s)
 	{
-		exa(p);
+		CMailboxDestructor(p);
 		if ((s & 1) != 0)
 		{
 			etc(p);
@@ -308,13 +308,13 @@ internal partial class Module1
 
 	internal static unsafe int IsListEmpty(ContactBuffer* p) => (*(int*)((nint)p + 12) == 0) ? 1 : 0;
 
-	internal static unsafe ContactMgr.CContactId* GetFirstContactId(ContactBuffer* p) => (ContactMgr.CContactId*)((nint)(*(ContactBuffer.CNode**)((nint)p + 4)) + 8);
+	internal static unsafe ContactMgr.CContactId* GetFirstContactId(ContactBuffer* p) => (ContactMgr.CContactId*)((nint)((ContactBuffer.CNode*)*(int*)((nint)p + 4)) + 8);
 
-	internal static unsafe ContactMgr.CContactId* GetFirstContactIdRef(ContactBuffer* p) => (ContactMgr.CContactId*)((nint)(*(ContactBuffer.CNode**)((nint)p + 4)) + 8);
+	internal static unsafe ContactMgr.CContactId* GetFirstContactIdRef(ContactBuffer* p) => (ContactMgr.CContactId*)((nint)((ContactBuffer.CNode*)*(int*)((nint)p + 4)) + 8);
 
-	internal static unsafe ContactMgr.CContactId* GetLastContactId(ContactBuffer* p) => (ContactMgr.CContactId*)((nint)(*(ContactBuffer.CNode**)((nint)p + 8)) + 8);
+	internal static unsafe ContactMgr.CContactId* GetLastContactId(ContactBuffer* p) => (ContactMgr.CContactId*)((nint)((ContactBuffer.CNode*)*(int*)((nint)p + 8)) + 8);
 
-	internal static unsafe ContactMgr.CContactId* GetLastContactIdRef(ContactBuffer* p) => (ContactMgr.CContactId*)((nint)(*(ContactBuffer.CNode**)((nint)p + 8)) + 8);
+	internal static unsafe ContactMgr.CContactId* GetLastContactIdRef(ContactBuffer* p) => (ContactMgr.CContactId*)((nint)((ContactBuffer.CNode*)*(int*)((nint)p + 8)) + 8);
 
 	internal static unsafe void AddAllFromHead(ContactBuffer* p, ContactBuffer* pNewList)
 	{
@@ -326,13 +326,13 @@ internal partial class Module1
 		// Walks pNewList backwards from its tail through the previous links at offset 4, adding
 		// each element at the head of p. This keeps the new elements in their original order at
 		// the front.
-		__POSITION* actual = *(__POSITION**)((nint)pNewList + 8);
+		__POSITION* actual = (__POSITION*)*(int*)((nint)pNewList + 8);
 		while (actual != null)
 		{
 			ContactBuffer.CNode* node = (ContactBuffer.CNode*)actual;
 			// The next link is read before the element is added, so the walk still works when p
 			// and pNewList are the same list.
-			actual = *(__POSITION**)((nint)actual + 4);
+			actual = (__POSITION*)*(int*)((nint)actual + 4);
 			duy(p, (ContactMgr.CContactId*)((nint)node + 8));
 		}
 	}
@@ -346,11 +346,11 @@ internal partial class Module1
 
 		// Walks forwards from the head and appends each element at the tail of p, preserving
 		// order.
-		__POSITION* actual = *(__POSITION**)((nint)pNewList + 4);
+		__POSITION* actual = (__POSITION*)*(int*)((nint)pNewList + 4);
 		while (actual != null)
 		{
 			ContactBuffer.CNode* node = (ContactBuffer.CNode*)actual;
-			actual = *(__POSITION**)actual;
+			actual = (__POSITION*)*(int*)actual;
 			duz(p, (ContactMgr.CContactId*)((nint)node + 8));
 		}
 	}
@@ -359,12 +359,12 @@ internal partial class Module1
 	{
 		// Releases each element's string before the node chain is dropped. The node memory itself
 		// is freed in one block through the pointer at offset 20.
-		ContactBuffer.CNode* actual = *(ContactBuffer.CNode**)((nint)p + 4);
+		ContactBuffer.CNode* actual = (ContactBuffer.CNode*)*(int*)((nint)p + 4);
 		while (actual != null)
 		{
 			ContactMgr.CContactId* element = (ContactMgr.CContactId*)((nint)actual + 8);
 			etf((ATL.ValueBox*)element);
-			actual = *(ContactBuffer.CNode**)actual;
+			actual = (ContactBuffer.CNode*)*(int*)actual;
 		}
 
 		*(int*)((nint)p + 12) = 0;
@@ -373,20 +373,20 @@ internal partial class Module1
 		*(int*)((nint)p + 4) = 0;
 		// Clears the count, the free list, tail and head before freeing the block chain, so no
 		// field points into freed memory afterward.
-		eqq(*(int*)((nint)p + 20));
+		eqq((CPlex*)*(int*)((nint)p + 20));
 		*(int*)((nint)p + 20) = 0;
 	}
 
-	internal static unsafe __POSITION* GetHeadPosition(ContactBuffer* p) => *(__POSITION**)((nint)p + 4);
+	internal static unsafe __POSITION* GetHeadPosition(ContactBuffer* p) => (__POSITION*)*(int*)((nint)p + 4);
 
-	internal static unsafe __POSITION* GetTailPosition(ContactBuffer* p) => *(__POSITION**)((nint)p + 8);
+	internal static unsafe __POSITION* GetTailPosition(ContactBuffer* p) => (__POSITION*)*(int*)((nint)p + 8);
 
 	internal static unsafe ContactMgr.CContactId* GetNextContactId(ContactBuffer* p, __POSITION** rPosition)
 	{
 		// The position must be a valid node. Reading past the last node sets the position to null,
 		// which ends the loop. No null check is made here.
 		__POSITION* actual = *rPosition;
-		*rPosition = *(__POSITION**)actual;
+		*rPosition = (__POSITION*)*(int*)actual;
 
 		return (ContactMgr.CContactId*)((nint)actual + 8);
 	}
@@ -394,21 +394,21 @@ internal partial class Module1
 	internal static unsafe ContactMgr.CContactId* GetNextContactIdRef(ContactBuffer* p, __POSITION** rPosition)
 	{
 		__POSITION* actual = *rPosition;
-		*rPosition = *(__POSITION**)actual;
+		*rPosition = (__POSITION*)*(int*)actual;
 		return (ContactMgr.CContactId*)((nint)actual + 8);
 	}
 
 	internal static unsafe ContactMgr.CContactId* GetPrevContactId(ContactBuffer* p, __POSITION** rPosition)
 	{
 		__POSITION* actual = *rPosition;
-		*rPosition = *(__POSITION**)((nint)actual + 4);
+		*rPosition = (__POSITION*)*(int*)((nint)actual + 4);
 		return (ContactMgr.CContactId*)((nint)actual + 8);
 	}
 
 	internal static unsafe ContactMgr.CContactId* GetPrevContactIdRef(ContactBuffer* p, __POSITION** rPosition)
 	{
 		__POSITION* actual = *rPosition;
-		*rPosition = *(__POSITION**)((nint)actual + 4);
+		*rPosition = (__POSITION*)*(int*)((nint)actual + 4);
 		return (ContactMgr.CContactId*)((nint)actual + 8);
 	}
 
@@ -434,11 +434,11 @@ internal partial class Module1
 		// after startAfter, so a repeated search can find later duplicates.
 		if (startAfter == null)
 		{
-			actual = *(ContactBuffer.CNode**)((nint)p + 4);
+			actual = (ContactBuffer.CNode*)*(int*)((nint)p + 4);
 		}
 		else
 		{
-			actual = *(ContactBuffer.CNode**)startAfter;
+			actual = (ContactBuffer.CNode*)*(int*)startAfter;
 		}
 
 		while (actual != null)
@@ -458,7 +458,7 @@ internal partial class Module1
 				return (__POSITION*)actual;
 			}
 
-			actual = *(ContactBuffer.CNode**)actual;
+			actual = (ContactBuffer.CNode*)*(int*)actual;
 		}
 
 		return null;
@@ -470,10 +470,10 @@ internal partial class Module1
 		// takes nIndex hops from the head, so the cost grows linearly with the index.
 		if (nIndex < *(int*)((nint)p + 12) && nIndex >= 0)
 		{
-			ContactBuffer.CNode* actual = *(ContactBuffer.CNode**)((nint)p + 4);
+			ContactBuffer.CNode* actual = (ContactBuffer.CNode*)*(int*)((nint)p + 4);
 			for (; nIndex != 0; nIndex--)
 			{
-				actual = *(ContactBuffer.CNode**)actual;
+				actual = (ContactBuffer.CNode*)*(int*)actual;
 			}
 
 			return (__POSITION*)actual;
@@ -488,8 +488,8 @@ internal partial class Module1
 		// The freed node goes onto the free list at offset 16 for reuse. It is not unlinked from
 		// its neighbours here, so callers must relink them first.
 		etf((ATL.ValueBox*)element);
-		*(ContactBuffer.CNode**)s = *(ContactBuffer.CNode**)((nint)p + 16);
-		*(ContactBuffer.CNode**)((nint)p + 16) = s;
+		*(int*)s = *(int*)((nint)p + 16);
+		*(int*)((nint)p + 16) = (int)s;
 		*(int*)((nint)p + 12) = *(int*)((nint)p + 12) - 1;
 		// When the last element is removed, the whole list is reset and its block memory is freed.
 		if (*(int*)((nint)p + 12) == 0)
@@ -500,41 +500,41 @@ internal partial class Module1
 
 	internal static unsafe int IsEmailListEmpty(EmailList* p) => (*(int*)((nint)p + 12) == 0) ? 1 : 0;
 
-	internal static unsafe CContactEmail* GetFirstEmail(EmailList* p) => (CContactEmail*)((nint)(*(__POSITION**)((nint)p + 4)) + 8);
+	internal static unsafe CContactEmail* GetFirstEmail(EmailList* p) => (CContactEmail*)((nint)((__POSITION*)*(int*)((nint)p + 4)) + 8);
 
-	internal static unsafe __POSITION* GetEmailHeadPosition(EmailList* p) => *(__POSITION**)((nint)p + 4);
+	internal static unsafe __POSITION* GetEmailHeadPosition(EmailList* p) => (__POSITION*)*(int*)((nint)p + 4);
 
 	internal static unsafe CContactEmail* GetNextEmail(EmailList* p, __POSITION** rPosition)
 	{
 		__POSITION* actual = *rPosition;
-		*rPosition = *(__POSITION**)actual;
+		*rPosition = (__POSITION*)*(int*)actual;
 		return (CContactEmail*)((nint)actual + 8);
 	}
 
-	internal static unsafe __POSITION* GetTelHeadPosition(TelList* p) => *(__POSITION**)((nint)p + 4);
+	internal static unsafe __POSITION* GetTelHeadPosition(TelList* p) => (__POSITION*)*(int*)((nint)p + 4);
 
 	internal static unsafe CContactTel* GetNextTel(TelList* p, __POSITION** rPosition)
 	{
 		__POSITION* actual = *rPosition;
-		*rPosition = *(__POSITION**)actual;
+		*rPosition = (__POSITION*)*(int*)actual;
 		return (CContactTel*)((nint)actual + 8);
 	}
 
-	internal static unsafe __POSITION* GetAddressHeadPosition(AddressList* p) => *(__POSITION**)((nint)p + 4);
+	internal static unsafe __POSITION* GetAddressHeadPosition(AddressList* p) => (__POSITION*)*(int*)((nint)p + 4);
 
 	internal static unsafe CContactAddr* GetNextAddress(AddressList* p, __POSITION** rPosition)
 	{
 		__POSITION* actual = *rPosition;
-		*rPosition = *(__POSITION**)actual;
+		*rPosition = (__POSITION*)*(int*)actual;
 		return (CContactAddr*)((nint)actual + 8);
 	}
 
-	internal static unsafe __POSITION* GetImHeadPosition(ImList* p) => *(__POSITION**)((nint)p + 4);
+	internal static unsafe __POSITION* GetImHeadPosition(ImList* p) => (__POSITION*)*(int*)((nint)p + 4);
 
 	internal static unsafe CContactIM* GetNextIm(ImList* p, __POSITION** rPosition)
 	{
 		__POSITION* actual = *rPosition;
-		*rPosition = *(__POSITION**)actual;
+		*rPosition = (__POSITION*)*(int*)actual;
 		return (CContactIM*)((nint)actual + 8);
 	}
 
@@ -966,11 +966,11 @@ internal partial class Module1
 		List<Talsalor.FenbeTro.ContactManager.ContactId> result = new List<Talsalor.FenbeTro.ContactManager.ContactId>();
 		// Each new managed ContactId is built from a pointer to the element inside the node, so it
 		// depends on how that constructor handles the data.
-		__POSITION* actual = *(__POSITION**)((nint)List + 4);
+		__POSITION* actual = (__POSITION*)*(int*)((nint)List + 4);
 		while (actual != null)
 		{
 			ContactBuffer.CNode* node = (ContactBuffer.CNode*)actual;
-			actual = *(__POSITION**)actual;
+			actual = (__POSITION*)*(int*)actual;
 			result.Add(new Talsalor.FenbeTro.ContactManager.ContactId((ContactMgr.CContactId*)((nint)node + 8)));
 		}
 
@@ -979,34 +979,34 @@ internal partial class Module1
 
 	internal static unsafe int GetEventCount(EventList* p) => *(int*)((nint)p + 12);
 
-	internal static unsafe __POSITION* GetEventHeadPosition(EventList* p) => *(__POSITION**)((nint)p + 4);
+	internal static unsafe __POSITION* GetEventHeadPosition(EventList* p) => (__POSITION*)*(int*)((nint)p + 4);
 
 	internal static unsafe iCalendar.CEventId* GetNextEvent(EventList* p, __POSITION** rPosition)
 	{
 		__POSITION* actual = *rPosition;
-		*rPosition = *(__POSITION**)actual;
+		*rPosition = (__POSITION*)*(int*)actual;
 		return (iCalendar.CEventId*)((nint)actual + 8);
 	}
 
 	internal static unsafe int GetTimeZoneCount(TimeZoneIdList* p) => *(int*)((nint)p + 12);
 
-	internal static unsafe __POSITION* GetTimeZoneHeadPosition(TimeZoneIdList* p) => *(__POSITION**)((nint)p + 4);
+	internal static unsafe __POSITION* GetTimeZoneHeadPosition(TimeZoneIdList* p) => (__POSITION*)*(int*)((nint)p + 4);
 
 	internal static unsafe iCalendar.CTimeZoneId* GetNextTimeZone(TimeZoneIdList* p, __POSITION** rPosition)
 	{
 		__POSITION* actual = *rPosition;
-		*rPosition = *(__POSITION**)actual;
+		*rPosition = (__POSITION*)*(int*)actual;
 		return (iCalendar.CTimeZoneId*)((nint)actual + 8);
 	}
 
 	internal static unsafe int GetCalendarCount(CalendarIdList* p) => *(int*)((nint)p + 12);
 
-	internal static unsafe __POSITION* GetCalendarHeadPosition(CalendarIdList* p) => *(__POSITION**)((nint)p + 4);
+	internal static unsafe __POSITION* GetCalendarHeadPosition(CalendarIdList* p) => (__POSITION*)*(int*)((nint)p + 4);
 
 	internal static unsafe CalendarMgr.CCalendarId* GetNextCalendar(CalendarIdList* p, __POSITION** rPosition)
 	{
 		__POSITION* actual = *rPosition;
-		*rPosition = *(__POSITION**)actual;
+		*rPosition = (__POSITION*)*(int*)actual;
 		return (CalendarMgr.CCalendarId*)((nint)actual + 8);
 	}
 

@@ -10,7 +10,7 @@ internal partial class Module1
 		// Walks the native list from its head pointer at offset 4; each node's first field is the
 		// next-node pointer, so the loop stops at a null link and an empty list yields an empty
 		// managed list.
-		for (NodeList.CNode* ptr = *(NodeList.CNode**)((byte*)List + 4); ptr != null; ptr = *(NodeList.CNode**)ptr)
+		for (NodeList.CNode* ptr = (NodeList.CNode*)*(int*)((byte*)List + 4); ptr != null; ptr = (NodeList.CNode*)*(int*)ptr)
 		{
 			// The element payload starts 8 bytes into each node, after the next and previous
 			// links; each id is wrapped in a new managed EventId in list order.
@@ -50,7 +50,7 @@ internal partial class Module1
 	{
 		// Each stored id is torn down in place before the list's bookkeeping is reset; the node
 		// memory itself goes back with the block released below.
-		for (NodeList.CNode* ptr = *(NodeList.CNode**)((byte*)p + 4); ptr != null; ptr = *(NodeList.CNode**)ptr)
+		for (NodeList.CNode* ptr = (NodeList.CNode*)*(int*)((byte*)p + 4); ptr != null; ptr = (NodeList.CNode*)*(int*)ptr)
 		{
 			CalendarMgr.CEventId* p2 = (CalendarMgr.CEventId*)((byte*)ptr + 8);
 			cpg(p2);
@@ -62,7 +62,7 @@ internal partial class Module1
 		// Node storage comes from the block chain at offset 20, so releasing that chain frees
 		// every node at once; the count, free list, tail and head are zeroed first so the list
 		// reads as empty.
-		eqq(*(void**)((byte*)p + 20));
+		eqq((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void SerializeEventIds(CArchive* ar, CalendarMgr.CEventId* pElements, int nCount)
@@ -168,7 +168,7 @@ internal partial class Module1
 	}
 	internal static unsafe void ClearCalendarIds(CalendarIdList* p)
 	{
-		for (CalendarIdList.CNode* ptr = *(CalendarIdList.CNode**)((byte*)p + 4); ptr != null; ptr = *(CalendarIdList.CNode**)ptr)
+		for (CalendarIdList.CNode* ptr = (CalendarIdList.CNode*)*(int*)((byte*)p + 4); ptr != null; ptr = (CalendarIdList.CNode*)*(int*)ptr)
 		{
 			CalendarMgr.CCalendarId* ptr2 = (CalendarMgr.CCalendarId*)((byte*)ptr + 8);
 			eol((ATL.ValueHandle*)ptr2);
@@ -177,7 +177,7 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq(*(void**)((byte*)p + 20));
+		eqq((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void SerializeCalendarIds(CArchive* ar, CalendarMgr.CCalendarId* pElements, int nCount)
@@ -457,7 +457,7 @@ internal partial class Module1
 	}
 	internal static unsafe void ClearTimeZoneIds(TimeZoneIdList* p)
 	{
-		for (TimeZoneIdList.CNode* ptr = *(TimeZoneIdList.CNode**)((byte*)p + 4); ptr != null; ptr = *(TimeZoneIdList.CNode**)ptr)
+		for (TimeZoneIdList.CNode* ptr = (TimeZoneIdList.CNode*)*(int*)((byte*)p + 4); ptr != null; ptr = (TimeZoneIdList.CNode*)*(int*)ptr)
 		{
 			CTimeZoneId* ptr2 = (CTimeZoneId*)((byte*)ptr + 8);
 			eol((ATL.ValueHandle*)ptr2);
@@ -466,7 +466,7 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq(*(void**)((byte*)p + 20));
+		eqq((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void SerializeTimeZoneIds(CArchive* ar, CTimeZoneId* pElements, int nCount)

@@ -28,43 +28,22 @@ internal unsafe partial class Module1 {
     /// </summary>
     private const uint MaxChunkElements = 536870911u;
 
-    [DllImport("5fd7f8f5a8ee404c8e8a5465026b77f7.dll", EntryPoint = "??5@YAAAVCArchive@@AAV0@I@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    public static extern uint ReadArchive(CArchive* p0, void* p1, uint p2);
+    public static partial uint ReadArchive(CArchive* p0, void* p1, uint p2);
     
-    [DllImport("5fd7f8f5a8ee404c8e8a5465026b77f7.dll", EntryPoint = "?AfxThrowArchiveException@@YGXHPBD@Z", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    public static extern void AfxThrowArchiveException(int p0, sbyte* p1);
+    public static partial void AfxThrowArchiveException(int p0, sbyte* p1);
     
-    [DllImport("5fd7f8f5a8ee404c8e8a5465026b77f7.dll", EntryPoint = "?put@CArchive@@QAEXPBXI@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    public static extern void WriteArchive(CArchive* p0, void* p1, uint p2);
+    public static partial void WriteArchive(CArchive* p0, void* p1, uint p2);
     
-    [DllImport("5fd7f8f5a8ee404c8e8a5465026b77f7.dll", EntryPoint = "?FreeDataChain@CPlex@@QAEXXZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    public static extern void FreeDataChain(CPlex* p0);
+    public static partial void FreeDataChain(CPlex* p0);
     
-    [DllImport("5fd7f8f5a8ee404c8e8a5465026b77f7.dll", EntryPoint = "?AfxThrowInvalidArgException@@YGXXZ", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    public static extern void AfxThrowInvalidArgException();
+    public static partial void AfxThrowInvalidArgException();
     
-    [DllImport("10a186897b5948e1b1231895b76d4437.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    public static extern void etc(void* p0);
+    public static partial void etc(void* p0);
     
-    [DllImport("5fd7f8f5a8ee404c8e8a5465026b77f7.dll", EntryPoint = "?Initialize@CTimeZoneRepository@CalendarMgr@@QAEXXZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    public static extern void CleanupTimeZoneRepository(CalendarMgr.CTimeZoneRepository* p0);
+    public static partial void CleanupTimeZoneRepository(CalendarMgr.CTimeZoneRepository* p0);
     
-    internal static __POSITION* GetHead(PointerNodeChain* p) => *(__POSITION**)((byte*)p + ListHeadOffset);
-    internal static __POSITION* GetTail(PointerNodeChain* p) => *(__POSITION**)((byte*)p + ListTailOffset);
+    internal static __POSITION* GetHead(PointerNodeChain* p) => (__POSITION*)*(int*)((byte*)p + ListHeadOffset);
+    internal static __POSITION* GetTail(PointerNodeChain* p) => (__POSITION*)*(int*)((byte*)p + ListTailOffset);
     
     /// <summary>
     /// Returns the element at the current position and advances the position to the next node,
@@ -73,14 +52,14 @@ internal unsafe partial class Module1 {
     internal static iCalendar.PointerElement* GetNextElement(PointerNodeChain* p, __POSITION** rPosition) {
         
         PointerNodeChain.CNode* node = (PointerNodeChain.CNode*)*rPosition;
-        *rPosition = *(__POSITION**)node;
+        *rPosition = (__POSITION*)*(int*)node;
         return (iCalendar.PointerElement*)((byte*)node + NodeDataOffset);
     }
     
     internal static iCalendar.PointerElement* GetNextElementAlt(PointerNodeChain* p, __POSITION** rPosition) {
         
         PointerNodeChain.CNode* node = (PointerNodeChain.CNode*)*rPosition;
-        *rPosition = *(__POSITION**)node;
+        *rPosition = (__POSITION*)*(int*)node;
         return (iCalendar.PointerElement*)((byte*)node + NodeDataOffset);
     }
     
@@ -91,14 +70,14 @@ internal unsafe partial class Module1 {
     internal static iCalendar.PointerElement* GetPrevElement(PointerNodeChain* p, __POSITION** rPosition) {
         
         PointerNodeChain.CNode* node = (PointerNodeChain.CNode*)*rPosition;
-        *rPosition = *(__POSITION**)((byte*)node + 4);
+        *rPosition = (__POSITION*)*(int*)((byte*)node + 4);
         return (iCalendar.PointerElement*)((byte*)node + NodeDataOffset);
     }
     
     internal static iCalendar.PointerElement* GetPrevElementAlt(PointerNodeChain* p, __POSITION** rPosition) {
         
         PointerNodeChain.CNode* node = (PointerNodeChain.CNode*)*rPosition;
-        *rPosition = *(__POSITION**)((byte*)node + 4);
+        *rPosition = (__POSITION*)*(int*)((byte*)node + 4);
         return (iCalendar.PointerElement*)((byte*)node + NodeDataOffset);
     }
     
@@ -122,10 +101,10 @@ internal unsafe partial class Module1 {
         PointerNodeChain.CNode* node;
         
         if (startAfter == null) {
-            node = *(PointerNodeChain.CNode**)((byte*)p + ListHeadOffset);
+            node = (PointerNodeChain.CNode*)*(int*)((byte*)p + ListHeadOffset);
         }
         else {
-            node = *(PointerNodeChain.CNode**)startAfter;
+            node = (PointerNodeChain.CNode*)*(int*)startAfter;
         }
         while (node != null) {
             iCalendar.PointerElement* element = (iCalendar.PointerElement*)((byte*)node + NodeDataOffset);
@@ -139,7 +118,7 @@ internal unsafe partial class Module1 {
             if (IsEqualDword(element, searchValue)) {
                 return (__POSITION*)node;
             }
-            node = *(PointerNodeChain.CNode**)node;
+            node = (PointerNodeChain.CNode*)*(int*)node;
         }
         return null;
     }
@@ -151,10 +130,10 @@ internal unsafe partial class Module1 {
     internal static __POSITION* GetNodeByIndex(PointerNodeChain* p, int nIndex) {
         
         if ((nIndex < *(int*)((byte*)p + ListCountOffset)) && (nIndex >= 0)) {
-            PointerNodeChain.CNode* node = *(PointerNodeChain.CNode**)((byte*)p + ListHeadOffset);
+            PointerNodeChain.CNode* node = (PointerNodeChain.CNode*)*(int*)((byte*)p + ListHeadOffset);
             while (nIndex != 0) {
                 nIndex = nIndex - 1;
-                node = *(PointerNodeChain.CNode**)node;
+                node = (PointerNodeChain.CNode*)*(int*)node;
             }
             return (__POSITION*)node;
         }
@@ -168,18 +147,18 @@ internal unsafe partial class Module1 {
     /// </summary>
     internal static void ReleaseNode(PointerNodeChain* p, PointerNodeChain.CNode* s) {
         
-        *(void**)s = *(void**)((byte*)p + ListFreeListOffset);
-        *(void**)((byte*)p + ListFreeListOffset) = s;
+        *(int*)s = *(int*)((byte*)p + ListFreeListOffset);
+        *(int*)((byte*)p + ListFreeListOffset) = (int)s;
         *(int*)((byte*)p + ListCountOffset) = *(int*)((byte*)p + ListCountOffset) - 1;
         // Fields are cleared before the blocks are freed so the list reads as empty even if
         // FreeDataChain throws.
         if (*(int*)((byte*)p + ListCountOffset) == 0) {
             *(int*)((byte*)p + ListCountOffset) = 0;
-            *(void**)((byte*)p + ListFreeListOffset) = null;
-            *(void**)((byte*)p + ListTailOffset) = null;
-            *(void**)((byte*)p + ListHeadOffset) = null;
-            FreeDataChain(*(CPlex**)((byte*)p + ListBlocksOffset));
-            *(void**)((byte*)p + ListBlocksOffset) = null;
+            *(int*)((byte*)p + ListFreeListOffset) = 0;
+            *(int*)((byte*)p + ListTailOffset) = 0;
+            *(int*)((byte*)p + ListHeadOffset) = 0;
+            FreeDataChain((CPlex*)*(int*)((byte*)p + ListBlocksOffset));
+            *(int*)((byte*)p + ListBlocksOffset) = 0;
         }
     }
     
@@ -201,16 +180,16 @@ internal unsafe partial class Module1 {
     internal static int IsEmpty(ParameterRecordList* p) => *(int*)((byte*)p + ListCountOffset) == 0 ? 1 : 0;
     
     internal static iCalendar.ValueElement* GetHeadElement(ParameterRecordList* p) =>
-            (iCalendar.ValueElement*)(*(byte**)((byte*)p + ListHeadOffset) + NodeDataOffset);
+            (iCalendar.ValueElement*)((byte*)*(int*)((byte*)p + ListHeadOffset) + NodeDataOffset);
     
     internal static iCalendar.ValueElement* GetHeadElementAlt(ParameterRecordList* p) =>
-            (iCalendar.ValueElement*)(*(byte**)((byte*)p + ListHeadOffset) + NodeDataOffset);
+            (iCalendar.ValueElement*)((byte*)*(int*)((byte*)p + ListHeadOffset) + NodeDataOffset);
     
     internal static iCalendar.ValueElement* GetTailElement(ParameterRecordList* p) =>
-            (iCalendar.ValueElement*)(*(byte**)((byte*)p + ListTailOffset) + NodeDataOffset);
+            (iCalendar.ValueElement*)((byte*)*(int*)((byte*)p + ListTailOffset) + NodeDataOffset);
     
     internal static iCalendar.ValueElement* GetTailElementAlt(ParameterRecordList* p) =>
-            (iCalendar.ValueElement*)(*(byte**)((byte*)p + ListTailOffset) + NodeDataOffset);
+            (iCalendar.ValueElement*)((byte*)*(int*)((byte*)p + ListTailOffset) + NodeDataOffset);
     
     /// <summary>
     /// Frees every node block at once without walking the list, so element payloads get no
@@ -219,42 +198,42 @@ internal unsafe partial class Module1 {
     internal static void RemoveAll(ParameterRecordList* p) {
         
         *(int*)((byte*)p + ListCountOffset) = 0;
-        *(void**)((byte*)p + ListFreeListOffset) = null;
-        *(void**)((byte*)p + ListTailOffset) = null;
-        *(void**)((byte*)p + ListHeadOffset) = null;
-        FreeDataChain(*(CPlex**)((byte*)p + ListBlocksOffset));
-        *(void**)((byte*)p + ListBlocksOffset) = null;
+        *(int*)((byte*)p + ListFreeListOffset) = 0;
+        *(int*)((byte*)p + ListTailOffset) = 0;
+        *(int*)((byte*)p + ListHeadOffset) = 0;
+        FreeDataChain((CPlex*)*(int*)((byte*)p + ListBlocksOffset));
+        *(int*)((byte*)p + ListBlocksOffset) = 0;
     }
     
-    internal static __POSITION* GetHeadNode(ParameterRecordList* p) => *(__POSITION**)((byte*)p + ListHeadOffset);
+    internal static __POSITION* GetHeadNode(ParameterRecordList* p) => (__POSITION*)*(int*)((byte*)p + ListHeadOffset);
     
-    internal static __POSITION* GetTailNode(ParameterRecordList* p) => *(__POSITION**)((byte*)p + ListTailOffset);
+    internal static __POSITION* GetTailNode(ParameterRecordList* p) => (__POSITION*)*(int*)((byte*)p + ListTailOffset);
     
     internal static iCalendar.ValueElement* GetNextValue(ParameterRecordList* p, __POSITION** rPosition) {
         
         ParameterRecordList.CNode* node = (ParameterRecordList.CNode*)*rPosition;
-        *rPosition = *(__POSITION**)node;
+        *rPosition = (__POSITION*)*(int*)node;
         return (iCalendar.ValueElement*)((byte*)node + NodeDataOffset);
     }
     
     internal static iCalendar.ValueElement* GetNextValueAlt(ParameterRecordList* p, __POSITION** rPosition) {
         
         ParameterRecordList.CNode* node = (ParameterRecordList.CNode*)*rPosition;
-        *rPosition = *(__POSITION**)node;
+        *rPosition = (__POSITION*)*(int*)node;
         return (iCalendar.ValueElement*)((byte*)node + NodeDataOffset);
     }
     
     internal static iCalendar.ValueElement* GetPrevValue(ParameterRecordList* p, __POSITION** rPosition) {
         
         ParameterRecordList.CNode* node = (ParameterRecordList.CNode*)*rPosition;
-        *rPosition = *(__POSITION**)((byte*)node + 4);
+        *rPosition = (__POSITION*)*(int*)((byte*)node + 4);
         return (iCalendar.ValueElement*)((byte*)node + NodeDataOffset);
     }
     
     internal static iCalendar.ValueElement* GetPrevValueAlt(ParameterRecordList* p, __POSITION** rPosition) {
         
         ParameterRecordList.CNode* node = (ParameterRecordList.CNode*)*rPosition;
-        *rPosition = *(__POSITION**)((byte*)node + 4);
+        *rPosition = (__POSITION*)*(int*)((byte*)node + 4);
         return (iCalendar.ValueElement*)((byte*)node + NodeDataOffset);
     }
     
@@ -276,10 +255,10 @@ internal unsafe partial class Module1 {
         ParameterRecordList.CNode* node;
         
         if (startAfter == null) {
-            node = *(ParameterRecordList.CNode**)((byte*)p + ListHeadOffset);
+            node = (ParameterRecordList.CNode*)*(int*)((byte*)p + ListHeadOffset);
         }
         else {
-            node = *(ParameterRecordList.CNode**)startAfter;
+            node = (ParameterRecordList.CNode*)*(int*)startAfter;
         }
         while (node != null) {
             iCalendar.ValueElement* element = (iCalendar.ValueElement*)((byte*)node + NodeDataOffset);
@@ -290,7 +269,7 @@ internal unsafe partial class Module1 {
             if (IsEqualFlag(element, searchValue)) {
                 return (__POSITION*)node;
             }
-            node = *(ParameterRecordList.CNode**)node;
+            node = (ParameterRecordList.CNode*)*(int*)node;
         }
         return null;
     }
@@ -298,10 +277,10 @@ internal unsafe partial class Module1 {
     internal static __POSITION* GetValueByIndex(ParameterRecordList* p, int nIndex) {
         
         if ((nIndex < *(int*)((byte*)p + ListCountOffset)) && (nIndex >= 0)) {
-            ParameterRecordList.CNode* node = *(ParameterRecordList.CNode**)((byte*)p + ListHeadOffset);
+            ParameterRecordList.CNode* node = (ParameterRecordList.CNode*)*(int*)((byte*)p + ListHeadOffset);
             while (nIndex != 0) {
                 nIndex = nIndex - 1;
-                node = *(ParameterRecordList.CNode**)node;
+                node = (ParameterRecordList.CNode*)*(int*)node;
             }
             return (__POSITION*)node;
         }
@@ -310,16 +289,16 @@ internal unsafe partial class Module1 {
     
     internal static void ReleaseValueNode(ParameterRecordList* p, ParameterRecordList.CNode* s) {
         
-        *(void**)s = *(void**)((byte*)p + ListFreeListOffset);
-        *(void**)((byte*)p + ListFreeListOffset) = s;
+        *(int*)s = *(int*)((byte*)p + ListFreeListOffset);
+        *(int*)((byte*)p + ListFreeListOffset) = (int)s;
         *(int*)((byte*)p + ListCountOffset) = *(int*)((byte*)p + ListCountOffset) - 1;
         if (*(int*)((byte*)p + ListCountOffset) == 0) {
             *(int*)((byte*)p + ListCountOffset) = 0;
-            *(void**)((byte*)p + ListFreeListOffset) = null;
-            *(void**)((byte*)p + ListTailOffset) = null;
-            *(void**)((byte*)p + ListHeadOffset) = null;
-            FreeDataChain(*(CPlex**)((byte*)p + ListBlocksOffset));
-            *(void**)((byte*)p + ListBlocksOffset) = null;
+            *(int*)((byte*)p + ListFreeListOffset) = 0;
+            *(int*)((byte*)p + ListTailOffset) = 0;
+            *(int*)((byte*)p + ListHeadOffset) = 0;
+            FreeDataChain((CPlex*)*(int*)((byte*)p + ListBlocksOffset));
+            *(int*)((byte*)p + ListBlocksOffset) = 0;
         }
     }
     

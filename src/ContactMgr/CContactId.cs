@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Microsoft.VisualC;
-using Talsalor.FenbeTro.SessionSupport;
 using Talsalor.FenbeTro.MailUtil;
 using Talsalor.FenbeTro.ContactManager;
 
@@ -17,7 +16,7 @@ namespace ContactMgr
         [SpecialName]
         public static unsafe void Destruct(ContactMgr.CContactId* p)
         {
-            Module.etf((ValueBox*)p);
+            Module1.etf((ATL.ValueBox*)p);
         }
     }
 	#endregion

@@ -8,6 +8,22 @@ namespace Talsalor.FenbeTro {
         private static bool m_Initialized = false;
 
         /// <summary>
+        /// Starts the managers that Term stops, in dependency order: the mail server, domains,
+        /// mailboxes, then mail folders. Calling it again once started does nothing.
+        /// </summary>
+        public static void Init() {
+            lock (Managers.m_StaticLock) {
+                if (Managers.m_Initialized) {
+                    return;
+                }
+                if (!Module1.InitMailServerManager() || !Module1.InitDomainManager() || !Module1.eqt() || !Module1.InitMailFolderManager()) {
+                    throw new UnmanagedApiException("Managers::Init", Module1.GetLastError());
+                }
+                Managers.m_Initialized = true;
+            }
+        }
+
+        /// <summary>
         /// Shuts the managers down under the same lock used to read Initialized, so a concurrent
         /// reader never sees a half-terminated state. Calling it again after shutdown does nothing.
         /// </summary>
@@ -65,6 +81,19 @@ namespace Talsalor.FenbeTro {
             this.m_Source = source;
             this.m_ErrorCode = errorCode;
             this.m_Explanation = explanation;
+        }
+
+        /// <summary>
+        /// The explanation is the system text of the error code, as FormatMessage gives it; empty
+        /// when the code has none.
+        /// </summary>
+        public unsafe UnmanagedApiException(string source, uint errorCode) {
+            this.m_Source = source;
+            this.m_ErrorCode = errorCode;
+            sbyte* buffer = stackalloc sbyte[512];
+            // FORMAT_MESSAGE_FROM_SYSTEM | FORMAT_MESSAGE_IGNORE_INSERTS
+            uint length = Module1.FormatMessage(0x1200u, null, errorCode, 0u, buffer, 512u, null);
+            this.m_Explanation = new string(buffer, 0, (int)length).TrimEnd();
         }
 
         /// <summary>
@@ -187,6 +216,13 @@ namespace ATL {
 [Microsoft.VisualC.DebugInfoInPDB]
 [System.Runtime.CompilerServices.NativeCppClass]
 internal unsafe struct SlotRecord {
+
+    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size=12)]
+    [Microsoft.VisualC.MiscellaneousBits(64)]
+    [Microsoft.VisualC.DebugInfoInPDB]
+    [System.Runtime.CompilerServices.NativeCppClass]
+    internal unsafe struct CNode {
+    }
     [System.Runtime.CompilerServices.SpecialName]
     public static void AssignSlotRecord(SlotRecord* p, SlotRecord* s) {
     }
@@ -196,6 +232,13 @@ internal unsafe struct SlotRecord {
 [Microsoft.VisualC.MiscellaneousBits(64)]
 [System.Runtime.CompilerServices.NativeCppClass]
 internal unsafe struct BlockRecord {
+
+    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size=16)]
+    [Microsoft.VisualC.MiscellaneousBits(64)]
+    [Microsoft.VisualC.DebugInfoInPDB]
+    [System.Runtime.CompilerServices.NativeCppClass]
+    internal unsafe struct CAssoc {
+    }
     [System.Runtime.CompilerServices.SpecialName]
     public static void AssignBlockRecord(BlockRecord* p, BlockRecord* s) {
     }
@@ -219,6 +262,15 @@ namespace ATL {
         public static void ReleaseHandle(ValueHandle* p) {
             Module1.eol(p);
         }
+
+        /// <summary>
+        /// Releases the string, leaving it empty.
+        /// </summary>
+        public void Cleanup() {
+            fixed (ValueHandle* p = &this) {
+                Module1.eol(p);
+            }
+        }
     }
 }
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size=28)]
@@ -226,6 +278,13 @@ namespace ATL {
 [System.Runtime.CompilerServices.NativeCppClass]
 [Microsoft.VisualC.DebugInfoInPDB]
 internal unsafe struct SegmentRecord {
+
+    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size=12)]
+    [Microsoft.VisualC.MiscellaneousBits(64)]
+    [Microsoft.VisualC.DebugInfoInPDB]
+    [System.Runtime.CompilerServices.NativeCppClass]
+    internal unsafe struct CNode {
+    }
     [System.Runtime.CompilerServices.SpecialName]
     public static void AssignSegmentRecord(SegmentRecord* p, SegmentRecord* s) {
     }
@@ -235,6 +294,13 @@ internal unsafe struct SegmentRecord {
 [Microsoft.VisualC.DebugInfoInPDB]
 [System.Runtime.CompilerServices.NativeCppClass]
 internal unsafe struct ChunkRecord {
+
+    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size=12)]
+    [Microsoft.VisualC.MiscellaneousBits(64)]
+    [Microsoft.VisualC.DebugInfoInPDB]
+    [System.Runtime.CompilerServices.NativeCppClass]
+    internal unsafe struct CNode {
+    }
     [System.Runtime.CompilerServices.SpecialName]
     public static void AssignChunkRecord(ChunkRecord* p, ChunkRecord* s) {
     }
@@ -248,7 +314,7 @@ namespace iCalendar {
     [NativeCppClass]
     [MiscellaneousBits(64)]
     [DebugInfoInPDB]
-    public unsafe struct CDuration {
+    public unsafe partial struct CDuration {
         [SpecialName]
         public static void AssignDuration(CDuration* p, CDuration* s) {
             Module1.esy(p, s);
@@ -265,6 +331,13 @@ namespace iCalendar {
 [System.Runtime.CompilerServices.NativeCppClass]
 [Microsoft.VisualC.DebugInfoInPDB]
 internal unsafe struct CellRecord {
+
+    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size=12)]
+    [Microsoft.VisualC.MiscellaneousBits(64)]
+    [Microsoft.VisualC.DebugInfoInPDB]
+    [System.Runtime.CompilerServices.NativeCppClass]
+    internal unsafe struct CNode {
+    }
     [System.Runtime.CompilerServices.SpecialName]
     public static void AssignCellRecord(CellRecord* p, CellRecord* s) {
     }

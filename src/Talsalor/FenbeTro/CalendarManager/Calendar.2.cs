@@ -3,7 +3,6 @@ namespace Talsalor.FenbeTro.CalendarManager
 	using System.Globalization;
 	using System.Security.Principal;
 
-	using Talsalor.COMInterop;
 	using Talsalor.FenbeTro;
 	using Talsalor.FenbeTro.CalendarManager.iCalendar;
     #region WebCal Calendar

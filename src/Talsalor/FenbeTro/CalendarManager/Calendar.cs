@@ -79,5 +79,21 @@ namespace Talsalor.FenbeTro.CalendarManager
 			// Behaves the same as the two-argument overload with its flag set to false.
 			return GetLastRecurrence(EventId, false);
 		}
+
+		/// <summary>
+		/// Determines the EventId of the last known recurrence of the specified EventId.
+		/// </summary>
+		/// <param name="EventId">The event id to check.</param>
+		/// <param name="flag">Passed to the calendar as given.</param>
+		/// <returns>The eventId of the last known recurrence or a zero length event id.</returns>
+		public unsafe iCalendar.EventId GetLastRecurrence(EventId EventId, bool flag)
+		{
+			CalendarMgr.CEventId* pLast = (CalendarMgr.CEventId*)Module1.calloc(1, (uint)sizeof(CalendarMgr.CEventId));
+			iCalendar.EventId last = new iCalendar.EventId();
+			if (Module1.GetLastRecurrence(m_pCalendar, EventId.UnWrap(), pLast, flag))
+				last = new iCalendar.EventId((global::iCalendar.CEventId*)&pLast->m_EventUID);
+			Module1.DestroyEventId(pLast, 1);
+			return last;
+		}
 	}
 }

@@ -4,7 +4,6 @@ namespace Talsalor.FenbeTro.CalendarManager
 	using System.Security.Principal;
 	using Talsalor.FenbeTro;
 	using Talsalor.FenbeTro.CalendarManager.iCalendar;
-	using Talsalor.COMInterop;
 	#region class CalendarEvent
 	/// <summary>
 	/// Wraps a native event pointer without taking ownership; no release happens here, so the

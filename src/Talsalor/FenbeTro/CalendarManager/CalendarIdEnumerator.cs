@@ -57,6 +57,45 @@ namespace Talsalor.FenbeTro.CalendarManager
 		#endregion
 
 		#region IEnumerator Members
+		/// <summary>
+		/// Advances to the next calendar id. The first call starts the native enumeration of the
+		/// calendars changed since the version.
+		/// </summary>
+		public virtual unsafe bool MoveNext()
+		{
+			if (m_pEnumeration == null)
+			{
+				if (m_pCalendarMgr == null)
+					m_pCalendarMgr = Module1.CreateCalendarMgr(m_Mailbox);
+				long fileTime = m_Version.ToFileTimeUtc();
+				_FILETIME version;
+				version.dwLowDateTime = (uint)fileTime;
+				version.dwHighDateTime = (uint)(fileTime >> 32);
+				m_pEnumeration = Module1.StartCalendarIdEnumeration(m_pCalendarMgr, version);
+				if (m_pEnumeration == null)
+				{
+					m_UnmanagedStartError = Module1.GetLastError();
+					throw new UnmanagedApiException("CCalendarMgr::EnumerateCalendars", m_UnmanagedStartError);
+				}
+			}
+			CalendarMgr.CCalendarId* pId = Module1.NextCalendarId(m_pEnumeration);
+			if (pId == null)
+				return false;
+			m_Current = new CalendarId(pId);
+			return true;
+		}
+
+		private unsafe void Stop()
+		{
+			CalendarMgr.CCalendarIdEnumerator* pEnumeration = m_pEnumeration;
+			if (pEnumeration != null)
+			{
+				Module1.DestroyCalendarIdEnumerator(pEnumeration);
+				Module1.etc(pEnumeration);
+			}
+			m_pEnumeration = null;
+		}
+
 		/// <summary>Sets the enumerator to its initial position, which is before the first element in the collection.</summary>
 		public virtual void Reset()
 		{
@@ -85,6 +124,17 @@ namespace Talsalor.FenbeTro.CalendarManager
 		#endregion
 
 		#region IDisposable Members
+		private unsafe void FreeNative()
+		{
+			Stop();
+			CalendarMgr.CCalendarMgr* pCalendarMgr = m_pCalendarMgr;
+			if (pCalendarMgr != null)
+			{
+				Module1.DestroyCalendarManager(pCalendarMgr, 1);
+			}
+			m_pCalendarMgr = null;
+		}
+
 		private void ReleaseResources()
 		{
 			FreeNative();

@@ -21,6 +21,17 @@ namespace Talsalor.FenbeTro.CalendarManager
 		}
 
 		#region IDisposable Members
+		private unsafe void FreeNative()
+		{
+			CalendarMgr.CCalendarIdList* pCalendarIdList = m_pCalendarIdList;
+			if (pCalendarIdList != null)
+			{
+				Module1.ClearCalendarIds((global::CalendarIdList*)pCalendarIdList);
+				Module1.etc(pCalendarIdList);
+			}
+			m_pCalendarIdList = null;
+		}
+
 		private void ReleaseResources()
 		{
 			FreeNative();

@@ -13,6 +13,16 @@ namespace Talsalor.FenbeTro.CalendarManager
 		private Filter m_genericFilter;
 		private bool m_Opened;
 
+		/// <summary>
+		/// Creates the calendar manager of an open mailbox.
+		/// </summary>
+		public unsafe CalendarManager(MailboxManager.Mailbox mailbox)
+		{
+			m_Mailbox = mailbox.UnWrap();
+			m_pCalendarMgr = Module1.CreateCalendarMgr(m_Mailbox);
+			m_Opened = true;
+		}
+
 		#region IDisposable Members
 		private void ReleaseResources()
 		{

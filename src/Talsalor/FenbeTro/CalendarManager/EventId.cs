@@ -9,6 +9,15 @@ namespace Talsalor.FenbeTro.CalendarManager
 	public class EventId : MarshalByRefObject, IDisposable
 	{
 		private unsafe CalendarMgr.CEventId *m_pEventId;
+
+		/// <summary>
+		/// Wraps a copy of the native id, so the wrapper owns what it frees.
+		/// </summary>
+		internal unsafe EventId(CalendarMgr.CEventId* pEventId)
+		{
+			m_pEventId = Module1.CopyEventId((CalendarMgr.CEventId*)Module1.calloc(1, (uint)sizeof(CalendarMgr.CEventId)), pEventId);
+		}
+
 		#region IDisposable Members
 		private void ReleaseResources()
 		{

@@ -13,7 +13,23 @@ namespace Talsalor.FenbeTro.CalendarManager
 		private unsafe CalendarMgr.CEventIdEnumerator *m_pEventIdEnumerator;
 		private DateTime m_Version;
 		private uint m_StartErrorCode;
+		private unsafe void Stop()
+		{
+			CalendarMgr.CEventIdEnumerator* pEventIdEnumerator = m_pEventIdEnumerator;
+			if (pEventIdEnumerator != null)
+			{
+				Module1.DestroyEventIdEnumerator(pEventIdEnumerator);
+				Module1.etc(pEventIdEnumerator);
+			}
+			m_pEventIdEnumerator = null;
+		}
+
 		#region IDisposable Members
+		private void FreeNative()
+		{
+			Stop();
+		}
+
 		private void ReleaseResources()
 		{
 			FreeNative();

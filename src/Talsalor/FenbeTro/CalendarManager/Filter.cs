@@ -27,6 +27,16 @@ namespace Talsalor.FenbeTro.CalendarManager
 		}
 
 		#region IDisposable Members
+		private unsafe void FreeNative()
+		{
+			global::iCalendar.CFilter* pFilter = m_pFilter;
+			if (pFilter != null)
+			{
+				Module1.etc(pFilter);
+			}
+			m_pFilter = null;
+		}
+
 		private void ReleaseResources()
 		{
 			FreeNative();

@@ -1,5 +1,5 @@
 using System;
-using static iCalendar.NativeMethods;
+using static Module1;
 using CalendarMgr;
 
 namespace Talsalor.FenbeTro.CalendarManager
@@ -7,6 +7,14 @@ namespace Talsalor.FenbeTro.CalendarManager
 	public class PublishedCalendarViewId : MarshalByRefObject, IDisposable
 	{
 		private unsafe CPublishedCalendarViewId* m_pPublishedCalendarViewId;
+
+		/// <summary>
+		/// Wraps a copy of the native id, so the wrapper owns what it frees.
+		/// </summary>
+		internal unsafe PublishedCalendarViewId(CPublishedCalendarViewId* pOther)
+		{
+			m_pPublishedCalendarViewId = CopyPublishedCalendarViewId((CPublishedCalendarViewId*)calloc(1, (uint)sizeof(CPublishedCalendarViewId)), pOther);
+		}
 
 		~PublishedCalendarViewId()
 		{

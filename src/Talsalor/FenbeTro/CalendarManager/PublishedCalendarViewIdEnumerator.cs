@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PersistentUtils;
 using CalendarMgr;
 
 namespace Talsalor.FenbeTro.CalendarManager
@@ -10,6 +9,35 @@ namespace Talsalor.FenbeTro.CalendarManager
 		private unsafe CPublishedCalendarViewIdEnumerator* m_pPublishedCalendarViewIdEnumerator;
 		private DateTime m_Version;
 		private UInt32 m_StartErrorCode;
+		private PublishedCalendarViewId m_Current;
+
+		/// <summary>
+		/// Advances to the next view id of the native enumeration.
+		/// </summary>
+		public virtual unsafe bool MoveNext()
+		{
+			CPublishedCalendarViewId* pId = Module1.NextPublishedViewId(m_pPublishedCalendarViewIdEnumerator);
+			if (pId == null)
+				return false;
+			m_Current = new PublishedCalendarViewId(pId);
+			return true;
+		}
+
+		/// <summary>Sets the enumerator to its initial position, which is before the first element in the collection.</summary>
+		public virtual unsafe void Reset()
+		{
+			Module1.RestartPublishedViewIds(m_pPublishedCalendarViewIdEnumerator);
+			m_Current = null;
+		}
+
+		/// <summary>Gets the current view id; null before the first MoveNext.</summary>
+		public virtual PublishedCalendarViewId Current
+		{
+			get
+			{
+				return m_Current;
+			}
+		}
 
 		object System.Collections.IEnumerator.Current
 		{
@@ -30,6 +58,17 @@ namespace Talsalor.FenbeTro.CalendarManager
 		internal unsafe CPublishedCalendarViewIdEnumerator* UnWrap()
 		{
 			return m_pPublishedCalendarViewIdEnumerator;
+		}
+
+		protected virtual unsafe void Dispose(bool p)
+		{
+			CPublishedCalendarViewIdEnumerator* pEnumerator = m_pPublishedCalendarViewIdEnumerator;
+			if (pEnumerator != null)
+			{
+				Module1.DestroyPublishedViewIdEnumerator(pEnumerator);
+				Module1.etc(pEnumerator);
+			}
+			m_pPublishedCalendarViewIdEnumerator = null;
 		}
 
 		public void Dispose()

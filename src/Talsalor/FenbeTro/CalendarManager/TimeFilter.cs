@@ -4,7 +4,6 @@ namespace Talsalor.FenbeTro.CalendarManager
 	using System.Runtime.InteropServices;
 	using System.Security.Principal;
 
-	using Talsalor.COMInterop;
 	using Talsalor.FenbeTro;
 	using Talsalor.FenbeTro.CalendarManager.iCalendar;
     #region Time Filter
@@ -26,7 +25,7 @@ namespace Talsalor.FenbeTro.CalendarManager
 			{
 				throw (new System.InvalidCastException("m_pFilter is not of type ::iCalendar::CTimeFilter*"));
 			}
-			return(bool)(_CalendarManager.IsFinite( p ));
+			return(bool)(Module1.IsFinite( p ));
 		}
 		internal unsafe global::iCalendar.CTimeFilter* UnWrap( )
 		{

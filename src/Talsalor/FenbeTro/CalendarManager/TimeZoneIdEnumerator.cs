@@ -32,6 +32,16 @@ namespace Talsalor.FenbeTro.CalendarManager
       m_Version = v2;
     }
     
+    protected virtual unsafe void Dispose(bool p)
+    {
+      CalendarMgr.CTimeZoneIdEnumerator* v1 = m_pTimeZoneIdEnumerator;
+      if (v1 != null)
+      {
+        Module1.DestroyTimeZoneEnumerator(v1, 1u);
+      }
+      m_pTimeZoneIdEnumerator = null;
+    }
+    
     public void Dispose()
     {
       Dispose(true);

@@ -12,6 +12,14 @@ namespace Talsalor.FenbeTro.CalendarManager
     
     private unsafe CalendarMgr.CTimeZoneRepository* m_pTimeZoneRepository;
     
+    /// <summary>
+    /// Creates an empty native repository; its time zone ids load on first enumeration.
+    /// </summary>
+    public unsafe TimeZoneRepository()
+    {
+      m_pTimeZoneRepository = (CalendarMgr.CTimeZoneRepository*)Module1.calloc(1, (uint)sizeof(CalendarMgr.CTimeZoneRepository));
+    }
+    
     private void DestroyInstance()
     {
       ReleaseNativeRepository();

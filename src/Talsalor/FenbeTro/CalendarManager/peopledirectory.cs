@@ -29,5 +29,13 @@ namespace Talsalor.FenbeTro.CalendarManager
         public Parameters()
         {
         }
+
+        /// <summary>
+        /// Reads the parameters of a native property.
+        /// </summary>
+        internal unsafe Parameters(DirectoryUtils.CParameters* p)
+        {
+            Module1.ReadParameters(p, this);
+        }
     }
 }

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using Talsalor.FenbeTro.MailUtil;
-using Talsalor.FenbeTro.SessionSupport;
 
 namespace Talsalor.FenbeTro.ContactManager
 {

@@ -3,6 +3,8 @@ using System.Runtime.CompilerServices;
 using Talsalor.FenbeTro.MailUtil;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using ATL;
+using CContactProperty = iCalendar.CContactProperty;
 
 namespace Talsalor.FenbeTro.ContactManager
 {
@@ -59,7 +61,7 @@ namespace Talsalor.FenbeTro.ContactManager
 		public unsafe ContactTel(CContactTel* telephone)
 		{
 			m_Type   = *((UInt32*)((Byte*)telephone + 4));
-			m_Number = new string(Module.ern((NativeChars*)((byte*)telephone + 8)));
+			m_Number = new string(Module1.ern((NativeChars*)((byte*)telephone + 8)));
 		}
 
 		/// <summary>
@@ -137,19 +139,20 @@ namespace Talsalor.FenbeTro.ContactManager
         #endregion
         
         /// <summary>
-        /// The seven text fields sit in 4-byte steps from offset 8 to 32, in the same order as the
-        /// fields below.
+        /// The seven text fields sit in 4-byte steps from offset 8 to 32, where the native record's
+        /// accessors put them: street, city, region, postcode, country, then its two further lines,
+        /// the post-office box and the extended address.
         /// </summary>
         public unsafe ContactAddr(CContactAddr* address)
         {
             m_Type				= *((UInt32*)((Byte*)address + 4));
-            m_PoBox				= new string(Module.eoj((NativeTimeZoneId*)((byte*)address + 8)));
-            m_ExtendedAddress	= new string(Module.eoj((NativeTimeZoneId*)((byte*)address + 12)));
-            m_Street			= new string(Module.eoj((NativeTimeZoneId*)((byte*)address + 16)));
-            m_Locality			= new string(Module.eoj((NativeTimeZoneId*)((byte*)address + 20)));
-            m_Region			= new string(Module.eoj((NativeTimeZoneId*)((byte*)address + 24)));
-            m_PostalCode		= new string(Module.eoj((NativeTimeZoneId*)((byte*)address + 28)));
-            m_CountryName		= new string(Module.eoj((NativeTimeZoneId*)((byte*)address + 32)));
+            m_PoBox				= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 28)));
+            m_ExtendedAddress	= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 32)));
+            m_Street			= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 8)));
+            m_Locality			= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 12)));
+            m_Region			= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 16)));
+            m_PostalCode		= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 20)));
+            m_CountryName		= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 24)));
         }
 
         public ContactAddr()
@@ -298,11 +301,11 @@ namespace Talsalor.FenbeTro.ContactManager
 		{
 			m_Type			= *((UInt32*)((Byte*)address + 4));
 			m_Address		= new MailAddress();
-            string t        = new string(Module.ern((NativeChars*)((byte*)address + 8)));
+            string t        = new string(Module1.ern((NativeChars*)((byte*)address + 8)));
            m_Address.Comment  = t;
-           string s         = new string(Module.ern((NativeChars*)((byte*)address + 12)));
+           string s         = new string(Module1.ern((NativeChars*)((byte*)address + 12)));
            m_Address.Name   = s;
-           string p         = new string(Module.ern((NativeChars*)((byte*)address + 16)));
+           string p         = new string(Module1.ern((NativeChars*)((byte*)address + 16)));
            m_Address.Domain = p;
 		}
 
@@ -376,7 +379,7 @@ namespace Talsalor.FenbeTro.ContactManager
 		public unsafe ContactIM(CContactIM* iMAddress)
 		{
 			m_Type		= *(UInt32*)((byte*)iMAddress + 4);
-			m_Address	= new string(Module.eoj((NativeTimeZoneId*)((byte*)iMAddress + 8)));
+			m_Address	= new string(Module1.eoj((NativeTimeZoneId*)((byte*)iMAddress + 8)));
 		}
 
 		public ContactIM()

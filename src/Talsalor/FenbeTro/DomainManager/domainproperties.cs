@@ -42,3 +42,12 @@ namespace Talsalor.FenbeTro.DomainManager
         public static CalendarProperties Calendaring = new CalendarProperties();
     }
 }
+
+namespace Talsalor.FenbeTro.DomainManager
+{
+    using System;
+
+    [Serializable] public class BannerProperties { }
+    [Serializable] public class NTMailboxProperties { }
+    [Serializable] public class DBMailboxProperties { }
+}

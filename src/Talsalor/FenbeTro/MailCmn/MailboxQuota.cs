@@ -1,7 +1,5 @@
 using Talsalor.FenbeTro.MailboxManager;
-using Talsalor.FenbeTro.MailRoute;
 using Talsalor.FenbeTro.MailUtil;
-using Talsalor.FenbeTro.SessionSupport;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -27,10 +25,10 @@ namespace Talsalor.FenbeTro.MailCmn
 
 		    // The native call reports success only by returning exactly 1; any other value is
 		    // taken as failure and the last error is checked.
-		    br = (bool)(1 == Module.ChangeMailboxSizeByHandle(tMailboxPtr, deltaMsgSizeBytes, deltaNoMsgs, unconditional ? 1 : 0));
+		    br = (bool)(1 == Module1.ChangeMailboxSizeByHandle(tMailboxPtr, deltaMsgSizeBytes, deltaNoMsgs, unconditional ? 1 : 0));
 		    if (!br)
 		    {
-			    t = Module.GetLastError();
+			    t = Module1.GetLastError();
 			    // Error 0x718 is treated as the expected quota refusal and gives false; every
 			    // other error code is raised as an exception.
 			    if (t != 0x718)

@@ -63,6 +63,39 @@ public partial class MailFolderEnumerator : IEnumerator<string>
         }
     }
 
+    /// <summary>
+    /// Starts the native enumeration on the first call; false once no more folders changed on or
+    /// after Version are left.
+    /// </summary>
+    public unsafe virtual bool MoveNext()
+    {
+        if (m_pEnumeration == null)
+        {
+            long version = m_Version.ToFileTimeUtc();
+            m_pEnumeration = Module1.StartFolderEnumeration(m_MailOwner.UnWrap(), (uint)m_Flags, *(_FILETIME*)&version);
+            if (m_pEnumeration == null)
+            {
+                throw new UnmanagedApiException("CMailFolderEnumeration::Start", Module1.GetLastError());
+            }
+        }
+
+        ATL.ValueBox name = default;
+        if (!Module1.GetNextFolder(m_pEnumeration, &name))
+        {
+            uint error = Module1.GetLastError();
+            if (error != 259)
+            {
+                throw new UnmanagedApiException("CMailFolderEnumeration::Next", error);
+            }
+
+            return false;
+        }
+
+        m_CurrentFolder = Module1.GetString(&name);
+        Module1.etf(&name);
+        return true;
+    }
+
     public unsafe virtual void Reset()
     {
         CMailFolderEnumeration* ptr = m_pEnumeration;
@@ -137,4 +170,8 @@ public partial class MailFolderEnumerator : IEnumerator<string>
         Dispose(p: true);
         GC.SuppressFinalize(this);
     }
+}
+
+public enum FolderEnumerationType
+{
 }

@@ -83,6 +83,58 @@ public partial class MailMessageEnumerator : IEnumerator<string>
         }
     }
 
+    /// <summary>
+    /// Locks the folder when asked and starts the native enumeration of the messages changed on
+    /// or after Version; Version then holds the folder's version. False with the last error set.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    private unsafe bool Start()
+    {
+        if (m_LockRequested)
+        {
+            if (!Module1.euc(m_MailFolder.UnWrap(), 0))
+            {
+                return false;
+            }
+
+            m_LockObtained = true;
+        }
+
+        long version = m_Version.ToFileTimeUtc();
+        if (!Module1.StartMessageEnumeration(m_MailFolder.UnWrap(), (uint)m_Flags, (_FILETIME*)&version))
+        {
+            return false;
+        }
+
+        m_Version = DateTime.FromFileTimeUtc(version);
+        m_EnumerationStarted = true;
+        return true;
+    }
+
+    public virtual unsafe bool MoveNext()
+    {
+        if (!m_EnumerationStarted && !Start())
+        {
+            throw new UnmanagedApiException("MailMessageEnumerator::Start", Module1.GetLastError());
+        }
+
+        ATL.ValueBox id = default;
+        if (!Module1.GetNextMessage(m_MailFolder.UnWrap(), &id))
+        {
+            uint error = Module1.GetLastError();
+            if (error != 259)
+            {
+                throw new UnmanagedApiException("MailMessageEnumerator::MoveNext", error);
+            }
+
+            return false;
+        }
+
+        m_CurrentMessage = Module1.GetString(&id);
+        Module1.etf(&id);
+        return true;
+    }
+
     public virtual void Reset()
     {
         // Reset only stops the enumeration. Current keeps its last value.
@@ -147,4 +199,8 @@ public partial class MailMessageEnumerator : IEnumerator<string>
         Dispose(p: true);
         GC.SuppressFinalize(this);
     }
+}
+
+public enum MessageEnumerationType
+{
 }

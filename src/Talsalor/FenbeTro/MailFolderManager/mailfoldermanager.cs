@@ -33,9 +33,28 @@ public partial class MailOwner : MarshalByRefObject, IDisposable
         Module1.eun(m_MailOwner);
     }
 
+    public unsafe MailOwner()
+    {
+        m_MailOwner = (CMailOwner*)Module1.calloc(1, (uint)sizeof(CMailOwner));
+    }
+
     public void Open(Talsalor.FenbeTro.MailServerManager.MailServer server, string mailName, string domain)
     {
         Open(server, mailName, domain, 0u);
+    }
+
+    public unsafe void Open(Talsalor.FenbeTro.MailServerManager.MailServer server, string mailName, string domain, uint flags)
+    {
+        bool flag;
+        fixed (byte* name = System.Text.Encoding.UTF8.GetBytes(mailName + "\0"), domainName = System.Text.Encoding.UTF8.GetBytes(domain + "\0"))
+        {
+            flag = Module1.OpenMailOwner(m_MailOwner, server.UnWrap(), (sbyte*)name, (sbyte*)domainName, flags);
+        }
+
+        if (!flag)
+        {
+            throw new UnmanagedApiException("CMailOwner::Open()", Module1.GetLastError());
+        }
     }
 
     public void Close()
@@ -82,6 +101,27 @@ public partial class MailFolder : IDisposable
 
     private bool m_Opened;
 
+    public unsafe MailFolder()
+    {
+        m_MailFolder = (CMailFolder*)Module1.calloc(1, (uint)sizeof(CMailFolder));
+    }
+
+    public unsafe void Open(MailOwner owner, string folderName)
+    {
+        bool flag;
+        fixed (byte* name = System.Text.Encoding.UTF8.GetBytes(folderName + "\0"))
+        {
+            flag = Module1.OpenMailFolder(m_MailFolder, owner.UnWrap(), (sbyte*)name);
+        }
+
+        if (!flag)
+        {
+            throw new UnmanagedApiException("CMailFolder::Open()", Module1.GetLastError());
+        }
+
+        m_Opened = true;
+    }
+
     public unsafe void Reset()
     {
         Module1.eum(m_MailFolder);
@@ -110,6 +150,34 @@ public partial class MailFolder : IDisposable
         Unlock(ref date);
     }
 
+    /// <summary>
+    /// Locks the folder and gives its version.
+    /// </summary>
+    public unsafe void Lock(ref DateTime version)
+    {
+        if (!Module1.euc(m_MailFolder, 0))
+        {
+            throw new UnmanagedApiException("CMailFolder::Lock", Module1.GetLastError());
+        }
+
+        _FILETIME folderVersion = Module1.GetMailFolderVersion(m_MailFolder);
+        version = DateTime.FromFileTimeUtc(*(long*)&folderVersion);
+    }
+
+    /// <summary>
+    /// Unlocks the folder and gives its version.
+    /// </summary>
+    public unsafe void Unlock(ref DateTime version)
+    {
+        if (!Module1.eub(m_MailFolder, 0))
+        {
+            throw new UnmanagedApiException("CMailFolder::Unlock", Module1.GetLastError());
+        }
+
+        _FILETIME folderVersion = Module1.GetMailFolderVersion(m_MailFolder);
+        version = DateTime.FromFileTimeUtc(*(long*)&folderVersion);
+    }
+
     public unsafe void RemoveMessage(uint uid)
     {
         if (!m_Opened)
@@ -132,6 +200,27 @@ public partial class MailFolder : IDisposable
         Expunge(0u, uint.MaxValue, (List<uint>)null);
     }
 
+    /// <summary>
+    /// Deletes the removed messages whose uid lies in the range, and adds their uids to the list
+    /// when one is given.
+    /// </summary>
+    public unsafe void Expunge(uint firstUid, uint lastUid, List<uint> expunged)
+    {
+        uint count;
+        uint* uids = Module1.ExpungeMailFolder(m_MailFolder, firstUid, lastUid, &count);
+        if (uids == null)
+        {
+            throw new UnmanagedApiException("CMailFolder::Expunge", Module1.GetLastError());
+        }
+
+        for (uint i = 0; i < count; i++)
+        {
+            expunged?.Add(uids[i]);
+        }
+
+        Module1.free(uids);
+    }
+
     public unsafe void Empty()
     {
         Module1.euc(m_MailFolder, 0);
@@ -148,6 +237,19 @@ public partial class MailFolder : IDisposable
     internal unsafe CMailFolder* UnWrap()
     {
         return m_MailFolder;
+    }
+
+    protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool p)
+    {
+        CMailFolder* ptr = m_MailFolder;
+        if (ptr != (CMailFolder*)0)
+        {
+            Module1.eum(ptr);
+            Module1.etc(ptr);
+            m_MailFolder = null;
+        }
+
+        m_Opened = false;
     }
 
     public void Dispose()

@@ -11,8 +11,7 @@ namespace Talsalor.FenbeTro.MailServerManager
 
 		private bool m_Opened = false;
 
-		[DllImport("kernel32.dll")]
-		private static extern uint GetLastError();
+		private static uint GetLastError() => Module1.GetLastError();
 
 		#endregion
 
@@ -45,6 +44,14 @@ namespace Talsalor.FenbeTro.MailServerManager
 		#endregion
 
 		#region Constructors / Destructor
+
+		/// <summary>
+		/// Creates the underlying mail server, not yet open
+		/// </summary>
+		public unsafe MailServer()
+		{
+			m_MailServer = (CMailServer*)Module1.calloc(1, (uint)sizeof(CMailServer));
+		}
 
 		/// <summary>
 		/// Resets the underlying mail server and marks it as not open
@@ -225,4 +232,10 @@ namespace Talsalor.FenbeTro.MailServerManager
 		#endregion
 
 	}
+}
+
+namespace Talsalor.FenbeTro.MailServerManager
+{
+	[Serializable]
+	public class MailServerProperties { }
 }

@@ -22,7 +22,7 @@ namespace Talsalor.FenbeTro.MailUtil
                 {
                     byte ch = bytes[index];
 
-                    if (Base64Filer.DecodeBase64Char(ch) >= 0 || ch == '=')
+                    if (Module1.DecodeBase64Char(ch) >= 0 || ch == '=')
                     {
                         m_UnusedBytes[m_UnusedIndex++] = ch;
                     }
@@ -51,7 +51,7 @@ namespace Talsalor.FenbeTro.MailUtil
             int       numDecodeable;
 
             // Decode as many bytes as we can.		
-            int ch1 = Base64Filer.DecodeBase64Char(m_UnusedBytes[0]);
+            int ch1 = Module1.DecodeBase64Char(m_UnusedBytes[0]);
             // A pad in the first two positions means no byte can be produced, so the block is
             // discarded.
             if (ch1 < 0)
@@ -60,7 +60,7 @@ namespace Talsalor.FenbeTro.MailUtil
                 return 0;
             }
 
-            int ch2 = Base64Filer.DecodeBase64Char(m_UnusedBytes[1]);
+            int ch2 = Module1.DecodeBase64Char(m_UnusedBytes[1]);
             if (ch2 < 0)
             {
                 m_UnusedIndex = 0;
@@ -71,7 +71,7 @@ namespace Talsalor.FenbeTro.MailUtil
             bytes[index++] = (byte)((ch2 >> 4) | (ch1 << 2));
             numDecodeable = 1;
 
-            int ch3 = Base64Filer.DecodeBase64Char(m_UnusedBytes[2]);
+            int ch3 = Module1.DecodeBase64Char(m_UnusedBytes[2]);
             if (ch3 < 0) 
             {
                 // Finished, we can't decode any more
@@ -82,7 +82,7 @@ namespace Talsalor.FenbeTro.MailUtil
             bytes[index++] = (byte)((ch3 >> 2) | (ch2 << 4));
             numDecodeable = 2;
 				
-            int ch4 = Base64Filer.DecodeBase64Char(m_UnusedBytes[3]);
+            int ch4 = Module1.DecodeBase64Char(m_UnusedBytes[3]);
             if (ch4 < 0)
             {
                 // Finished, we can't decode any more
@@ -117,7 +117,7 @@ namespace Talsalor.FenbeTro.MailUtil
 			
             for (int current = index; current <= last; ++ current)
             {
-                if (Base64Filer.DecodeBase64Char(bytes[current]) >= 0)
+                if (Module1.DecodeBase64Char(bytes[current]) >= 0)
                 {
                     ++numEncodeable;
                 }

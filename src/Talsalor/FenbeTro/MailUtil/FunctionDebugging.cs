@@ -29,6 +29,18 @@ public partial class FunctionDebugging : IDisposable
         return SetEventCaptureRules(string.Empty);
     }
 
+    /// <summary>
+    /// Sets the server's event capture rules; an empty string turns capture off.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    public static unsafe bool SetEventCaptureRules(string rules)
+    {
+        fixed (byte* p = System.Text.Encoding.UTF8.GetBytes(rules + "\0"))
+        {
+            return Module1.SetEventCaptureRules((sbyte*)p);
+        }
+    }
+
     protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool p)
     {
         if (p)

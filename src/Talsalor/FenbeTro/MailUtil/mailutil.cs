@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using ATL;
 namespace Talsalor.FenbeTro.MailUtil;
 
 /// <summary>
@@ -13,6 +14,11 @@ public class MailAddress : IDisposable
     internal unsafe MailAddress(CRfc822Address* pAddress)
     {
         m_Address = pAddress;
+    }
+
+    public unsafe MailAddress()
+    {
+        m_Address = Module1.ctor((CRfc822Address*)Module1.malloc(36));
     }
 
     public unsafe bool HasComment
@@ -74,6 +80,13 @@ public class MailAddress : IDisposable
             var text = new string(Module1.euk(m_Address));
             return text;
         }
+        set
+        {
+            fixed (char* text = value)
+            {
+                Module1.SetAddressPart(m_Address, 4, text);
+            }
+        }
     }
 
     public unsafe string Domain
@@ -83,6 +96,13 @@ public class MailAddress : IDisposable
             var text = new string(Module1.euj(m_Address));
             return text;
         }
+        set
+        {
+            fixed (char* text = value)
+            {
+                Module1.SetAddressPart(m_Address, 8, text);
+            }
+        }
     }
 
     public unsafe string Comment
@@ -91,6 +111,13 @@ public class MailAddress : IDisposable
         {
             var text = new string(Module1.eui(m_Address));
             return text;
+        }
+        set
+        {
+            fixed (char* text = value)
+            {
+                Module1.SetAddressPart(m_Address, 0, text);
+            }
         }
     }
 
@@ -158,6 +185,7 @@ public class MailAddress : IDisposable
                 CRfc822Address* pAddress = ptr;
                 Module1.cqe(pAddress);
                 Module1.etc(pAddress);
+                m_Address = null;
             }
             return;
         }
@@ -172,6 +200,7 @@ public class MailAddress : IDisposable
             CRfc822Address* pAddress = ptr;
             Module1.cqe(pAddress);
             Module1.etc(pAddress);
+            m_Address = null;
         }
     }
 
@@ -204,6 +233,15 @@ public partial class MailHeader : IDisposable
     internal unsafe CMailHeader* UnWrap()
     {
         return m_pMailHeader;
+    }
+
+    protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool p)
+    {
+        if (m_pMailHeader != (CMailHeader*)0)
+        {
+            Module1.DestroyMailHeader(m_pMailHeader, 1);
+            m_pMailHeader = null;
+        }
     }
 
     public void Dispose()

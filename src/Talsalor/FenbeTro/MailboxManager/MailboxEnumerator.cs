@@ -16,6 +16,24 @@ namespace Talsalor.FenbeTro.MailboxManager
             this.m_Mailbox = pMailbox;
         }
 
+        public unsafe Mailbox()
+        {
+            this.m_Mailbox = (CMailbox*)Module1.calloc(1, (uint)sizeof(CMailbox));
+        }
+
+        public unsafe void Open(MailServerManager.MailServer server, string mailboxName, string domainName)
+        {
+            bool opened;
+            fixed (byte* mailbox = System.Text.Encoding.UTF8.GetBytes(mailboxName + "\0"), domain = System.Text.Encoding.UTF8.GetBytes(domainName + "\0"))
+            {
+                opened = Module1.CMailboxOpen(this.m_Mailbox, server.UnWrap(), (sbyte*)mailbox, (sbyte*)domain);
+            }
+            if (!opened)
+            {
+                throw new UnmanagedApiException("CMailbox::Open", Module1.GetLastError());
+            }
+        }
+
         ~Mailbox()
         {
            Dispose(false);
@@ -33,15 +51,15 @@ namespace Talsalor.FenbeTro.MailboxManager
             CMailbox* pMailbox = this.m_Mailbox;
             if (pMailbox != null)
             {
-                NativeMethods.CMailboxDestructor(pMailbox);
-                NativeMethods.OperatorDelete((void*)pMailbox);
+                Module1.CMailboxDestructor(pMailbox);
+                Module1.operatorDelete((void*)pMailbox);
                 this.m_Mailbox = null;
             }
         }
 
         public unsafe void Reset()
         {
-            NativeMethods.CMailboxReset(this.m_Mailbox);
+            Module1.CMailboxReset(this.m_Mailbox);
         }
 
         /// <summary>
@@ -70,15 +88,15 @@ namespace Talsalor.FenbeTro.MailboxManager
             }
             // A false return from the native setter is raised with the thread's last native error
             // code.
-            if (!NativeMethods.CMailboxSetUInt(this.m_Mailbox, propertyName.m_PropertyName, value))
+            if (!Module1.CMailboxSetUInt(this.m_Mailbox, propertyName.m_PropertyName, value))
             {
-                throw new UnmanagedApiException("CMailbox::SetProperty", NativeMethods.GetLastError());
+                throw new UnmanagedApiException("CMailbox::SetProperty", Module1.GetLastError());
             }
         }
 
         internal unsafe IntPtr GetHandle()
         {
-            return (IntPtr)((void*)NativeMethods.CMailboxGetMsg(this.m_Mailbox));
+            return (IntPtr)((void*)Module1.CMailboxGetMsg(this.m_Mailbox));
         }
 
         internal unsafe CMailbox* UnWrap()
@@ -94,7 +112,7 @@ namespace Talsalor.FenbeTro.MailboxManager
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return (((IntPtr)((void*)NativeMethods.CMailboxGetMsg(this.m_Mailbox))) != IntPtr.Zero);
+                return (((IntPtr)((void*)Module1.CMailboxGetMsg(this.m_Mailbox))) != IntPtr.Zero);
             }
         }
 
@@ -163,6 +181,39 @@ namespace Talsalor.FenbeTro.MailServerManager
             this.Stop();
         }
 
+        /// <summary>
+        /// Starts the native enumeration on the first call; false once the domain has no more
+        /// mailboxes.
+        /// </summary>
+        public virtual unsafe bool MoveNext()
+        {
+            if (!this.m_EnumerationStarted)
+            {
+                fixed (byte* domain = System.Text.Encoding.UTF8.GetBytes(this.m_DomainName + "\0"))
+                {
+                    this.m_hEnum = Module1.StartMailboxEnumeration(this.m_MailServer, (sbyte*)domain);
+                }
+                if (this.m_hEnum == null)
+                {
+                    throw new UnmanagedApiException("MlbxMgr::StartMailboxEnumeration", Module1.GetLastError());
+                }
+                this.m_EnumerationStarted = true;
+            }
+            ATL.ValueBox name = default(ATL.ValueBox);
+            if (!Module1.GetNextMailbox(this.m_hEnum, &name))
+            {
+                uint error = Module1.GetLastError();
+                if (error != 259)
+                {
+                    throw new UnmanagedApiException("MlbxMgr::GetNextMailbox", error);
+                }
+                return false;
+            }
+            this.m_CurrentMailbox = Module1.GetString(&name);
+            Module1.etf(&name);
+            return true;
+        }
+
         public virtual string Current
         {
             get
@@ -188,9 +239,9 @@ namespace Talsalor.FenbeTro.MailServerManager
         {
             if (this.m_EnumerationStarted)
             {
-                if (NativeMethods.CloseMailboxEnumeration(this.m_hEnum) == 0)
+                if (Module1.CloseMailboxEnumeration(this.m_hEnum) == 0)
                 {
-                    throw new UnmanagedApiException("MlbxMgr::StopMailboxEnumeration", NativeMethods.GetLastError());
+                    throw new UnmanagedApiException("MlbxMgr::StopMailboxEnumeration", Module1.GetLastError());
                 }
                 // Clearing the handle and flag makes repeated Stop calls from Reset, Dispose and
                 // the finalizer harmless.

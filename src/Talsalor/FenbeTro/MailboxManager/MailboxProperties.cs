@@ -31,3 +31,30 @@ namespace Talsalor.FenbeTro.MailboxManager
         public static CalendarProperties Calendar = new CalendarProperties();
     }
 }
+
+namespace Talsalor.FenbeTro
+{
+    using System;
+
+    // The property families that mailboxes and domains share.
+    [Serializable] public class DefaultProperties { }
+    [Serializable] public class StatisticsProperties { }
+    [Serializable] public class QuotaProperties { }
+    [Serializable] public class AntiVirusProperties { }
+    [Serializable] public class AntiSpamProperties { }
+    [Serializable] public class FilteringProperties { }
+    [Serializable] public class CalendarProperties { }
+}
+
+namespace Talsalor.FenbeTro.MailboxManager
+{
+    using System;
+
+    [Serializable] public class DirectoryProperties { }
+    [Serializable] public class WirelessProperties { }
+    [Serializable] public class ExternalPopProperties { }
+    [Serializable] public class PersonalityProperties { }
+    [Serializable] public class AutoReplyProperties { }
+    [Serializable] public class PermissionsProperties { }
+    [Serializable] public class Personalization { }
+}

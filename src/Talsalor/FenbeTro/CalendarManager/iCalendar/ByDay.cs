@@ -7,6 +7,11 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 	{
 		private unsafe CRecurrence.CByDay* m_piCalendarByDay;
 
+		internal unsafe ByDay(CRecurrence.CByDay* pByDay)
+		{
+			m_piCalendarByDay = pByDay;
+		}
+
 		~ByDay()
 		{
 			Dispose(false);

@@ -15,7 +15,7 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 				{
 					__POSITION* pos = Temp;
 					// The first field of each node is its next link.
-					Temp = *(__POSITION**)pos;
+					Temp = (__POSITION*)*(int*)pos;
 					// Each ByDay wraps memory inside the node; it is not a copy.
 					ByDay byDay = new ByDay((CRecurrence.CByDay*)(((byte*)pos) + 8));
 					this.Add(byDay);

@@ -32,8 +32,8 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 		/// </summary>
 		public TimeStampProperty DtStamp
 		{
-			// Single-valued setters all go through SetProperty(Property). They are write-only,
-			// with no getter to read a value back.
+			// Single-valued setters all go through SetProperty(Property). Only DtStart has a
+			// getter to read a value back.
 			set
 			{
 				SetProperty((Property) value);
@@ -41,10 +41,14 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 		}
 		
 		/// <summary>
-		/// Sets a value indicating the dat/time this calendar event takes place.
+		/// Gets or sets a value indicating the dat/time this calendar event takes place.
 		/// </summary>
 		public StartTimeProperty DtStart
 		{
+			get
+			{
+				return GetDtStart();
+			}
 			set
 			{
 				SetProperty((Property) value);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using iCalendar;
-using PersistentUtils;
 
 namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 {

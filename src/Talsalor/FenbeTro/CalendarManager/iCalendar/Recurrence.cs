@@ -11,6 +11,11 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 	{
 		private unsafe CRecurrence* m_piCalendarRecurrence;
 
+		internal unsafe Recurrence(CRecurrence* pRecurrence)
+		{
+			m_piCalendarRecurrence = pRecurrence;
+		}
+
 		~Recurrence()
 		{
 			Dispose(false);

@@ -1,6 +1,6 @@
 using System;
 using iCalendar;
-using static iCalendar.NativeMethods;
+using static Module1;
 
 namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 {

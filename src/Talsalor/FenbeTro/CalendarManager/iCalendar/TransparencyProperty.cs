@@ -410,17 +410,17 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 				// Reads through the native pointer with no null check; the three zone flags below
 				// come from separate native calls, so nothing here keeps them consistent with one
 				// another.
-				return ModuleX.getDatePropertyIsUtc(this.m_pDateTimeProperty);
+				return Module1.getDatePropertyIsUtc(this.m_pDateTimeProperty);
 			}
 		}
 		public unsafe bool isLocalTime {
 			get {
-				return ModuleX.getDatePropertyIsLocal(this.m_pDateTimeProperty);
+				return Module1.getDatePropertyIsLocal(this.m_pDateTimeProperty);
 			}
 		}
 		public unsafe bool isFloating {
 			get {
-				return ModuleX.getDatePropertyIsFloating(this.m_pDateTimeProperty);
+				return Module1.getDatePropertyIsFloating(this.m_pDateTimeProperty);
 			}
 		}
 
@@ -541,7 +541,7 @@ namespace Talsalor.FenbeTro.CalendarManager
 			// Copies the native id into a managed string at construction, so later changes to the
 			// native id are not seen here; the pointer is reinterpreted as another native type
 			// before the copy is made.
-			this.m_Id = new string(ModuleX.getAsciiCalendarId((ATL.NativeTimeZoneId*)calendarId));
+			this.m_Id = new string(Module1.getAsciiCalendarId((ATL.NativeTimeZoneId*)calendarId));
 		}
 		public CalendarId(string calendarId)
 		{

@@ -5,8 +5,6 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 	using System.Reflection;
 	using System.Runtime.InteropServices;
 
-	using Talsalor.COMInterop;
-
 	#region DateOrDateTime Property
 	public partial class DateOrDateTimeProperty : Property
 	{
@@ -113,6 +111,10 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 		internal unsafe StartTimeProperty( )
 		{
 			m_pStartTimeProperty = null;
+		}
+		internal unsafe StartTimeProperty( global::iCalendar.CStartTimeProperty* pStartTimeProperty ) : base( (global::iCalendar.CDateOrDateTimeProperty*)pStartTimeProperty )
+		{
+			m_pStartTimeProperty = pStartTimeProperty;
 		}
 		internal new unsafe global::iCalendar.CStartTimeProperty* UnWrap( )
 		{
