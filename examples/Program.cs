@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Text;
+using Talsalor.FenbeTro;
 using Talsalor.FenbeTro.MailFolderManager;
 using Talsalor.FenbeTro.MailServerManager;
 using Talsalor.FenbeTro.MailUtil;
@@ -19,6 +20,7 @@ class Program
         File.WriteAllText(Path.Combine(inbox, "2.eml"), "Subject: Notes\r\nContent-Transfer-Encoding: base64\r\n\r\n"
             + Convert.ToBase64String(Encoding.UTF8.GetBytes("Lunch at noon, in the garden.")) + "\r\n");
         Environment.SetEnvironmentVariable("MAIL_STORE", store);
+        Managers.Init();
 
         using (var server = new MailServer())
         {
@@ -54,6 +56,7 @@ class Program
                 Console.WriteLine("body: " + Encoding.UTF8.GetString(text.ToArray()));
             }
         }
+        Managers.Term();
         Directory.Delete(store, true);
     }
 }

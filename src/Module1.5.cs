@@ -35,7 +35,7 @@ internal partial class Module1
 	}
 	internal static unsafe __POSITION* GetHeadPosition(NodeList* p)
 	{
-		return *(__POSITION**)((byte*)p + 4);
+		return (__POSITION*)*(int*)((byte*)p + 4);
 	}
 	internal static unsafe CalendarMgr.CEventId* GetNextEventId(NodeList* p, __POSITION** rPosition)
 	{
@@ -357,7 +357,7 @@ internal partial class Module1
 	}
 	internal static unsafe __POSITION* GetFirstPropertyInfoPosition(EventPropertyInfoList* p)
 	{
-		return *(__POSITION**)((byte*)p + 4);
+		return (__POSITION*)*(int*)((byte*)p + 4);
 	}
 	internal static unsafe CEventPropertyInfo* GetNextPropertyInfo(EventPropertyInfoList* p, __POSITION** rPosition)
 	{
@@ -368,7 +368,7 @@ internal partial class Module1
 	}
 	internal static unsafe void ClearPropertyInfos(EventPropertyInfoList* p)
 	{
-		for (EventPropertyInfoList.CNode* ptr = *(EventPropertyInfoList.CNode**)((byte*)p + 4); ptr != null; ptr = *(EventPropertyInfoList.CNode**)ptr)
+		for (EventPropertyInfoList.CNode* ptr = (EventPropertyInfoList.CNode*)*(int*)((byte*)p + 4); ptr != null; ptr = (EventPropertyInfoList.CNode*)*(int*)ptr)
 		{
 			CEventPropertyInfo* t = (CEventPropertyInfo*)((byte*)ptr + 8);
 			etf((ATL.ValueBox*)((byte*)t + 4));
@@ -377,7 +377,7 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq(*(void**)((byte*)p + 20));
+		eqq((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void SerializePropertyInfos(CArchive* ar, CEventPropertyInfo* pElements, int nCount)
@@ -641,12 +641,12 @@ internal partial class Module1
 	internal static unsafe void ClearPropertyInfoSortedList(PropertyInfoSortedList* p)
 	{
 		*(int*)((byte*)p + 28) = 0;
-		NativeBlock.CNode* ptr = *(NativeBlock.CNode**)((byte*)p + 4);
+		NativeBlock.CNode* ptr = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
 		if (ptr != null)
 		{
 			do
 			{
-				ptr = *(NativeBlock.CNode**)ptr;
+				ptr = (NativeBlock.CNode*)*(int*)ptr;
 			}
 			while (ptr != null);
 		}
@@ -654,18 +654,18 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq(*(void**)((byte*)p + 20));
+		eqq((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void ClearValueList(ValueList* p)
 	{
 		*(int*)((byte*)p + 28) = 0;
-		ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)((byte*)p + 4);
+		ValueRecordList.CNode* ptr = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
 		if (ptr != null)
 		{
 			do
 			{
-				ptr = *(ValueRecordList.CNode**)ptr;
+				ptr = (ValueRecordList.CNode*)*(int*)ptr;
 			}
 			while (ptr != null);
 		}
@@ -673,18 +673,18 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq(*(void**)((byte*)p + 20));
+		eqq((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void ClearComponentList(ComponentList* p)
 	{
 		*(int*)((byte*)p + 28) = 0;
-		PointerNodeChain.CNode* ptr = *(PointerNodeChain.CNode**)((byte*)p + 4);
+		PointerNodeChain.CNode* ptr = (PointerNodeChain.CNode*)*(int*)((byte*)p + 4);
 		if (ptr != null)
 		{
 			do
 			{
-				ptr = *(PointerNodeChain.CNode**)ptr;
+				ptr = (PointerNodeChain.CNode*)*(int*)ptr;
 			}
 			while (ptr != null);
 		}
@@ -692,18 +692,18 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq(*(void**)((byte*)p + 20));
+		eqq((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void ClearParameterList(ParameterList* p)
 	{
 		*(int*)((byte*)p + 28) = 0;
-		ParameterRecordList.CNode* ptr = *(ParameterRecordList.CNode**)((byte*)p + 4);
+		ParameterRecordList.CNode* ptr = (ParameterRecordList.CNode*)*(int*)((byte*)p + 4);
 		if (ptr != null)
 		{
 			do
 			{
-				ptr = *(ParameterRecordList.CNode**)ptr;
+				ptr = (ParameterRecordList.CNode*)*(int*)ptr;
 			}
 			while (ptr != null);
 		}
@@ -711,7 +711,7 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq(*(void**)((byte*)p + 20));
+		eqq((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void* DisposePropertyInfoSortedList(PropertyInfoSortedList* p, uint s)
@@ -803,28 +803,28 @@ internal partial class Module1
 	{
 		// The head must not be null: on an empty list this adds 8 to a null head and returns an
 		// address that cannot be used.
-		return (ComparableUInt*)(*(byte**)((byte*)p + 4) + 8);
+		return (ComparableUInt*)((byte*)*(int*)((byte*)p + 4) + 8);
 	}
 	internal static unsafe ComparableUInt* GetFirstPropertyInfoAddress(NativeBlock* p)
 	{
-		return (ComparableUInt*)(*(byte**)((byte*)p + 4) + 8);
+		return (ComparableUInt*)((byte*)*(int*)((byte*)p + 4) + 8);
 	}
 	internal static unsafe ComparableUInt* GetLastPropertyInfoPointer(NativeBlock* p)
 	{
-		return (ComparableUInt*)(*(byte**)((byte*)p + 8) + 8);
+		return (ComparableUInt*)((byte*)*(int*)((byte*)p + 8) + 8);
 	}
 	internal static unsafe ComparableUInt* GetLastPropertyInfoAddress(NativeBlock* p)
 	{
-		return (ComparableUInt*)(*(byte**)((byte*)p + 8) + 8);
+		return (ComparableUInt*)((byte*)*(int*)((byte*)p + 8) + 8);
 	}
 	internal static unsafe void ClearPropertyInfoList(NativeBlock* p)
 	{
-		NativeBlock.CNode* ptr = *(NativeBlock.CNode**)((byte*)p + 4);
+		NativeBlock.CNode* ptr = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
 		if (ptr != null)
 		{
 			do
 			{
-				ptr = *(NativeBlock.CNode**)ptr;
+				ptr = (NativeBlock.CNode*)*(int*)ptr;
 			}
 			while (ptr != null);
 		}
@@ -832,16 +832,16 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq(*(void**)((byte*)p + 20));
+		eqq((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe __POSITION* GetHeadPropertyInfoPosition(NativeBlock* p)
 	{
-		return *(__POSITION**)((byte*)p + 4);
+		return (__POSITION*)*(int*)((byte*)p + 4);
 	}
 	internal static unsafe __POSITION* GetTailPropertyInfoPosition(NativeBlock* p)
 	{
-		return *(__POSITION**)((byte*)p + 8);
+		return (__POSITION*)*(int*)((byte*)p + 8);
 	}
 	internal static unsafe ComparableUInt* GetNextPropertyInfoItem(NativeBlock* p, __POSITION** rPosition)
 	{
@@ -886,13 +886,13 @@ internal partial class Module1
 		// after startAfter, so that node itself is never matched.
 		if ((IntPtr)startAfter == IntPtr.Zero)
 		{
-			ptr = *(NativeBlock.CNode**)((byte*)p + 4);
+			ptr = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
 		}
 		else
 		{
-			ptr = *(NativeBlock.CNode**)startAfter;
+			ptr = (NativeBlock.CNode*)*(int*)startAfter;
 		}
-		for (; ptr != null; ptr = *(NativeBlock.CNode**)ptr)
+		for (; ptr != null; ptr = (NativeBlock.CNode*)*(int*)ptr)
 		{
 			ComparableUInt* ptr2 = (ComparableUInt*)((byte*)ptr + 8);
 			// A null element or search value throws an invalid-argument exception. Elements match
@@ -916,13 +916,13 @@ internal partial class Module1
 		// which costs one step per index.
 		if (nIndex < *(int*)((byte*)p + 12) && nIndex >= 0)
 		{
-			NativeBlock.CNode* ptr = *(NativeBlock.CNode**)((byte*)p + 4);
+			NativeBlock.CNode* ptr = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
 			if (nIndex != 0)
 			{
 				do
 				{
 					nIndex--;
-					ptr = *(NativeBlock.CNode**)ptr;
+					ptr = (NativeBlock.CNode*)*(int*)ptr;
 				}
 				while (nIndex != 0);
 			}
@@ -933,19 +933,19 @@ internal partial class Module1
 	internal static unsafe void FreePropertyInfoNode(NativeBlock* p, NativeBlock.CNode* s)
 	{
 		*(int*)s = *(int*)((byte*)p + 16);
-		*(NativeBlock.CNode**)((byte*)p + 16) = s;
+		*(int*)((byte*)p + 16) = (int)s;
 		int num = *(int*)((byte*)p + 12) - 1;
 		*(int*)((byte*)p + 12) = num;
 		// When the last element is gone, the whole list is reset and its block chain freed, so
 		// memory does not stay held by an empty list.
 		if (num == 0)
 		{
-			NativeBlock.CNode* ptr = *(NativeBlock.CNode**)((byte*)p + 4);
+			NativeBlock.CNode* ptr = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
 			if (ptr != null)
 			{
 				do
 				{
-					ptr = *(NativeBlock.CNode**)ptr;
+					ptr = (NativeBlock.CNode*)*(int*)ptr;
 				}
 				while (ptr != null);
 			}
@@ -953,7 +953,7 @@ internal partial class Module1
 			*(int*)((byte*)p + 16) = 0;
 			*(int*)((byte*)p + 8) = 0;
 			*(int*)((byte*)p + 4) = 0;
-			eqq(*(void**)((byte*)p + 20));
+			eqq((void*)*(int*)((byte*)p + 20));
 			*(int*)((byte*)p + 20) = 0;
 		}
 	}
@@ -977,28 +977,28 @@ internal partial class Module1
 	}
 	internal static unsafe ComparableWord* GetFirstValueRecordPointer(ValueRecordList* p)
 	{
-		return (ComparableWord*)(*(byte**)((byte*)p + 4) + 8);
+		return (ComparableWord*)((byte*)*(int*)((byte*)p + 4) + 8);
 	}
 	internal static unsafe ComparableWord* GetFirstValueRecordAddress(ValueRecordList* p)
 	{
-		return (ComparableWord*)(*(byte**)((byte*)p + 4) + 8);
+		return (ComparableWord*)((byte*)*(int*)((byte*)p + 4) + 8);
 	}
 	internal static unsafe ComparableWord* GetLastValueRecordPointer(ValueRecordList* p)
 	{
-		return (ComparableWord*)(*(byte**)((byte*)p + 8) + 8);
+		return (ComparableWord*)((byte*)*(int*)((byte*)p + 8) + 8);
 	}
 	internal static unsafe ComparableWord* GetLastValueRecordAddress(ValueRecordList* p)
 	{
-		return (ComparableWord*)(*(byte**)((byte*)p + 8) + 8);
+		return (ComparableWord*)((byte*)*(int*)((byte*)p + 8) + 8);
 	}
 	internal static unsafe void ClearValueRecordList(ValueRecordList* p)
 	{
-		ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)((byte*)p + 4);
+		ValueRecordList.CNode* ptr = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
 		if (ptr != null)
 		{
 			do
 			{
-				ptr = *(ValueRecordList.CNode**)ptr;
+				ptr = (ValueRecordList.CNode*)*(int*)ptr;
 			}
 			while (ptr != null);
 		}
@@ -1006,16 +1006,16 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq(*(void**)((byte*)p + 20));
+		eqq((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe __POSITION* GetHeadValueRecordPosition(ValueRecordList* p)
 	{
-		return *(__POSITION**)((byte*)p + 4);
+		return (__POSITION*)*(int*)((byte*)p + 4);
 	}
 	internal static unsafe __POSITION* GetTailValueRecordPosition(ValueRecordList* p)
 	{
-		return *(__POSITION**)((byte*)p + 8);
+		return (__POSITION*)*(int*)((byte*)p + 8);
 	}
 	internal static unsafe ComparableWord* GetNextValueRecordItem(ValueRecordList* p, __POSITION** rPosition)
 	{
@@ -1058,13 +1058,13 @@ internal partial class Module1
 		ValueRecordList.CNode* ptr;
 		if ((IntPtr)startAfter == IntPtr.Zero)
 		{
-			ptr = *(ValueRecordList.CNode**)((byte*)p + 4);
+			ptr = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
 		}
 		else
 		{
-			ptr = *(ValueRecordList.CNode**)startAfter;
+			ptr = (ValueRecordList.CNode*)*(int*)startAfter;
 		}
-		for (; ptr != null; ptr = *(ValueRecordList.CNode**)ptr)
+		for (; ptr != null; ptr = (ValueRecordList.CNode*)*(int*)ptr)
 		{
 			ComparableWord* ptr2 = (ComparableWord*)((byte*)ptr + 8);
 			if (ptr2 == null || searchValue == null)
@@ -1083,13 +1083,13 @@ internal partial class Module1
 	{
 		if (nIndex < *(int*)((byte*)p + 12) && nIndex >= 0)
 		{
-			ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)((byte*)p + 4);
+			ValueRecordList.CNode* ptr = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
 			if (nIndex != 0)
 			{
 				do
 				{
 					nIndex--;
-					ptr = *(ValueRecordList.CNode**)ptr;
+					ptr = (ValueRecordList.CNode*)*(int*)ptr;
 				}
 				while (nIndex != 0);
 			}
@@ -1100,17 +1100,17 @@ internal partial class Module1
 	internal static unsafe void FreeValueRecordNode(ValueRecordList* p, ValueRecordList.CNode* s)
 	{
 		*(int*)s = *(int*)((byte*)p + 16);
-		*(ValueRecordList.CNode**)((byte*)p + 16) = s;
+		*(int*)((byte*)p + 16) = (int)s;
 		int num = *(int*)((byte*)p + 12) - 1;
 		*(int*)((byte*)p + 12) = num;
 		if (num == 0)
 		{
-			ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)((byte*)p + 4);
+			ValueRecordList.CNode* ptr = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
 			if (ptr != null)
 			{
 				do
 				{
-					ptr = *(ValueRecordList.CNode**)ptr;
+					ptr = (ValueRecordList.CNode*)*(int*)ptr;
 				}
 				while (ptr != null);
 			}
@@ -1118,7 +1118,7 @@ internal partial class Module1
 			*(int*)((byte*)p + 16) = 0;
 			*(int*)((byte*)p + 8) = 0;
 			*(int*)((byte*)p + 4) = 0;
-			eqq(*(void**)((byte*)p + 20));
+			eqq((void*)*(int*)((byte*)p + 20));
 			*(int*)((byte*)p + 20) = 0;
 		}
 	}
@@ -1142,28 +1142,28 @@ internal partial class Module1
 	}
 	internal static unsafe PointerElement* GetFirstRecurrenceRecordPointer(PointerNodeChain* p)
 	{
-		return (PointerElement*)(*(byte**)((byte*)p + 4) + 8);
+		return (PointerElement*)((byte*)*(int*)((byte*)p + 4) + 8);
 	}
 	internal static unsafe PointerElement* GetFirstRecurrenceRecordAddress(PointerNodeChain* p)
 	{
-		return (PointerElement*)(*(byte**)((byte*)p + 4) + 8);
+		return (PointerElement*)((byte*)*(int*)((byte*)p + 4) + 8);
 	}
 	internal static unsafe PointerElement* GetLastRecurrenceRecordPointer(PointerNodeChain* p)
 	{
-		return (PointerElement*)(*(byte**)((byte*)p + 8) + 8);
+		return (PointerElement*)((byte*)*(int*)((byte*)p + 8) + 8);
 	}
 	internal static unsafe PointerElement* GetLastRecurrenceRecordAddress(PointerNodeChain* p)
 	{
-		return (PointerElement*)(*(byte**)((byte*)p + 8) + 8);
+		return (PointerElement*)((byte*)*(int*)((byte*)p + 8) + 8);
 	}
 	internal static unsafe void ClearRecurrenceRecordList(PointerNodeChain* p)
 	{
-		PointerNodeChain.CNode* ptr = *(PointerNodeChain.CNode**)((byte*)p + 4);
+		PointerNodeChain.CNode* ptr = (PointerNodeChain.CNode*)*(int*)((byte*)p + 4);
 		if (ptr != null)
 		{
 			do
 			{
-				ptr = *(PointerNodeChain.CNode**)ptr;
+				ptr = (PointerNodeChain.CNode*)*(int*)ptr;
 			}
 			while (ptr != null);
 		}
@@ -1171,7 +1171,7 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq(*(void**)((byte*)p + 20));
+		eqq((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 }

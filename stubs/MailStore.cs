@@ -78,13 +78,14 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// The names of the entries changed on or after the version, in uid order (shorter first).
+    /// The names of the entries changed on or after the version: uids in number order, then the
+    /// other names in ordinal order.
     /// </summary>
     private static string[] Entries(string[] paths, _FILETIME* pVersion, Func<string, DateTime> changed, Func<string, string> name)
     {
         long since = *(long*)pVersion;
         return paths.Where(path => changed(path).ToFileTimeUtc() >= since).Select(name)
-            .OrderBy(n => n.Length).ThenBy(n => n, StringComparer.Ordinal).ToArray();
+            .OrderBy(n => uint.TryParse(n, out uint uid) ? uid : uint.MaxValue).ThenBy(n => n, StringComparer.Ordinal).ToArray();
     }
 
     // managers

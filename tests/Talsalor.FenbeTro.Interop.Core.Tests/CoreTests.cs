@@ -96,20 +96,17 @@ namespace Talsalor.FenbeTro.Interop.Core.Tests
         [Fact]
         public void StringsKeepNonAsciiText()
         {
-            byte[] utf8 = Encoding.UTF8.GetBytes("Gr\u00fc\u00dfe\0");
             var box = (ATL.ValueBox*)Module1.malloc(4);
             var copy = (ATL.ValueBox*)Module1.malloc(4);
-            fixed (byte* p = utf8)
+            fixed (byte* p = Encoding.UTF8.GetBytes("Gr\u00fc\u00dfe\0"))
             {
                 Module1.ctor(box, (sbyte*)p);
             }
             ATL.ValueBox.AssignValue(copy, box);
-            Module1.etf(box);
+            ATL.ValueBox.ReleaseValue(box);
             Assert.True(Module1.eoh((ATL.NativeChars*)box));
             Assert.Equal("", new string(Module1.ern((ATL.NativeChars*)box)));
-            Assert.Equal("Gr\u00fc\u00dfe", Encoding.UTF8.GetString(utf8, 0, utf8.Length - 1));
-            Assert.Equal(utf8.Length - 1, Encoding.UTF8.GetByteCount(Module1.GetString(copy)));
-            Assert.Equal("Gr\u00fc\u00dfe", Module1.GetString(copy));
+            Assert.Equal("Gr\u00fc\u00dfe", new string(Module1.ern((ATL.NativeChars*)copy)));
 
             var wide = (ATL.ValueHandle*)Module1.malloc(4);
             var wideCopy = (ATL.ValueHandle*)Module1.malloc(4);
