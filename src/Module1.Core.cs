@@ -206,19 +206,6 @@ internal unsafe partial class Module1
     // collections
 
     /// <summary>
-    /// Empties a list of 4-byte elements: its nodes go back with its blocks.
-    /// </summary>
-    internal static void RemoveAllNodes(NodeList* p)
-    {
-        p->m_nCount = 0;
-        p->m_pNodeHead = null;
-        p->m_pNodeTail = null;
-        p->m_pNodeFree = null;
-        FreeDataChain(p->m_pBlocks);
-        p->m_pBlocks = null;
-    }
-
-    /// <summary>
     /// Makes p a copy of s, element by element, in order.
     /// </summary>
     internal static void CopyNodes(NodeList* p, NodeList* s)
@@ -227,26 +214,26 @@ internal unsafe partial class Module1
         {
             return;
         }
-        RemoveAllNodes(p);
+        ClearNodeListChain(p);
         for (NodeList.CNode* node = (NodeList.CNode*)s->pHead; node != null; node = (NodeList.CNode*)node->pNext)
         {
             AddTailNode(p, 12)->Data = node->Data;
         }
     }
 
-    internal static void edi(OrderedListBase* p) => RemoveAllNodes(&p->m_OList);
+    internal static void edi(OrderedListBase* p) => ClearNodeListChain(&p->m_OList);
 
     internal static void ehn(OrderedListBase* p, OrderedListBase* s) => CopyNodes(&p->m_OList, &s->m_OList);
 
-    internal static void edq(ValueListBase* p) => RemoveAllNodes(&p->m_OList);
+    internal static void edq(ValueListBase* p) => ClearNodeListChain(&p->m_OList);
 
     internal static void eit(ValueListBase* p, ValueListBase* s) => CopyNodes(&p->m_OList, &s->m_OList);
 
-    internal static void edy(iCalendar.ComponentListBase* p) => RemoveAllNodes((NodeList*)p);
+    internal static void edy(iCalendar.ComponentListBase* p) => ClearNodeListChain((NodeList*)p);
 
     internal static void ejz(iCalendar.ComponentListBase* p, iCalendar.ComponentListBase* s) => CopyNodes((NodeList*)p, (NodeList*)s);
 
-    internal static void eeg(iCalendar.ParameterListBase* p) => RemoveAllNodes((NodeList*)p);
+    internal static void eeg(iCalendar.ParameterListBase* p) => ClearNodeListChain((NodeList*)p);
 
     internal static void elf(iCalendar.ParameterListBase* p, iCalendar.ParameterListBase* s) => CopyNodes((NodeList*)p, (NodeList*)s);
 
@@ -426,11 +413,11 @@ internal unsafe partial class Module1
         list->m_nCount--;
     }
 
-    internal static void czv(TodoBase* p) => RemoveAllNodes((NodeList*)p);
+    internal static void czv(TodoBase* p) => ClearNodeListChain((NodeList*)p);
 
     internal static void dac(TodoBase* p, __POSITION* position) => RemoveNodeAt((NodeList*)p, position);
 
-    internal static void dgk(FreeBusyBase* p) => RemoveAllNodes((NodeList*)p);
+    internal static void dgk(FreeBusyBase* p) => ClearNodeListChain((NodeList*)p);
 
     internal static void dgr(FreeBusyBase* p, __POSITION* position) => RemoveNodeAt((NodeList*)p, position);
 }

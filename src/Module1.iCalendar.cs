@@ -240,7 +240,7 @@ internal unsafe partial class Module1
 
     private static void CopyList(NodeList* p, NodeList* s, int size)
     {
-        RemoveAllNodes(p);
+        ClearNodeListChain(p);
         for (NodeList.CNode* node = (NodeList.CNode*)s->pHead; node != null; node = (NodeList.CNode*)node->pNext)
         {
             Buffer.MemoryCopy(&node->Data, &AddTailNode(p, (uint)(8 + size))->Data, size, size);
@@ -253,23 +253,23 @@ internal unsafe partial class Module1
         CopyList(p, s, size);
     }
 
-    internal static void ccn(DateListBase* p) => RemoveAllNodes((NodeList*)p);
+    internal static void ccn(DateListBase* p) => ClearNodeListChain((NodeList*)p);
 
-    internal static void destructor(DateListBase* p) => RemoveAllNodes((NodeList*)p);
+    internal static void destructor(DateListBase* p) => ClearNodeListChain((NodeList*)p);
 
     internal static void ctor(DateListBase* p, DateListBase* s) => ConstructList((NodeList*)p, (NodeList*)s, 12);
 
     internal static void cxz(DateListBase* p, DateListBase* s) => CopyList((NodeList*)p, (NodeList*)s, 12);
 
-    internal static void ces(IntegerListBase* p) => RemoveAllNodes((NodeList*)p);
+    internal static void ces(IntegerListBase* p) => ClearNodeListChain((NodeList*)p);
 
-    internal static void destructor(IntegerListBase* p) => RemoveAllNodes((NodeList*)p);
+    internal static void destructor(IntegerListBase* p) => ClearNodeListChain((NodeList*)p);
 
     internal static void ctor(IntegerListBase* p, IntegerListBase* s) => ConstructList((NodeList*)p, (NodeList*)s, 4);
 
-    internal static void cfc(ByDayListBase* p) => RemoveAllNodes((NodeList*)p);
+    internal static void cfc(ByDayListBase* p) => ClearNodeListChain((NodeList*)p);
 
-    internal static void destructor(ByDayListBase* p) => RemoveAllNodes((NodeList*)p);
+    internal static void destructor(ByDayListBase* p) => ClearNodeListChain((NodeList*)p);
 
     internal static void ctor(ByDayListBase* p, ByDayListBase* s) => ConstructList((NodeList*)p, (NodeList*)s, 8);
 
@@ -280,7 +280,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void dha(TimeListBase* p, TimeListBase* s)
     {
-        RemoveAllNodes((NodeList*)p);
+        ClearNodeListChain((NodeList*)p);
         for (NodeList.CNode* node = (NodeList.CNode*)((NodeList*)s)->pHead; node != null; node = (NodeList.CNode*)node->pNext)
         {
             CLocalTime* item = (CLocalTime*)&AddTailNode((NodeList*)p, 20)->Data;
@@ -297,7 +297,7 @@ internal unsafe partial class Module1
         {
             etc((void*)node->Data);
         }
-        RemoveAllNodes((NodeList*)p);
+        ClearNodeListChain((NodeList*)p);
     }
 
     /// <summary>
@@ -320,12 +320,12 @@ internal unsafe partial class Module1
             eol((ATL.ValueHandle*)node->Data);
             etc((void*)node->Data);
         }
-        RemoveAllNodes(&p->m_OList);
+        ClearNodeListChain(&p->m_OList);
     }
 
-    internal static void eri(CUtcOffsetList* p) => RemoveAllNodes((NodeList*)p);
+    internal static void eri(CUtcOffsetList* p) => ClearNodeListChain((NodeList*)p);
 
-    internal static void ero(CFreeBusyPropertyList* p) => RemoveAllNodes((NodeList*)p);
+    internal static void ero(CFreeBusyPropertyList* p) => ClearNodeListChain((NodeList*)p);
 
     // parameters: a map (BlockRecord layout) of 8-bit names to CParameterValues chains
 
@@ -635,7 +635,7 @@ internal unsafe partial class Module1
     {
         for (int list = 0; list < 9; list++)
         {
-            RemoveAllNodes(RecurrenceList(p, list));
+            ClearNodeListChain(RecurrenceList(p, list));
         }
     }
 
@@ -749,7 +749,7 @@ internal unsafe partial class Module1
         {
             DeleteProperty((CProperty*)node->Data);
         }
-        RemoveAllNodes(list);
+        ClearNodeListChain(list);
     }
 
     internal static CProperty* GetEventProperty(CEvent* p, CProperty.tProperty kind)
