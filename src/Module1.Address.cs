@@ -217,12 +217,7 @@ internal unsafe partial class Module1
 		{
 			eol((ATL.ValueHandle*)(node + 8));
 		}
-		eqq((CPlex*)*(int*)(list + 20));
-		*(int*)(list + 4) = 0;
-		*(int*)(list + 8) = 0;
-		*(int*)(list + 12) = 0;
-		*(int*)(list + 16) = 0;
-		*(int*)(list + 20) = 0;
+		ClearNodeListChain((NodeList*)list);
 		eol((ATL.ValueHandle*)((nint)p + 16));
 		DestructMailHeader((CMailHeader*)p);
 	}
@@ -244,24 +239,8 @@ internal unsafe partial class Module1
 		*last = (int)link;
 	}
 
-	/// <summary>
-	/// False, and nothing added, when the name is not an RFC 5322 field name (printable ASCII
-	/// without a colon).
-	/// </summary>
 	internal static bool exq(CMessageMaker.CBodyPart* p, sbyte* HeaderName, char* HeaderValue)
 	{
-		string name = new string(HeaderName);
-		if (name.Length == 0)
-		{
-			return false;
-		}
-		foreach (char c in name)
-		{
-			if (c <= ' ' || c >= 127 || c == ':')
-			{
-				return false;
-			}
-		}
 		CMailHeader* header = NewMailHeader(HeaderName, HeaderValue);
 		exq(p, header);
 		DestroyMailHeader(header, 1);

@@ -28,12 +28,7 @@ internal unsafe partial class Module1
                 etc(pView);
             }
         }
-        *(int*)((byte*)p + 12) = 0;
-        *(int*)((byte*)p + 16) = 0;
-        *(int*)((byte*)p + 8) = 0;
-        *(int*)((byte*)p + 4) = 0;
-        eqq((void*)*(int*)((byte*)p + 20));
-        *(int*)((byte*)p + 20) = 0;
+        ClearNodeListChain((NodeList*)p);
     }
 
     /// <summary>
@@ -81,10 +76,7 @@ internal unsafe partial class Module1
         CalendarMgr.CCalendarIdEnumerator* e = (CalendarMgr.CCalendarIdEnumerator*)calloc(1, (uint)sizeof(CalendarMgr.CCalendarIdEnumerator));
         if (!EnumerateMailboxCalendars((CMailbox*)*(int*)p, version, (CalendarIdList*)e))
         {
-            uint error = GetLastError();
-            DestroyCalendarIdEnumerator(e);
             etc(e);
-            SetLastError(error);
             return null;
         }
         *(int*)((byte*)e + 28) = *(int*)((byte*)e + 4);
@@ -105,13 +97,14 @@ internal unsafe partial class Module1
     /// </summary>
     internal static CalendarMgr.CCalendarId* NextCalendarId(CalendarMgr.CCalendarIdEnumerator* p)
     {
-        int node = *(int*)((byte*)p + 28);
-        if (node == 0)
+        __POSITION* position = (__POSITION*)*(int*)((byte*)p + 28);
+        if (position == null)
         {
             return null;
         }
-        *(int*)((byte*)p + 28) = *(int*)node;
-        return (CalendarMgr.CCalendarId*)(node + 8);
+        CalendarMgr.CCalendarId* id = GetNextCalendar((CalendarIdList*)p, &position);
+        *(int*)((byte*)p + 28) = (int)position;
+        return id;
     }
 
     internal static void DestroyCalendarIdEnumerator(CalendarMgr.CCalendarIdEnumerator* p) => ClearCalendarIds((CalendarIdList*)p);
@@ -146,29 +139,15 @@ internal unsafe partial class Module1
     internal static void DestroyEventIdEnumerator(CalendarMgr.CEventIdEnumerator* p) => ClearEventIds((NodeList*)p);
 
     /// <summary>
-    /// The next view id of the enumeration, or null past the last one.
+    /// The next view id of the enumeration, or null past the last one: its ids are wide strings
+    /// laid out as a calendar id enumeration's.
     /// </summary>
-    internal static CalendarMgr.CPublishedCalendarViewId* NextPublishedViewId(CalendarMgr.CPublishedCalendarViewIdEnumerator* p)
-    {
-        int node = *(int*)((byte*)p + 28);
-        if (node == 0)
-        {
-            return null;
-        }
-        *(int*)((byte*)p + 28) = *(int*)node;
-        return (CalendarMgr.CPublishedCalendarViewId*)(node + 8);
-    }
+    internal static CalendarMgr.CPublishedCalendarViewId* NextPublishedViewId(CalendarMgr.CPublishedCalendarViewIdEnumerator* p) =>
+        (CalendarMgr.CPublishedCalendarViewId*)NextCalendarId((CalendarMgr.CCalendarIdEnumerator*)p);
 
     internal static void RestartPublishedViewIds(CalendarMgr.CPublishedCalendarViewIdEnumerator* p) => *(int*)((byte*)p + 28) = *(int*)((byte*)p + 4);
 
-    internal static void DestroyPublishedViewIdEnumerator(CalendarMgr.CPublishedCalendarViewIdEnumerator* p)
-    {
-        for (int node = *(int*)((byte*)p + 4); node != 0; node = *(int*)node)
-        {
-            eol((ATL.ValueHandle*)(node + 8));
-        }
-        eqq((void*)*(int*)((byte*)p + 20));
-    }
+    internal static void DestroyPublishedViewIdEnumerator(CalendarMgr.CPublishedCalendarViewIdEnumerator* p) => ClearCalendarIds((CalendarIdList*)p);
 
     /// <summary>
     /// Enumerates the time zone ids the repository knows, loading them on first use.
@@ -184,15 +163,10 @@ internal unsafe partial class Module1
         {
             AddTimeZoneId((TimeZoneIdList*)e, eoj((ATL.NativeTimeZoneId*)(node + 8)));
         }
-        *(int*)((byte*)e + 28) = *(int*)((byte*)e + 4);
         return e;
     }
 
-    internal static void AddTimeZoneId(TimeZoneIdList* p, char* id)
-    {
-        NodeList.CNode* node = AddTailNode((NodeList*)p, 12u);
-        eom((ATL.ValueHandle*)((byte*)node + 8), id);
-    }
+    internal static void AddTimeZoneId(TimeZoneIdList* p, char* id) => AddCalendarId((CalendarIdList*)p, id);
 
     internal static void fik(CalendarMgr.CTimeZoneRepository* p) => CleanupTimeZoneRepository(p);
 

@@ -188,9 +188,10 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static string GetString(ATL.ValueBox* p)
+    internal static string GetString(ATL.ValueBox* p) => GetString(GetAnsiChars((ATL.NativeChars*)p));
+
+    internal static string GetString(sbyte* psz)
     {
-        sbyte* psz = GetAnsiChars((ATL.NativeChars*)p);
         int n = 0;
         while (psz[n] != 0)
         {
@@ -206,9 +207,9 @@ internal unsafe partial class Module1
     // collections
 
     /// <summary>
-    /// Makes p a copy of s, element by element, in order.
+    /// Makes p a copy of s, element by element (size bytes each), in order.
     /// </summary>
-    internal static void CopyNodes(NodeList* p, NodeList* s)
+    internal static void CopyNodes(NodeList* p, NodeList* s, int size)
     {
         if (p == s)
         {
@@ -217,25 +218,25 @@ internal unsafe partial class Module1
         ClearNodeListChain(p);
         for (NodeList.CNode* node = (NodeList.CNode*)s->pHead; node != null; node = (NodeList.CNode*)node->pNext)
         {
-            AddTailNode(p, 12)->Data = node->Data;
+            Buffer.MemoryCopy(&node->Data, &AddTailNode(p, (uint)(8 + size))->Data, size, size);
         }
     }
 
     internal static void edi(OrderedListBase* p) => ClearNodeListChain(&p->m_OList);
 
-    internal static void ehn(OrderedListBase* p, OrderedListBase* s) => CopyNodes(&p->m_OList, &s->m_OList);
+    internal static void ehn(OrderedListBase* p, OrderedListBase* s) => CopyNodes(&p->m_OList, &s->m_OList, 4);
 
     internal static void edq(ValueListBase* p) => ClearNodeListChain(&p->m_OList);
 
-    internal static void eit(ValueListBase* p, ValueListBase* s) => CopyNodes(&p->m_OList, &s->m_OList);
+    internal static void eit(ValueListBase* p, ValueListBase* s) => CopyNodes(&p->m_OList, &s->m_OList, 4);
 
     internal static void edy(iCalendar.ComponentListBase* p) => ClearNodeListChain((NodeList*)p);
 
-    internal static void ejz(iCalendar.ComponentListBase* p, iCalendar.ComponentListBase* s) => CopyNodes((NodeList*)p, (NodeList*)s);
+    internal static void ejz(iCalendar.ComponentListBase* p, iCalendar.ComponentListBase* s) => CopyNodes((NodeList*)p, (NodeList*)s, 4);
 
     internal static void eeg(iCalendar.ParameterListBase* p) => ClearNodeListChain((NodeList*)p);
 
-    internal static void elf(iCalendar.ParameterListBase* p, iCalendar.ParameterListBase* s) => CopyNodes((NodeList*)p, (NodeList*)s);
+    internal static void elf(iCalendar.ParameterListBase* p, iCalendar.ParameterListBase* s) => CopyNodes((NodeList*)p, (NodeList*)s, 4);
 
     internal static uint ept(CArchive* ar, void* lpBuf, uint nMax) => ReadArchive(ar, lpBuf, nMax);
 

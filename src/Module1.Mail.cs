@@ -25,4 +25,24 @@ internal unsafe partial class Module1
     }
 
     internal static void evz(CFunctionDebugging* p) => DestructFunctionDebugging(p);
+
+    /// <summary>
+    /// Takes the name a Next call put in the box into current; false once there are no more
+    /// (error 259), any other failure raised.
+    /// </summary>
+    internal static bool TakeName(bool found, ATL.ValueBox* name, string source, ref string current)
+    {
+        if (!found)
+        {
+            uint error = GetLastError();
+            if (error != 259)
+            {
+                throw new Talsalor.FenbeTro.UnmanagedApiException(source, error);
+            }
+            return false;
+        }
+        current = GetString(name);
+        etf(name);
+        return true;
+    }
 }

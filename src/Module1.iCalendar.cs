@@ -23,7 +23,10 @@ internal unsafe partial class Module1
         return (CDateTime.CPacked*)*(int*)p;
     }
 
-    private static long Seconds(CDateTime* p)
+    /// <summary>
+    /// A key that orders date-times: the date word scaled past a day's seconds, plus the time of day.
+    /// </summary>
+    private static long SortKey(CDateTime* p)
     {
         CDate* d = (CDate*)Block(p);
         ushort* t = (ushort*)((byte*)d + 12);
@@ -51,9 +54,9 @@ internal unsafe partial class Module1
     internal static bool operatorEqualsEquals(CTime* __this, CTime* Other) =>
         *(uint*)__this == *(uint*)Other && *(ushort*)((byte*)__this + 4) == *(ushort*)((byte*)Other + 4);
 
-    internal static void AssignTo(CDate* dt, uint date) => *(uint*)dt = date;
+    internal static void AssignTo(CDate* dt, uint date) => set_Flags(dt, date);
 
-    internal static void Convert(CDate* OutDate, uint date) => *(uint*)OutDate = date;
+    internal static void Convert(CDate* OutDate, uint date) => set_Flags(OutDate, date);
 
     /// <summary>
     /// True when pDate falls on date or in the Day days after it.
@@ -76,9 +79,9 @@ internal unsafe partial class Module1
 
     internal static bool valid_time(CDate* p) => ValidDate(*(uint*)p);
 
-    internal static void set_iCalendar__CBaseDate_Time(CDate* p, uint Value) => *(uint*)((byte*)p + 8) = Value;
+    internal static void set_iCalendar__CBaseDate_Time(CDate* p, uint Value) => set_Period(p, Value);
 
-    internal static void set_iCalendar__CBaseDate_Sequence(CDate* p, uint Value) => *(ushort*)((byte*)p + 4) = (ushort)Value;
+    internal static void set_iCalendar__CBaseDate_Sequence(CDate* p, uint Value) => set_Sequence(p, Value);
 
     internal static bool operatorEqualsEquals(CDate* __this, CDate* Other) =>
         *(uint*)__this == *(uint*)Other && *(uint*)((byte*)__this + 8) == *(uint*)((byte*)Other + 8);
@@ -152,11 +155,11 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static bool operatorEqualsEquals(CDateTime* __this, CDateTime* Other) => Seconds(__this) == Seconds(Other);
+    internal static bool operatorEqualsEquals(CDateTime* __this, CDateTime* Other) => SortKey(__this) == SortKey(Other);
 
-    internal static bool operatorLess(CDateTime* __this, CDateTime* Other) => Seconds(__this) < Seconds(Other);
+    internal static bool operatorLess(CDateTime* __this, CDateTime* Other) => SortKey(__this) < SortKey(Other);
 
-    internal static bool operatorLessEquals(CDateTime* __this, CDateTime* Other) => Seconds(__this) <= Seconds(Other);
+    internal static bool operatorLessEquals(CDateTime* __this, CDateTime* Other) => SortKey(__this) <= SortKey(Other);
 
     /// <summary>
     /// Two periods overlap when each starts before the other ends.
@@ -238,19 +241,10 @@ internal unsafe partial class Module1
 
     // lists (Collections.cs layout)
 
-    private static void CopyList(NodeList* p, NodeList* s, int size)
-    {
-        ClearNodeListChain(p);
-        for (NodeList.CNode* node = (NodeList.CNode*)s->pHead; node != null; node = (NodeList.CNode*)node->pNext)
-        {
-            Buffer.MemoryCopy(&node->Data, &AddTailNode(p, (uint)(8 + size))->Data, size, size);
-        }
-    }
-
     private static void ConstructList(NodeList* p, NodeList* s, int size)
     {
         *p = default(NodeList);
-        CopyList(p, s, size);
+        CopyNodes(p, s, size);
     }
 
     internal static void ccn(DateListBase* p) => ClearNodeListChain((NodeList*)p);
@@ -259,7 +253,7 @@ internal unsafe partial class Module1
 
     internal static void ctor(DateListBase* p, DateListBase* s) => ConstructList((NodeList*)p, (NodeList*)s, 12);
 
-    internal static void cxz(DateListBase* p, DateListBase* s) => CopyList((NodeList*)p, (NodeList*)s, 12);
+    internal static void cxz(DateListBase* p, DateListBase* s) => CopyNodes((NodeList*)p, (NodeList*)s, 12);
 
     internal static void ces(IntegerListBase* p) => ClearNodeListChain((NodeList*)p);
 
@@ -273,7 +267,19 @@ internal unsafe partial class Module1
 
     internal static void ctor(ByDayListBase* p, ByDayListBase* s) => ConstructList((NodeList*)p, (NodeList*)s, 8);
 
-    internal static void ctor(TimePeriodListBase* p, TimePeriodListBase* s) => ConstructList((NodeList*)p, (NodeList*)s, 8);
+    /// <summary>
+    /// Copies a list of periods: each start and end gets its own date-time block.
+    /// </summary>
+    internal static void ctor(TimePeriodListBase* p, TimePeriodListBase* s)
+    {
+        *(NodeList*)p = default(NodeList);
+        for (NodeList.CNode* node = (NodeList.CNode*)((NodeList*)s)->pHead; node != null; node = (NodeList.CNode*)node->pNext)
+        {
+            CDateTime* period = (CDateTime*)&AddTailNode((NodeList*)p, 16)->Data;
+            era(period, (CDateTime*)&node->Data);
+            era(period + 1, (CDateTime*)&node->Data + 1);
+        }
+    }
 
     /// <summary>
     /// Copies a list of local times: each date-time gets its own block and each zone its own id.
@@ -283,11 +289,7 @@ internal unsafe partial class Module1
         ClearNodeListChain((NodeList*)p);
         for (NodeList.CNode* node = (NodeList.CNode*)((NodeList*)s)->pHead; node != null; node = (NodeList.CNode*)node->pNext)
         {
-            CLocalTime* item = (CLocalTime*)&AddTailNode((NodeList*)p, 20)->Data;
-            *(int*)item = 0;
-            era((CDateTime*)item, (CDateTime*)&node->Data);
-            ctor((ATL.ValueHandle*)((byte*)item + 4), (ATL.ValueHandle*)((byte*)&node->Data + 4));
-            *(int*)((byte*)item + 8) = *(int*)((byte*)&node->Data + 8);
+            CopyLocalTime((CLocalTime*)&AddTailNode((NodeList*)p, 20)->Data, (CLocalTime*)&node->Data);
         }
     }
 
@@ -352,7 +354,7 @@ internal unsafe partial class Module1
         }
         fixed (byte* key = Encoding.UTF8.GetBytes(name.ToUpperInvariant() + "\0"))
         {
-            *(int*)cuk((BlockRecord*)p, (sbyte*)key) = (int)head;
+            SetMapValue((BlockRecord*)p, (sbyte*)key, head);
         }
     }
 
@@ -713,8 +715,6 @@ internal unsafe partial class Module1
     /// DATE when the value has no time (VALUE=DATE), else DATE-TIME.
     /// </summary>
     internal static bool IsDateValue(CDateOrDateTimeProperty* p) => (*(ushort*)((byte*)fxo((CDateTime*)((byte*)p + 44)) + 6) & 2) == 0;
-
-    internal static string UtcNow() => System.DateTime.UtcNow.ToString("yyyyMMdd'T'HHmmss'Z'");
 
     // events: the event id at 0, then one list of properties (CProperty* elements) per event
     // property kind, 28 bytes each

@@ -16,9 +16,7 @@ internal unsafe partial class Module1
         _tMailbox* h = CMailboxGetMsg(pMailbox);
         if (h == null)
         {
-            // ERROR_INVALID_HANDLE_STATE: the mailbox is not open.
-            SetLastError(1609u);
-            return false;
+            return Fail(ErrorInvalidHandleState);
         }
         DateTime since = DateTime.FromFileTimeUtc(((long)version.dwHighDateTime << 32) | version.dwLowDateTime);
         foreach (string file in Directory.GetFiles(GetString(&h->m_Path), "*.ics").OrderBy(f => f, StringComparer.Ordinal))

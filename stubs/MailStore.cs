@@ -33,16 +33,6 @@ internal unsafe partial class Module1
         return false;
     }
 
-    private static string Utf8(sbyte* psz)
-    {
-        int n = 0;
-        while (psz[n] != 0)
-        {
-            n++;
-        }
-        return new string(psz, 0, n, Encoding.UTF8);
-    }
-
     private static Dictionary<string, string> ReadProperties(string file)
     {
         var properties = new Dictionary<string, string>();
@@ -70,6 +60,32 @@ internal unsafe partial class Module1
         Dictionary<string, string> properties = ReadProperties(file);
         properties[name] = value;
         WriteProperties(file, properties);
+    }
+
+    /// <summary>
+    /// Puts a new handle of the size, its path at 0, into the 4-byte slot in place of the one there.
+    /// </summary>
+    private static bool PutHandle(void* slot, uint size, string path)
+    {
+        DropHandle(slot);
+        ATL.ValueBox* h = (ATL.ValueBox*)calloc(1, size);
+        SetString(h, path);
+        *(int*)slot = (int)h;
+        return true;
+    }
+
+    /// <summary>
+    /// Frees the handle in the 4-byte slot, if any, and empties the slot.
+    /// </summary>
+    private static void DropHandle(void* slot)
+    {
+        ATL.ValueBox* h = (ATL.ValueBox*)*(int*)slot;
+        if (h != null)
+        {
+            etf(h);
+            free(h);
+            *(int*)slot = 0;
+        }
     }
 
     private static long Number(Dictionary<string, string> properties, string name)
@@ -139,7 +155,7 @@ internal unsafe partial class Module1
         {
             return Fail(ErrorInvalidHandleState);
         }
-        WriteProperty(Path.Combine(GetString(&p->m_Root), "server.properties"), Utf8(family) + "." + Utf8(name), value.ToString());
+        WriteProperty(Path.Combine(GetString(&p->m_Root), "server.properties"), GetString(family) + "." + GetString(name), value.ToString());
         return true;
     }
 
@@ -168,10 +184,10 @@ internal unsafe partial class Module1
             Fail(ErrorInvalidHandleState);
             return null;
         }
-        string path = Path.Combine(GetString(&server->m_Root), Utf8(domain));
+        string path = Path.Combine(GetString(&server->m_Root), GetString(domain));
         if (mailbox != null)
         {
-            path = Path.Combine(path, Utf8(mailbox));
+            path = Path.Combine(path, GetString(mailbox));
         }
         if (!Directory.Exists(path))
         {
@@ -219,29 +235,12 @@ internal unsafe partial class Module1
     internal static bool CMailboxOpen(CMailbox* p, CMailServer* server, sbyte* mailboxName, sbyte* domainName)
     {
         string path = StorePath(server, domainName, mailboxName);
-        if (path == null)
-        {
-            return false;
-        }
-        CMailboxReset(p);
-        _tMailbox* h = (_tMailbox*)calloc(1, (uint)sizeof(_tMailbox));
-        SetString(&h->m_Path, path);
-        *(int*)p = (int)h;
-        return true;
+        return path != null && PutHandle(p, (uint)sizeof(_tMailbox), path);
     }
 
     internal static _tMailbox* CMailboxGetMsg(CMailbox* p) => (_tMailbox*)*(int*)p;
 
-    internal static void CMailboxReset(CMailbox* p)
-    {
-        _tMailbox* h = CMailboxGetMsg(p);
-        if (h != null)
-        {
-            etf(&h->m_Path);
-            free(h);
-            *(int*)p = 0;
-        }
-    }
+    internal static void CMailboxReset(CMailbox* p) => DropHandle(p);
 
     internal static bool CMailboxSetUInt(CMailbox* p, sbyte* name, uint value)
     {
@@ -250,7 +249,7 @@ internal unsafe partial class Module1
         {
             return Fail(ErrorInvalidHandleState);
         }
-        WriteProperty(Path.Combine(GetString(&h->m_Path), "mailbox.properties"), Utf8(name), value.ToString());
+        WriteProperty(Path.Combine(GetString(&h->m_Path), "mailbox.properties"), GetString(name), value.ToString());
         return true;
     }
 
@@ -285,27 +284,10 @@ internal unsafe partial class Module1
     internal static bool OpenMailOwner(CMailOwner* p, CMailServer* server, sbyte* mailName, sbyte* domain, uint flags)
     {
         string path = StorePath(server, domain, mailName);
-        if (path == null)
-        {
-            return false;
-        }
-        ReleaseMailOwner(p);
-        CMailOwnerImpl* impl = (CMailOwnerImpl*)calloc(1, (uint)sizeof(CMailOwnerImpl));
-        SetString(&impl->m_Path, path);
-        *(int*)p = (int)impl;
-        return true;
+        return path != null && PutHandle(p, (uint)sizeof(CMailOwnerImpl), path);
     }
 
-    internal static void ReleaseMailOwner(CMailOwner* p)
-    {
-        CMailOwnerImpl* impl = GetMailOwnerImpl(p);
-        if (impl != null)
-        {
-            etf(&impl->m_Path);
-            free(impl);
-            *(int*)p = 0;
-        }
-    }
+    internal static void ReleaseMailOwner(CMailOwner* p) => DropHandle(p);
 
     internal static void DestructMailOwner(CMailOwner* p) => ReleaseMailOwner(p);
 
@@ -345,31 +327,23 @@ internal unsafe partial class Module1
         {
             return Fail(ErrorInvalidHandleState);
         }
-        string path = Path.Combine(GetString(&ownerImpl->m_Path), Utf8(folderName));
+        string path = Path.Combine(GetString(&ownerImpl->m_Path), GetString(folderName));
         if (!Directory.Exists(path))
         {
             return Fail(ErrorPathNotFound);
         }
         ReleaseMailFolder(p);
-        CMailFolderImpl* impl = (CMailFolderImpl*)calloc(1, (uint)sizeof(CMailFolderImpl));
-        SetString(&impl->m_Path, path);
-        *(int*)((byte*)p + 4) = (int)impl;
-        return true;
+        return PutHandle((byte*)p + 4, (uint)sizeof(CMailFolderImpl), path);
     }
 
     internal static void ReleaseMailFolder(CMailFolder* p)
     {
         CMailFolderImpl* impl = GetMailFolderImpl(p);
-        if (impl != null)
+        if (impl != null && impl->m_nLocks > 0)
         {
-            if (impl->m_nLocks > 0)
-            {
-                File.Delete(GetString(&impl->m_Path) + ".lock");
-            }
-            etf(&impl->m_Path);
-            free(impl);
-            *(int*)((byte*)p + 4) = 0;
+            File.Delete(GetString(&impl->m_Path) + ".lock");
         }
+        DropHandle((byte*)p + 4);
     }
 
     /// <summary>
@@ -536,28 +510,15 @@ internal unsafe partial class Module1
         {
             return Fail(ErrorInvalidHandleState);
         }
-        string file = Path.Combine(GetString(&folderImpl->m_Path), Utf8(id) + ".eml");
+        string file = Path.Combine(GetString(&folderImpl->m_Path), GetString(id) + ".eml");
         if (!File.Exists(file))
         {
             return Fail(ErrorFileNotFound);
         }
-        ReleaseMailMessage(p);
-        CMailMessageImpl* impl = (CMailMessageImpl*)calloc(1, (uint)sizeof(CMailMessageImpl));
-        SetString(&impl->m_Path, file);
-        *(int*)((byte*)p + 4) = (int)impl;
-        return true;
+        return PutHandle((byte*)p + 4, (uint)sizeof(CMailMessageImpl), file);
     }
 
-    internal static void ReleaseMailMessage(CMailMessage* p)
-    {
-        CMailMessageImpl* impl = GetMailMessageImpl(p);
-        if (impl != null)
-        {
-            etf(&impl->m_Path);
-            free(impl);
-            *(int*)((byte*)p + 4) = 0;
-        }
-    }
+    internal static void ReleaseMailMessage(CMailMessage* p) => DropHandle((byte*)p + 4);
 
     internal static bool ReadMailMessage(CMailMessage* p, uint offset, byte* buffer, uint count, uint* pRead)
     {
@@ -614,7 +575,7 @@ internal unsafe partial class Module1
         {
             return Fail(ErrorPathNotFound);
         }
-        WriteProperty(Path.Combine(root, "server.properties"), "EventCaptureRules", Utf8(rules));
+        WriteProperty(Path.Combine(root, "server.properties"), "EventCaptureRules", GetString(rules));
         return true;
     }
 

@@ -266,9 +266,9 @@ namespace CalendarMgr
     }
 
     /// <summary>
-    /// An enumeration of time zone ids: the ids at 0 (a TimeZoneIdList), the next position at 28.
+    /// An enumeration of time zone ids: the ids at 0 (a TimeZoneIdList).
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Size = 32)]
+    [StructLayout(LayoutKind.Sequential, Size = 28)]
     [NativeCppClass]
     [MiscellaneousBits(64)]
     [DebugInfoInPDB]

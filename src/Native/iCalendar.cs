@@ -4,7 +4,7 @@ using Microsoft.VisualC;
 
 // The iCalendar library's native objects, in their 32-bit layout. A date-time is a 4-byte slot
 // holding its date (CDate, 12 bytes) and time (CTime, 8 bytes) in one heap block. A property starts
-// with its content line: kind at 0, name at 4, group at 8, parameters at 12, value (wide) at 40.
+// with its content line: kind at 0, line at 4, group at 8, parameters at 12, value (wide) at 40.
 // Lists are the MFC-style lists of Collections.cs.
 
 namespace iCalendar
@@ -206,7 +206,7 @@ namespace iCalendar
     }
 
     /// <summary>
-    /// A property: its kind at 0, then its content line (name at 4, group at 8, parameters at 12,
+    /// A property: its kind at 0, then its content line (line at 4, group at 8, parameters at 12,
     /// the value at 40).
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 44)]

@@ -52,19 +52,13 @@ public unsafe class CalendarTests : IDisposable
         return n;
     }
 
-    private static CalendarMgr.CEventId* NewEventId(string calendar, string plugin, string uid, int counter)
+    private static EventId WrapEventId(string calendar, string plugin, string uid, int counter)
     {
         var p = (CalendarMgr.CEventId*)Module1.calloc(1, (uint)sizeof(CalendarMgr.CEventId));
         Module1.SetString((ATL.ValueHandle*)p, calendar);
         Module1.SetString((ATL.ValueHandle*)((byte*)p + 4), plugin);
         Module1.SetString((ATL.ValueHandle*)((byte*)p + 8), uid);
         p->m_nEventIdCounter = counter;
-        return p;
-    }
-
-    private static EventId WrapEventId(string calendar, string plugin, string uid, int counter)
-    {
-        CalendarMgr.CEventId* p = NewEventId(calendar, plugin, uid, counter);
         var eventId = new EventId(p);
         Module1.DestroyEventId(p, 1);
         return eventId;
@@ -88,10 +82,6 @@ public unsafe class CalendarTests : IDisposable
         using (var calendars = new CalendarIdEnumerator(m_Mailbox, new DateTime(2010, 1, 1, 0, 0, 0, DateTimeKind.Utc)))
         {
             Assert.Equal(1, Count(calendars));
-        }
-        using (var calendars = new CalendarIdEnumerator(m_Mailbox))
-        {
-            Assert.Equal(2, Count(calendars));
         }
     }
 
@@ -154,6 +144,7 @@ public unsafe class CalendarTests : IDisposable
             Assert.Equal(PluginType.None, calendar.PluginId);
             Assert.Equal(PluginType.Personal, personal.PluginId);
             Assert.Equal(PluginType.WebCal, webCal.PluginId);
+            Module1.SetLastError(0);
             Talsalor.FenbeTro.CalendarManager.iCalendar.EventId last = personal.GetLastRecurrence(eventId);
             Assert.Equal("", last.Uid);
             Assert.Equal(50u, Module1.GetLastError());

@@ -206,18 +206,11 @@ namespace Talsalor.FenbeTro.Interop.Core.Tests
         public void TimeZoneListEnumeratesANativeListInOrder()
         {
             CTimeZoneList* list = (CTimeZoneList*)Module1.calloc(1, 32);
-            int previous = 0;
             foreach (string id in new[] { "UTC", "Europe/Paris", "America/New_York" })
             {
-                int* node = (int*)Module1.calloc(1, 12);
                 CTimeZone* zone = (CTimeZone*)Module1.calloc(1, 8);
                 Module1.SetString((ATL.ValueHandle*)zone, id);
-                node[1] = previous;
-                node[2] = (int)zone;
-                if (previous == 0) ((int*)list)[1] = (int)node; else *(int*)previous = (int)node;
-                ((int*)list)[2] = (int)node;
-                ((int*)list)[3]++;
-                previous = (int)node;
+                Module1.AddTailNode(&list->m_OList, 12)->Data = (uint)zone;
             }
             using (var zones = new TimeZoneList(list))
             {
@@ -255,6 +248,9 @@ namespace Talsalor.FenbeTro.Interop.Core.Tests
             Assert.False(Module1.valid_time(NewDate(20230229)));
             Assert.True(Module1.IsBetween(feb29, 29, mar1));
             Assert.False(Module1.IsBetween(jan31, 29, mar1));
+            Assert.True(Module1.operatorGreater(NewDateTime(20240301, 0), NewDateTime(20240229, 23)));
+            Assert.True(Module1.operatorGreaterEquals(NewDateTime(20240229, 9), NewDateTime(20240229, 9)));
+            Assert.True(Module1.operatorNotEquals(NewDateTime(20240229, 9), NewDateTime(20240229, 10)));
         }
 
         [Fact]
@@ -266,14 +262,6 @@ namespace Talsalor.FenbeTro.Interop.Core.Tests
             Assert.Equal(5, Module1.get_DayOfWeek(NewDateTime(20240301, 0)));
             Assert.Equal(3, Module1.get_DayOfWeek(NewDateTime(20230301, 0)));
             Assert.Equal(0, Module1.get_DayOfWeek(NewDateTime(20000102, 0)));
-        }
-
-        [Fact]
-        public void DateTimesCompareByDateThenTime()
-        {
-            Assert.True(Module1.operatorGreater(NewDateTime(20240301, 0), NewDateTime(20240229, 23)));
-            Assert.True(Module1.operatorGreaterEquals(NewDateTime(20240229, 9), NewDateTime(20240229, 9)));
-            Assert.True(Module1.operatorNotEquals(NewDateTime(20240229, 9), NewDateTime(20240229, 10)));
         }
 
         [Fact]

@@ -102,7 +102,6 @@ public unsafe class MailTests : IDisposable
 
         m_Server.Close();
         Assert.Throws<InvalidOperationException>(() => WithName("Smtp", family => m_Server.SetProperty(new MailServerProperty((sbyte*)family, (sbyte*)family), 1)));
-        m_Server.Open();
     }
 
     [Fact]

@@ -20,7 +20,6 @@ namespace Talsalor.FenbeTro.CalendarManager
 		{
 			m_Mailbox = mailbox.UnWrap();
 			m_pCalendarMgr = Module1.CreateCalendarMgr(m_Mailbox);
-			m_Opened = true;
 		}
 
 		#region IDisposable Members

@@ -80,20 +80,7 @@ public partial class MailFolderEnumerator : IEnumerator<string>
         }
 
         ATL.ValueBox name = default;
-        if (!Module1.GetNextFolder(m_pEnumeration, &name))
-        {
-            uint error = Module1.GetLastError();
-            if (error != 259)
-            {
-                throw new UnmanagedApiException("CMailFolderEnumeration::Next", error);
-            }
-
-            return false;
-        }
-
-        m_CurrentFolder = Module1.GetString(&name);
-        Module1.etf(&name);
-        return true;
+        return Module1.TakeName(Module1.GetNextFolder(m_pEnumeration, &name), &name, "CMailFolderEnumeration::Next", ref m_CurrentFolder);
     }
 
     public unsafe virtual void Reset()

@@ -119,20 +119,7 @@ public partial class MailMessageEnumerator : IEnumerator<string>
         }
 
         ATL.ValueBox id = default;
-        if (!Module1.GetNextMessage(m_MailFolder.UnWrap(), &id))
-        {
-            uint error = Module1.GetLastError();
-            if (error != 259)
-            {
-                throw new UnmanagedApiException("MailMessageEnumerator::MoveNext", error);
-            }
-
-            return false;
-        }
-
-        m_CurrentMessage = Module1.GetString(&id);
-        Module1.etf(&id);
-        return true;
+        return Module1.TakeName(Module1.GetNextMessage(m_MailFolder.UnWrap(), &id), &id, "MailMessageEnumerator::MoveNext", ref m_CurrentMessage);
     }
 
     public virtual void Reset()

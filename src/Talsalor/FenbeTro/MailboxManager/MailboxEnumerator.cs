@@ -200,18 +200,7 @@ namespace Talsalor.FenbeTro.MailServerManager
                 this.m_EnumerationStarted = true;
             }
             ATL.ValueBox name = default(ATL.ValueBox);
-            if (!Module1.GetNextMailbox(this.m_hEnum, &name))
-            {
-                uint error = Module1.GetLastError();
-                if (error != 259)
-                {
-                    throw new UnmanagedApiException("MlbxMgr::GetNextMailbox", error);
-                }
-                return false;
-            }
-            this.m_CurrentMailbox = Module1.GetString(&name);
-            Module1.etf(&name);
-            return true;
+            return Module1.TakeName(Module1.GetNextMailbox(this.m_hEnum, &name), &name, "MlbxMgr::GetNextMailbox", ref this.m_CurrentMailbox);
         }
 
         public virtual string Current

@@ -204,7 +204,7 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 		/// With now, the value is the current time in UTC; else it is empty.
 		/// </summary>
 		public unsafe DateTimeProperty(PropertyName name, Parameters parameters, bool now)
-			: this((CDateTimeProperty*)Module1.NewProperty(name.m_Name, parameters, now ? Module1.UtcNow() : ""))
+			: this((CDateTimeProperty*)Module1.NewProperty(name.m_Name, parameters, now ? System.DateTime.UtcNow.ToString("yyyyMMdd'T'HHmmss'Z'") : ""))
 		{
 		}
 	}
