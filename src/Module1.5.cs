@@ -1,6 +1,10 @@
 using iCalendar;
 using System;
 using System.Collections.Generic;
+using ValueRecordList = NativeBlock;
+using ParameterRecordList = NativeBlock;
+using PointerNodeChain = NativeBlock;
+using EventPropertyInfoList = NativeBlock;
 
 internal partial class Module1
 {

@@ -1,6 +1,8 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
+using ParameterRecordList = NativeBlock;
+using PointerNodeChain = NativeBlock;
 
 internal unsafe partial class Module1 {
     /// <summary>

@@ -126,133 +126,14 @@ public unsafe struct NodeList
 }
 
 /// <summary>
-/// A list of 4-byte elements, walked by its nodes.
+/// A list of 4-byte elements, walked by its nodes (ValueRecordList, ParameterRecordList,
+/// PointerNodeChain and EventPropertyInfoList elsewhere).
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Size = 28)]
 [NativeCppClass]
 [MiscellaneousBits(64)]
 [DebugInfoInPDB]
 public unsafe struct NativeBlock
-{
-    /// <summary>
-    /// A node: next at 0, previous at 4, the element at 8.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential, Size = 12)]
-    [NativeCppClass]
-    [MiscellaneousBits(64)]
-    [DebugInfoInPDB]
-    public unsafe struct CNode
-    {
-        private int m_pNext;
-        private int m_pPrev;
-        public uint Data;
-
-        public __POSITION* pNext
-        {
-            get => (__POSITION*)m_pNext;
-            set => m_pNext = (int)value;
-        }
-    }
-}
-
-/// <summary>
-/// A list of 4-byte elements, walked by its nodes.
-/// </summary>
-[StructLayout(LayoutKind.Sequential, Size = 28)]
-[NativeCppClass]
-[MiscellaneousBits(64)]
-[DebugInfoInPDB]
-public unsafe struct ValueRecordList
-{
-    /// <summary>
-    /// A node: next at 0, previous at 4, the element at 8.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential, Size = 12)]
-    [NativeCppClass]
-    [MiscellaneousBits(64)]
-    [DebugInfoInPDB]
-    public unsafe struct CNode
-    {
-        private int m_pNext;
-        private int m_pPrev;
-        public uint Data;
-
-        public __POSITION* pNext
-        {
-            get => (__POSITION*)m_pNext;
-            set => m_pNext = (int)value;
-        }
-    }
-}
-
-/// <summary>
-/// A list of 4-byte elements, walked by its nodes.
-/// </summary>
-[StructLayout(LayoutKind.Sequential, Size = 28)]
-[NativeCppClass]
-[MiscellaneousBits(64)]
-[DebugInfoInPDB]
-public unsafe struct ParameterRecordList
-{
-    /// <summary>
-    /// A node: next at 0, previous at 4, the element at 8.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential, Size = 12)]
-    [NativeCppClass]
-    [MiscellaneousBits(64)]
-    [DebugInfoInPDB]
-    public unsafe struct CNode
-    {
-        private int m_pNext;
-        private int m_pPrev;
-        public uint Data;
-
-        public __POSITION* pNext
-        {
-            get => (__POSITION*)m_pNext;
-            set => m_pNext = (int)value;
-        }
-    }
-}
-
-/// <summary>
-/// A list of 4-byte elements, walked by its nodes.
-/// </summary>
-[StructLayout(LayoutKind.Sequential, Size = 28)]
-[NativeCppClass]
-[MiscellaneousBits(64)]
-[DebugInfoInPDB]
-public unsafe struct PointerNodeChain
-{
-    /// <summary>
-    /// A node: next at 0, previous at 4, the element at 8.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential, Size = 12)]
-    [NativeCppClass]
-    [MiscellaneousBits(64)]
-    [DebugInfoInPDB]
-    public unsafe struct CNode
-    {
-        private int m_pNext;
-        private int m_pPrev;
-        public uint Data;
-
-        public __POSITION* pNext
-        {
-            get => (__POSITION*)m_pNext;
-            set => m_pNext = (int)value;
-        }
-    }
-}
-
-/// <summary>
-/// A list of 4-byte elements, walked by its nodes.
-/// </summary>
-[StructLayout(LayoutKind.Sequential, Size = 28)]
-[NativeCppClass]
-[MiscellaneousBits(64)]
-[DebugInfoInPDB]
-public unsafe struct EventPropertyInfoList
 {
     /// <summary>
     /// A node: next at 0, previous at 4, the element at 8.

@@ -5,6 +5,8 @@ using System.Text;
 using Talsalor.FenbeTro;
 using Talsalor.FenbeTro.MailUtil;
 using Xunit;
+using ParameterRecordList = NativeBlock;
+using PointerNodeChain = NativeBlock;
 
 namespace Talsalor.FenbeTro.Interop.Core.Tests
 {

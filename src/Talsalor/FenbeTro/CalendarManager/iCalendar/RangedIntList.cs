@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using iCalendar;
+using ValueRecordList = NativeBlock;
+using ParameterRecordList = NativeBlock;
+using PointerNodeChain = NativeBlock;
 
 namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 {
