@@ -44,19 +44,20 @@ internal unsafe partial class Module1
 	internal static char* eul(CRfc822Address* p) => eoj((ATL.NativeTimeZoneId*)((nint)p + 32));
 
 	/// <summary>
-	/// nPart is the offset of the header form to set: 0 the comment, 4 the name, 8 the domain. The
-	/// text may be given decoded or as encoded-words; the wide form 20 bytes further on gets it
-	/// decoded, the header form encoded, and both address texts are built again.
+	/// nPart is the offset of the header form to set: 0 the comment, 4 the name, 8 the domain. A
+	/// comment may be given decoded or as encoded-words; the wide form 20 bytes further on gets it
+	/// decoded, the header form encoded. The name and domain are kept as given. Both address texts
+	/// are built again.
 	/// </summary>
 	internal static void SetAddressPart(CRfc822Address* p, int nPart, char* text)
 	{
 		string value = new string(text);
-		if (nPart != 8)
+		if (nPart == 0)
 		{
 			value = DecodeWords(value);
 		}
 		SetString((ATL.ValueHandle*)((nint)p + 20 + nPart), value);
-		SetString((ATL.ValueBox*)((nint)p + nPart), nPart != 8 ? EncodeWords(value) : value);
+		SetString((ATL.ValueBox*)((nint)p + nPart), nPart == 0 ? EncodeWords(value) : value);
 
 		string address = JoinAddress(GetString((ATL.ValueBox*)((nint)p + 4)), GetString((ATL.ValueBox*)((nint)p + 8)));
 		SetString((ATL.ValueBox*)((nint)p + 12), address);

@@ -473,7 +473,7 @@ internal unsafe partial class Module1
                 line.Append(i == 0 ? "" : ",").Append(v.IndexOfAny(new[] { ':', ';', ',' }) < 0 ? v : "\"" + v + "\"");
             }
         }
-        line.Append(':').Append(IsText(k) ? (value ?? "").Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,").Replace("\n", "\\n") : value);
+        line.Append(':').Append(IsText(k) ? (value ?? "").Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,").Replace("\r\n", "\n").Replace('\r', '\n').Replace("\n", "\\n") : value);
         SetString((ATL.ValueBox*)((byte*)p + 4), line.ToString());
         SetString((ATL.ValueHandle*)((byte*)p + 40), value);
         ParseValue(p);

@@ -43,13 +43,13 @@ public class AddressTests
     [Fact]
     public void NonAsciiCommentIsCarriedAsEncodedWordAndReadBackDecoded()
     {
-        using (var address = new MailAddress { Comment = "Jürgen Müller", Name = "jm", Domain = "example.de" })
+        using (var address = new MailAddress { Comment = "Jürgen Müller", Name = "jürgen", Domain = "example.de" })
         using (var copy = new MailAddress { Comment = address.EncodedComment })
         using (var quoted = new MailAddress { Comment = "=?ISO-8859-1?Q?J=FCrgen_M=FCller?=" })
         {
             Assert.Equal("=?UTF-8?B?SsO8cmdlbiBNw7xsbGVy?=", address.EncodedComment);
-            Assert.Equal("=?UTF-8?B?SsO8cmdlbiBNw7xsbGVy?= <jm@example.de>", address.RawFullAddress);
-            Assert.Equal("Jürgen Müller <jm@example.de>", address.FullAddress);
+            Assert.Equal("=?UTF-8?B?SsO8cmdlbiBNw7xsbGVy?= <jürgen@example.de>", address.RawFullAddress);
+            Assert.Equal("Jürgen Müller <jürgen@example.de>", address.FullAddress);
             Assert.Equal("Jürgen Müller", copy.Comment);
             Assert.Equal("Jürgen Müller", quoted.Comment);
         }

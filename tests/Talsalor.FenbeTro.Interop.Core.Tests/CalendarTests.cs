@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Talsalor.FenbeTro;
 using Talsalor.FenbeTro.CalendarManager;
+using TimeZoneId = Talsalor.FenbeTro.CalendarManager.iCalendar.TimeZoneId;
 using Talsalor.FenbeTro.MailboxManager;
 using Talsalor.FenbeTro.MailServerManager;
 using Xunit;
@@ -70,7 +73,12 @@ public unsafe class CalendarTests : IDisposable
         using (var manager = new CalendarManager(m_Mailbox))
         using (CalendarIdEnumerator calendars = manager.GetEnumerator())
         {
-            Assert.Equal(2, Count(calendars));
+            var ids = new List<string>();
+            while (calendars.MoveNext())
+            {
+                ids.Add(calendars.Current.ToString());
+            }
+            Assert.Equal(new[] { "Home", "Work" }, ids);
             calendars.Reset();
             Assert.Equal(2, Count(calendars));
         }
@@ -227,11 +235,21 @@ public unsafe class CalendarTests : IDisposable
     {
         using (var repository = new TimeZoneRepository())
         {
+            var ids = new List<string>();
+            foreach (TimeZoneId id in repository)
+            {
+                ids.Add(id.Id);
+            }
+            Assert.Equal(TimeZoneInfo.GetSystemTimeZones().Select(zone => zone.Id), ids);
             using (TimeZoneIdEnumerator zones = repository.GetEnumerator())
             {
                 Assert.Equal(new DateTime(1601, 1, 1, 0, 0, 0, DateTimeKind.Utc), (DateTime)zones.Version);
+                Assert.True(zones.MoveNext());
+                zones.Reset();
+                Assert.Null(zones.Current);
+                Assert.True(zones.MoveNext());
+                Assert.Equal(ids[0], zones.Current.Id);
             }
-            Assert.Equal(TimeZoneInfo.GetSystemTimeZones().Count, Module1.GetTimeZoneCount((TimeZoneIdList*)repository.UnWrap()));
             repository.Dispose();
             Assert.True(repository.UnWrap() == null);
         }

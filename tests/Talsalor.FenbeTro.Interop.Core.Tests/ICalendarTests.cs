@@ -129,16 +129,19 @@ namespace Talsalor.FenbeTro.Interop.Core.Tests
                 Assert.Contains("X-A=\"b:c\"", line);
                 Assert.EndsWith(":Lunch\\; a\\, b", line);
             }
-            using (var plain = new Property(new PropertyName("X-NONE"), new Parameters(), "v"))
+            using (var plain = new Property(new PropertyName("X-NONE"), "v"))
+            using (var description = new TextProperty(new PropertyName("DESCRIPTION"), "one\r\ntwo\rthree"))
             {
                 Assert.Empty(plain.Params);
+                Assert.Empty(description.Params);
+                Assert.EndsWith(":one\\ntwo\\nthree", Module1.GetString(Module1.ContentLine((DirectoryUtils.CContentLine*)description.UnWrap())));
             }
         }
 
         [Fact]
         public void DateTimePropertyTellsUtcLocalAndFloating()
         {
-            using (var now = new DateTimeProperty(new PropertyName("DTSTAMP"), new Parameters(), true))
+            using (var now = new DateTimeProperty(new PropertyName("DTSTAMP"), true))
             using (var local = new DateTimeProperty(new PropertyName("CREATED"), Params("TZID", "Europe/Paris"), false))
             using (var floating = new DateTimeProperty(new PropertyName("LAST-MODIFIED"), new Parameters(), false))
             {
@@ -156,7 +159,7 @@ namespace Talsalor.FenbeTro.Interop.Core.Tests
         {
             var ev = new Event();
             Assert.Equal("", ev.EventUID.Uid);
-            ev.Class = new Property(new PropertyName("UID"), new Parameters(), "event-1");
+            ev.Class = new TextProperty(new PropertyName("UID"), "event-1");
             ev.Url = new Property(new PropertyName("RECURRENCE-ID"), new Parameters(), "20240301T090000Z");
             Assert.Equal("event-1", ev.EventUID.Uid);
             Assert.Equal("20240301T090000Z", ev.EventUID.RecurrenceId);

@@ -160,6 +160,8 @@ public unsafe class MailTests : IDisposable
         var owner = new MailOwner();
         Assert.Equal(3u, ErrorOf(() => owner.Open(m_Server, "carol", "example.com")));
         owner.Dispose();
+        owner.Dispose();
+        Assert.NotEqual((long)Module1.malloc((uint)sizeof(CMailOwner)), (long)Module1.malloc((uint)sizeof(CMailOwner)));
     }
 
     [Fact]

@@ -26,6 +26,7 @@ public partial class MailOwner : MarshalByRefObject, IDisposable
             Module1.evo(mailOwner);
             Module1.etc(mailOwner);
         }
+        m_MailOwner = null;
     }
 
     public unsafe void Reset()

@@ -25,10 +25,8 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 		}
 
 		public Property(PropertyName name, String mainValue)
+			: this(name, new Parameters(), mainValue)
 		{
-			using (Property p = new Property(name, new Parameters(), mainValue))
-			{
-			}
 		}
 
 		~Property()

@@ -174,22 +174,8 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 			this.m_pTextProperty = null;
 		}
 		public TextProperty(PropertyName name, string mainValue)
+			: this(name, new Parameters(), mainValue)
 		{
-			try {
-				// This overload only builds a second, temporary TextProperty from the same name
-				// and value with an empty Parameters set and disposes it straight away; this
-				// instance's native pointer is never assigned here.
-				using ( TextProperty p = new TextProperty(name, new Parameters(), mainValue)) {
-				}
-				return;
-			}
-			catch {
-				// If building the temporary object throws, the partly built base is disposed
-				// before rethrowing, so a failed constructor does not leave base resources for the
-				// finalizer to find.
-				base.Dispose(true);
-				throw;
-			}
 		}
 
 		/// <summary>
@@ -388,21 +374,8 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 			this.m_pDateTimeProperty = null;
 		}
 		public DateTimeProperty(PropertyName name, bool now)
+			: this(name, new Parameters(), now)
 		{
-			try {
-				// Same as the text constructor: the three-argument overload runs on a temporary
-				// with empty Parameters that is disposed at once, and this instance's native
-				// pointer is not set by this call.
-				using ( DateTimeProperty p = new DateTimeProperty(name, new Parameters(), now)) {
-				}
-				return;
-			}
-			catch {
-				// On failure the base is disposed before the exception is rethrown, so the caller
-				// never receives a half-built object.
-				base.Dispose(true);
-				throw;
-			}
 		}
 		
 		public unsafe bool isUtc {
@@ -547,6 +520,11 @@ namespace Talsalor.FenbeTro.CalendarManager
 		{
 			// Stored as given, with no check; a null or empty string is kept unchanged.
 			this.m_Id = calendarId;
+		}
+
+		public override string ToString()
+		{
+			return this.m_Id;
 		}
 	}
 }
