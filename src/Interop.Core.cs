@@ -318,7 +318,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.I1)]
     internal unsafe static bool isNull(iCalendar.CDate* __this)
     {
-        return valid_time(__this);
+        return !valid_time(__this);
     }
 
     /// <summary>

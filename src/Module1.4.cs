@@ -35,9 +35,9 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool TryConvertFileTime(_FILETIME* FileTime, ref ValueType Value)
 	{
-		// Returns false, and leaves Value untouched, when either 32-bit half of the file time is
-		// zero. Only a value with both halves nonzero is converted.
-		if (*(int*)((nint)FileTime + 4) != 0 && *(int*)FileTime != 0)
+		// Returns false, and leaves Value untouched, when both 32-bit halves of the file time are
+		// zero. A value with either half nonzero is converted.
+		if (*(int*)((nint)FileTime + 4) != 0 || *(int*)FileTime != 0)
 		{
 			DateTime dateTime = default(DateTime);
 			// Value is boxed to a default DateTime first and then overwritten with the converted

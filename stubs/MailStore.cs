@@ -159,6 +159,17 @@ internal unsafe partial class Module1
         return true;
     }
 
+    internal static bool IncrementMailServerProperty(CMailServer* p, sbyte* family, sbyte* name, uint value)
+    {
+        if (eoh((ATL.NativeChars*)&p->m_Root))
+        {
+            return Fail(ErrorInvalidHandleState);
+        }
+        string file = Path.Combine(GetString(&p->m_Root), "server.properties"), key = GetString(family) + "." + GetString(name);
+        WriteProperty(file, key, ((uint)Number(ReadProperties(file), key) + value).ToString());
+        return true;
+    }
+
     private static sbyte* AssemblyText(ref ATL.ValueBox* box, string text)
     {
         if (box == null)

@@ -23,6 +23,8 @@ public unsafe struct CMailServer
 
     internal static bool CMailServerPut_PropertyValue(CMailServer* p, sbyte* family, sbyte* name, uint value) => Module1.PutMailServerProperty(p, family, name, value);
 
+    internal static bool CMailServerIncrement_PropertyValue(CMailServer* p, sbyte* family, sbyte* name, uint value) => Module1.IncrementMailServerProperty(p, family, name, value);
+
     internal static void* CMailServer_Handle(CMailServer* p) => (void*)*(int*)p;
 
     internal static sbyte* CMailServer_get_CompanyName() => Module1.GetMailServerCompanyName();

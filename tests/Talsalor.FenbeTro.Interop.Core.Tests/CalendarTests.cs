@@ -207,7 +207,9 @@ public unsafe class CalendarTests : IDisposable
             using (PublishedCalendarViewId first = e.Current)
             {
                 Assert.Equal("Public", first.ToString());
+                first.Dispose();
             }
+            Assert.NotEqual((long)Module1.malloc((uint)sizeof(CalendarMgr.CPublishedCalendarViewId)), (long)Module1.malloc((uint)sizeof(CalendarMgr.CPublishedCalendarViewId)));
             Assert.True(e.MoveNext());
             Assert.Equal("Team", e.Current.ToString());
             Assert.False(e.MoveNext());

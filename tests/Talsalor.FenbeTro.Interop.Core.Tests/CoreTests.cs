@@ -54,6 +54,7 @@ namespace Talsalor.FenbeTro.Interop.Core.Tests
         {
             Assert.Equal("caf\u00e9 au lait", ReadThrough(new QuotedPrintableDecoder(), "caf=C3=A9 au=\r\n lait", 32));
             Assert.Equal("caf\u00e9 au lait", WriteThrough(new QuotedPrintableDecoder(true), "caf=C3=A9 au=\r\n lait"));
+            Assert.Equal("abcdef", ReadThrough(new QuotedPrintableDecoder(), "abc=  \r\ndef", 4));
         }
 
         [Fact]
@@ -61,12 +62,15 @@ namespace Talsalor.FenbeTro.Interop.Core.Tests
         {
             Assert.Throws<ApplicationException>(() => WriteThrough(new QuotedPrintableDecoder(true), "a=ZZb"));
             Assert.Equal("a=ZZb", WriteThrough(new QuotedPrintableDecoder(false), "a=ZZb"));
+            Assert.Equal("abc=ZZdef", ReadThrough(new QuotedPrintableDecoder(false), "abc=ZZdef", 4));
         }
 
         [Fact]
         public void DotStuffedLinesLoseOneDot()
         {
             Assert.Equal("a\r\n.b\r\nc..d\r\n", ReadThrough(new DotStuffDecoder(), "a\r\n..b\r\nc..d\r\n"));
+            Assert.Equal("a\r\n.b\r\n.c\r\n.\r\n..d", ReadThrough(new DotStuffDecoder(1), "a\r\n..b\r\n..c\r\n.\r\n..d"));
+            Assert.Equal("abcde\r\n.\r\nxyzwvu", ReadThrough(new DotStuffDecoder(), "abcde\r\n.\r\nxyzwvu"));
         }
     }
 

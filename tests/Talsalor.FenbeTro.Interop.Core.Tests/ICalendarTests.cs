@@ -249,6 +249,8 @@ namespace Talsalor.FenbeTro.Interop.Core.Tests
             Assert.False(Module1.operatorGreaterEquals(jan31, feb1));
             Assert.True(Module1.valid_time(feb29));
             Assert.False(Module1.valid_time(NewDate(20230229)));
+            Assert.False(Module1.isNull(feb29));
+            Assert.True(Module1.isNull(NewDate(0)));
             Assert.True(Module1.IsBetween(feb29, 29, mar1));
             Assert.False(Module1.IsBetween(jan31, 29, mar1));
             Assert.True(Module1.operatorGreater(NewDateTime(20240301, 0), NewDateTime(20240229, 23)));

@@ -97,6 +97,8 @@ public unsafe class MailTests : IDisposable
     {
         WithName("Smtp", family => WithName("Port", name => m_Server.SetProperty(new MailServerProperty((sbyte*)family, (sbyte*)name), 25)));
         Assert.Contains("Smtp.Port=25", File.ReadAllLines(Path.Combine(m_Store, "server.properties")));
+        WithName("Smtp", family => WithName("Port", name => m_Server.IncrementProperty(new MailServerProperty((sbyte*)family, (sbyte*)name), 2)));
+        Assert.Contains("Smtp.Port=27", File.ReadAllLines(Path.Combine(m_Store, "server.properties")));
         Assert.Equal("Talsalor", MailServer.CompanyName);
         Assert.Equal("FenbeTro", MailServer.ProductName);
 

@@ -30,6 +30,7 @@ namespace Talsalor.FenbeTro.CalendarManager
 				((ATL.ValueHandle*)pT)->Cleanup();
 				p = pT;
 				p->free();
+				m_pPublishedCalendarViewId = null;
 			}
 		}
 

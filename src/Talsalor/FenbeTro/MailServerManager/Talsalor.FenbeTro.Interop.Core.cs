@@ -205,10 +205,10 @@ namespace Talsalor.FenbeTro.MailServerManager
 				throw new System.InvalidOperationException("Mail Server not open");
 			}
 
-            bool apiResult = CMailServer.CMailServerPut_PropertyValue(m_MailServer, serverProperty.m_FamilyName, serverProperty.m_PropertyName, value);
+            bool apiResult = CMailServer.CMailServerIncrement_PropertyValue(m_MailServer, serverProperty.m_FamilyName, serverProperty.m_PropertyName, value);
 			if (!apiResult)
 			{
-				throw new UnmanagedApiException("CMailServer::SetProperty", GetLastError());
+				throw new UnmanagedApiException("CMailServer::IncrementProperty", GetLastError());
 			}
 		}
 

@@ -17,9 +17,9 @@ namespace Talsalor.FenbeTro.MailUtil
             {
                 m_Stream = stream;
                 m_Decoder = decoder;   
-                // Both buffers are the same size, so the decoder must never produce more bytes
-                // than it consumes, or the decoded buffer can overflow.
-                m_DecodedBuffer = new byte[bufferSize]; 
+                // The decoded buffer has room for two bytes more than the encoded one: a decoder
+                // may produce, besides what it consumes, up to two bytes held from its last call.
+                m_DecodedBuffer = new byte[bufferSize + 2]; 
                 m_DecodedBufferPosition = 0; 
                 m_DecodedBufferAvailable = 0;
                 m_EncodedBuffer = new byte[bufferSize]; 

@@ -105,12 +105,12 @@ namespace Talsalor.FenbeTro.MailUtil
                                     // Copy the dot
                                     decodedBytes[decodedIndex] = DOT;
                                     ++decodedIndex;
+                                    --m_NumberOfDots;
                                     m_State = DecodingState.NONE;
                                 }
                                 else
                                 {
-                                    // Somewhere we have a full stop
-                                    --m_NumberOfDots;
+                                    // A stuffed dot: it stays dropped
                                     m_State = DecodingState.NONE;
                                 }
                             }

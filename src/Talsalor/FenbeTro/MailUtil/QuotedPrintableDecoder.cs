@@ -212,12 +212,15 @@ namespace Talsalor.FenbeTro.MailUtil
                             throw new ApplicationException(string.Format(
                                 "Illegal characters 0x{0:X} and 0x{1:X} following transport-padding.", b1, unusedBytes[1]));
 						
-                        // Otherwise we'll forget the transport padding and treat as normal...
-                        bytes[index] = b1;
-                        bytes[index + 1] = m_UnusedBytes[1];
+                        // Otherwise we'll forget the transport padding and treat as normal, with
+                        // the '=' kept as it is when the sequence comes in one buffer...
+                        bytes[index] = (byte)'=';
+                        bytes[index + 1] = b1;
+                        bytes[index + 2] = m_UnusedBytes[1];
 
                         m_UnusedIndex = 0;
                         m_State = DecodingState.NONE;
+                        return 3;
                     }
                     break;
                 }
@@ -281,8 +284,8 @@ namespace Talsalor.FenbeTro.MailUtil
         {		
             int originalDecodedIndex = decodedIndex;
 
-            // First fill the remainder of the buffer...
-            if (m_State != DecodingState.NONE)
+            // First fill the remainder of the buffer, until the held bytes are resolved...
+            while (m_State != DecodingState.NONE && encodedCount > 0)
             {
                 int bufferedCount = FillBuffer(encodedBytes, encodedIndex, encodedCount);
 
@@ -297,8 +300,8 @@ namespace Talsalor.FenbeTro.MailUtil
             {	
                 for ( ; encodedCount > 0; )
                 {
-                    // Each loop pass starts from plain-text state; only the exits below leave a
-                    // pending state.
+                    // Each loop pass starts from plain-text state, as held bytes are resolved
+                    // above; only the exits below leave a pending state.
                     m_State = DecodingState.NONE;
 
                     int usedByte = encodedIndex;
