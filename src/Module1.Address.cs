@@ -208,8 +208,8 @@ internal unsafe partial class Module1
 	}
 
 	/// <summary>
-	/// The unrecognized parameters are a list in the layout of src/Module1.6.cs (head at 4, blocks
-	/// at 20), each element a wide string at 8 of its node.
+	/// The unrecognized parameters are a list in the layout of src/Module1.ValueLists.cs (head at 4,
+	/// blocks at 20), each element a wide string at 8 of its node.
 	/// </summary>
 	internal static void dqn(CParameterizedHeader* p)
 	{
