@@ -21,27 +21,25 @@ internal unsafe partial class Module1
 	{
 		for (int i = 0; i < 20; i += 4)
 		{
-			etf((ATL.ValueBox*)((nint)p + i));
+			DestructorH((ATL.ValueBox*)((nint)p + i));
 		}
 		for (int i = 20; i < 36; i += 4)
 		{
-			eol((ATL.ValueHandle*)((nint)p + i));
+			DestructorH((ATL.ValueHandle*)((nint)p + i));
 		}
 	}
 
-	internal static void cqe(CRfc822Address* p) => DestructRfc822Address(p);
+	internal static sbyte* GetRawAddressText(CRfc822Address* p) => GetAnsiChars((ATL.NativeChars*)((nint)p + 12));
 
-	internal static sbyte* eug(CRfc822Address* p) => ern((ATL.NativeChars*)((nint)p + 12));
+	internal static sbyte* GetRawFullAddressText(CRfc822Address* p) => GetAnsiChars((ATL.NativeChars*)((nint)p + 16));
 
-	internal static sbyte* euh(CRfc822Address* p) => ern((ATL.NativeChars*)((nint)p + 16));
+	internal static char* GetCommentText(CRfc822Address* p) => GetWideChars((ATL.NativeTimeZoneId*)((nint)p + 20));
 
-	internal static char* eui(CRfc822Address* p) => eoj((ATL.NativeTimeZoneId*)((nint)p + 20));
+	internal static char* GetDomainText(CRfc822Address* p) => GetWideChars((ATL.NativeTimeZoneId*)((nint)p + 28));
 
-	internal static char* euj(CRfc822Address* p) => eoj((ATL.NativeTimeZoneId*)((nint)p + 28));
+	internal static char* GetNameText(CRfc822Address* p) => GetWideChars((ATL.NativeTimeZoneId*)((nint)p + 24));
 
-	internal static char* euk(CRfc822Address* p) => eoj((ATL.NativeTimeZoneId*)((nint)p + 24));
-
-	internal static char* eul(CRfc822Address* p) => eoj((ATL.NativeTimeZoneId*)((nint)p + 32));
+	internal static char* GetFullAddressText(CRfc822Address* p) => GetWideChars((ATL.NativeTimeZoneId*)((nint)p + 32));
 
 	/// <summary>
 	/// nPart is the offset of the header form to set: 0 the comment, 4 the name, 8 the domain. A
@@ -178,9 +176,9 @@ internal unsafe partial class Module1
 
 	internal static void DestructMailHeader(CMailHeader* p)
 	{
-		etf((ATL.ValueBox*)((nint)p + 4));
-		eol((ATL.ValueHandle*)((nint)p + 8));
-		etf((ATL.ValueBox*)((nint)p + 12));
+		DestructorH((ATL.ValueBox*)((nint)p + 4));
+		DestructorH((ATL.ValueHandle*)((nint)p + 8));
+		DestructorH((ATL.ValueBox*)((nint)p + 12));
 	}
 
 	internal static void* DestroyMailHeader(CMailHeader* p, uint s)
@@ -188,7 +186,7 @@ internal unsafe partial class Module1
 		DestructMailHeader(p);
 		if ((s & 1) != 0)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
@@ -200,7 +198,7 @@ internal unsafe partial class Module1
 		{
 			int next = *(int*)(entry + 36);
 			DestructRfc822Address((CRfc822Address*)entry);
-			etc((void*)entry);
+			operatorDelete((void*)entry);
 			entry = next;
 		}
 		*(int*)((nint)p + 16) = 0;
@@ -211,22 +209,22 @@ internal unsafe partial class Module1
 	/// The unrecognized parameters are a list in the layout of src/Module1.ValueLists.cs (head at 4,
 	/// blocks at 20), each element a wide string at 8 of its node.
 	/// </summary>
-	internal static void dqn(CParameterizedHeader* p)
+	internal static void DestructParameterizedHeader(CParameterizedHeader* p)
 	{
 		nint list = (nint)p + 20;
 		for (int node = *(int*)(list + 4); node != 0; node = *(int*)node)
 		{
-			eol((ATL.ValueHandle*)(node + 8));
+			DestructorH((ATL.ValueHandle*)(node + 8));
 		}
 		ClearNodeListChain((NodeList*)list);
-		eol((ATL.ValueHandle*)((nint)p + 16));
+		DestructorH((ATL.ValueHandle*)((nint)p + 16));
 		DestructMailHeader((CMailHeader*)p);
 	}
 
 	/// <summary>
 	/// Adds a copy of Header at the end of the body part's headers.
 	/// </summary>
-	internal static void exq(CMessageMaker.CBodyPart* p, CMailHeader* Header)
+	internal static void AddHeader(CMessageMaker.CBodyPart* p, CMailHeader* Header)
 	{
 		CMailHeader* copy = (CMailHeader*)calloc(1, 16);
 		CopyMailHeader(copy, Header);
@@ -240,22 +238,22 @@ internal unsafe partial class Module1
 		*last = (int)link;
 	}
 
-	internal static bool exq(CMessageMaker.CBodyPart* p, sbyte* HeaderName, char* HeaderValue)
+	internal static bool AddHeader(CMessageMaker.CBodyPart* p, sbyte* HeaderName, char* HeaderValue)
 	{
 		CMailHeader* header = NewMailHeader(HeaderName, HeaderValue);
-		exq(p, header);
+		AddHeader(p, header);
 		DestroyMailHeader(header, 1);
 		return true;
 	}
 
-	internal static void eyd(CMessageMaker* p)
+	internal static void DestructMessageMaker(CMessageMaker* p)
 	{
 		int link = *(int*)((nint)p + 4);
 		while (link != 0)
 		{
 			int next = *(int*)link;
 			DestroyMailHeader((CMailHeader*)*(int*)(link + 4), 1);
-			etc((void*)link);
+			operatorDelete((void*)link);
 			link = next;
 		}
 		*(int*)((nint)p + 4) = 0;
@@ -264,7 +262,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The envelope maker holds nothing of its own to release.
 	/// </summary>
-	internal static void exo(CEnvelopeMaker* p)
+	internal static void DestructEnvelopeMaker(CEnvelopeMaker* p)
 	{
 	}
 }

@@ -6,26 +6,26 @@ internal unsafe partial class Module1
     /// <summary>
     /// Destroys an event id: the calendar id at 0, the plugin id at 4, the iCalendar event id at 8.
     /// </summary>
-    internal static void cpg(CalendarMgr.CEventId* p)
+    internal static void DestructEventId(CalendarMgr.CEventId* p)
     {
-        eol((ATL.ValueHandle*)p);
-        eol((ATL.ValueHandle*)((nint)p + 4));
-        eol((ATL.ValueHandle*)((nint)p + 8));
-        eol((ATL.ValueHandle*)((nint)p + 12));
+        DestructorH((ATL.ValueHandle*)p);
+        DestructorH((ATL.ValueHandle*)((nint)p + 4));
+        DestructorH((ATL.ValueHandle*)((nint)p + 8));
+        DestructorH((ATL.ValueHandle*)((nint)p + 12));
     }
 
     /// <summary>
     /// Empties a list of published views, destroying each view.
     /// </summary>
-    internal static void cqj(CalendarMgr.CPublishedCalendarViewList* p)
+    internal static void RemoveAll(CalendarMgr.CPublishedCalendarViewList* p)
     {
         for (int node = *(int*)((byte*)p + 4); node != 0; node = *(int*)node)
         {
             CalendarMgr.CPublishedCalendarView* pView = (CalendarMgr.CPublishedCalendarView*)*(int*)(node + 8);
             if (pView != null)
             {
-                eol((ATL.ValueHandle*)pView);
-                etc(pView);
+                DestructorH((ATL.ValueHandle*)pView);
+                operatorDelete(pView);
             }
         }
         ClearNodeListChain((NodeList*)p);
@@ -34,18 +34,18 @@ internal unsafe partial class Module1
     /// <summary>
     /// Copy-constructs a calendar id.
     /// </summary>
-    internal static CalendarMgr.CCalendarId* eqw(CalendarMgr.CCalendarId* p, CalendarMgr.CCalendarId* s)
+    internal static CalendarMgr.CCalendarId* operatorAssign(CalendarMgr.CCalendarId* p, CalendarMgr.CCalendarId* s)
     {
-        eom((ATL.ValueHandle*)p, (ATL.ValueHandle*)s);
+        operatorAssign((ATL.ValueHandle*)p, (ATL.ValueHandle*)s);
         return p;
     }
 
-    internal static void ezg(CalendarMgr.CCalendarPlgId* p, uint id)
+    internal static void ctor(CalendarMgr.CCalendarPlgId* p, uint id)
     {
         *(int*)p = (int)id;
     }
 
-    internal static char* getAsciiCalendarId(ATL.NativeTimeZoneId* p) => eoj(p);
+    internal static char* getAsciiCalendarId(ATL.NativeTimeZoneId* p) => GetWideChars(p);
 
     /// <summary>
     /// Creates the calendar manager of a mailbox.
@@ -60,12 +60,12 @@ internal unsafe partial class Module1
     /// <summary>
     /// Destroys a calendar manager; the mailbox at 0 belongs to its caller.
     /// </summary>
-    internal static void fbb(CalendarMgr.CCalendarMgr* p)
+    internal static void DestructCalendarMgr(CalendarMgr.CCalendarMgr* p)
     {
         *(int*)p = 0;
     }
 
-    internal static CalendarMgr.CCalendarIdEnumerator* faz(CalendarMgr.CCalendarMgr* p) => StartCalendarIdEnumeration(p, default(_FILETIME));
+    internal static CalendarMgr.CCalendarIdEnumerator* StartCalendarIdEnumeration(CalendarMgr.CCalendarMgr* p) => StartCalendarIdEnumeration(p, default(_FILETIME));
 
     /// <summary>
     /// Starts an enumeration of the calendars of the manager's mailbox changed since the version;
@@ -76,7 +76,7 @@ internal unsafe partial class Module1
         CalendarMgr.CCalendarIdEnumerator* e = (CalendarMgr.CCalendarIdEnumerator*)calloc(1, (uint)sizeof(CalendarMgr.CCalendarIdEnumerator));
         if (!EnumerateMailboxCalendars((CMailbox*)*(int*)p, version, (CalendarIdList*)e))
         {
-            etc(e);
+            operatorDelete(e);
             return null;
         }
         *(int*)((byte*)e + 28) = *(int*)((byte*)e + 4);
@@ -89,7 +89,7 @@ internal unsafe partial class Module1
     internal static void AddCalendarId(CalendarIdList* p, char* id)
     {
         NodeList.CNode* node = AddTailNode((NodeList*)p, (uint)sizeof(CalendarIdList.CNode));
-        eom((ATL.ValueHandle*)((byte*)node + 8), id);
+        operatorAssign((ATL.ValueHandle*)((byte*)node + 8), id);
     }
 
     /// <summary>
@@ -112,7 +112,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Opens the calendar that holds the event and loads the event from it.
     /// </summary>
-    internal static CalendarMgr.CCalendarEvent* fbr(CalendarMgr.CCalendarMgr* p, CalendarMgr.CEventId* pEventId)
+    internal static CalendarMgr.CCalendarEvent* GetCalendarEvent(CalendarMgr.CCalendarMgr* p, CalendarMgr.CEventId* pEventId)
     {
         CalendarMgr.CCalendar* pCalendar = (CalendarMgr.CCalendar*)calloc(1, (uint)sizeof(CalendarMgr.CCalendar));
         *(int*)((byte*)pCalendar + 4) = (int)p;
@@ -130,7 +130,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// A copy of the view's filter, owned by the caller.
     /// </summary>
-    internal static iCalendar.CFilter* fhx(CalendarMgr.CPublishedCalendarView* p)
+    internal static iCalendar.CFilter* GetFilter(CalendarMgr.CPublishedCalendarView* p)
     {
         iCalendar.CFilter* pFilter = (iCalendar.CFilter*)calloc(1, (uint)sizeof(iCalendar.CFilter));
         return AssignFilter(pFilter, (iCalendar.CFilter*)((byte*)p + 4));
@@ -152,7 +152,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Enumerates the time zone ids the repository knows, loading them on first use.
     /// </summary>
-    internal static CalendarMgr.CTimeZoneIdEnumerator* fij(CalendarMgr.CTimeZoneRepository* p)
+    internal static CalendarMgr.CTimeZoneIdEnumerator* StartTimeZoneIdEnumeration(CalendarMgr.CTimeZoneRepository* p)
     {
         if (GetTimeZoneCount((TimeZoneIdList*)p) == 0)
         {
@@ -161,16 +161,14 @@ internal unsafe partial class Module1
         CalendarMgr.CTimeZoneIdEnumerator* e = (CalendarMgr.CTimeZoneIdEnumerator*)calloc(1, (uint)sizeof(CalendarMgr.CTimeZoneIdEnumerator));
         for (int node = *(int*)((byte*)p + 4); node != 0; node = *(int*)node)
         {
-            AddTimeZoneId((TimeZoneIdList*)e, eoj((ATL.NativeTimeZoneId*)(node + 8)));
+            AddTimeZoneId((TimeZoneIdList*)e, GetWideChars((ATL.NativeTimeZoneId*)(node + 8)));
         }
         return e;
     }
 
     internal static void AddTimeZoneId(TimeZoneIdList* p, char* id) => AddCalendarId((CalendarIdList*)p, id);
 
-    internal static void fik(CalendarMgr.CTimeZoneRepository* p) => CleanupTimeZoneRepository(p);
-
-    internal static void dyf(CalendarMgr.CTimeZoneIdEnumerator* p) => ClearTimeZoneIds((TimeZoneIdList*)p);
+    internal static void DestructTimeZoneIdEnumerator(CalendarMgr.CTimeZoneIdEnumerator* p) => ClearTimeZoneIds((TimeZoneIdList*)p);
 
     /// <summary>
     /// A time filter's range is finite when it has an end: the date-time slot at 0 holds one.

@@ -27,13 +27,13 @@ internal partial class Module1
 	{
 		// The published view list at offset 8 is cleaned up before the calendar's own storage can
 		// be freed.
-		cqj((CalendarMgr.CPublishedCalendarViewList*)((byte*)p + 8));
+		RemoveAll((CalendarMgr.CPublishedCalendarViewList*)((byte*)p + 8));
 		// Bit 0 of the flag asks for the memory itself to be freed after cleanup; without it only
 		// the contents are torn down and the caller keeps the storage. The pointer is returned
 		// either way.
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
@@ -57,7 +57,7 @@ internal partial class Module1
 		for (NodeList.CNode* ptr = (NodeList.CNode*)*(int*)((byte*)p + 4); ptr != null; ptr = (NodeList.CNode*)*(int*)ptr)
 		{
 			CalendarMgr.CEventId* p2 = (CalendarMgr.CEventId*)((byte*)ptr + 8);
-			cpg(p2);
+			DestructEventId(p2);
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
@@ -66,7 +66,7 @@ internal partial class Module1
 		// Node storage comes from the block chain at offset 20, so releasing that chain frees
 		// every node at once; the count, free list, tail and head are zeroed first so the list
 		// reads as empty.
-		eqq((void*)*(int*)((byte*)p + 20));
+		FreeDataChain((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void SerializeEventIds(CArchive* ar, CalendarMgr.CEventId* pElements, int nCount)
@@ -102,7 +102,7 @@ internal partial class Module1
 						num2 = 89478485u;
 					}
 					uint num3 = num2 * 24u;
-					epu(ar, ptr, num3);
+					WriteArchive(ar, ptr, num3);
 					num -= num2;
 					// The pointer advances by the bytes just moved, so the next chunk starts where
 					// this one ended.
@@ -132,7 +132,7 @@ internal partial class Module1
 					// A short read means the archive ran out before the whole chunk arrived, so it
 					// throws an archive exception with code 3 instead of leaving a partly filled
 					// element.
-					if (ept(ar, ptr2, num3) != num3)
+					if (ReadArchive(ar, ptr2, num3) != num3)
 					{
 						AfxThrowArchiveException(3, null);
 					}
@@ -145,28 +145,28 @@ internal partial class Module1
 	}
 	internal static unsafe void* DestroyEventId(CalendarMgr.CEventId* p, uint s)
 	{
-		cpg(p);
+		DestructEventId(p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void* DestroyCalendarManager(CalendarMgr.CCalendarMgr* p, uint s)
 	{
-		fbb(p);
+		DestructCalendarMgr(p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void* DestroyPublishedViewId(CalendarMgr.CPublishedCalendarViewId* p, uint s)
 	{
-		eol((ATL.ValueHandle*)p);
+		DestructorH((ATL.ValueHandle*)p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
@@ -175,13 +175,13 @@ internal partial class Module1
 		for (CalendarIdList.CNode* ptr = (CalendarIdList.CNode*)*(int*)((byte*)p + 4); ptr != null; ptr = (CalendarIdList.CNode*)*(int*)ptr)
 		{
 			CalendarMgr.CCalendarId* ptr2 = (CalendarMgr.CCalendarId*)((byte*)ptr + 8);
-			eol((ATL.ValueHandle*)ptr2);
+			DestructorH((ATL.ValueHandle*)ptr2);
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq((void*)*(int*)((byte*)p + 20));
+		FreeDataChain((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void SerializeCalendarIds(CArchive* ar, CalendarMgr.CCalendarId* pElements, int nCount)
@@ -209,7 +209,7 @@ internal partial class Module1
 					{
 						num2 = 536870911u;
 					}
-					epu(ar, ptr, num2 * 4u);
+					WriteArchive(ar, ptr, num2 * 4u);
 					num -= num2;
 					ptr = (CalendarMgr.CCalendarId*)((int)(num2 * 4u) + (int)ptr);
 				}
@@ -234,7 +234,7 @@ internal partial class Module1
 						num4 = 536870911u;
 					}
 					uint num5 = num4 * 4u;
-					if (ept(ar, ptr2, num5) != num5)
+					if (ReadArchive(ar, ptr2, num5) != num5)
 					{
 						AfxThrowArchiveException(3, null);
 					}
@@ -247,10 +247,10 @@ internal partial class Module1
 	}
 	internal static unsafe void* DestroyCalendarId(CalendarMgr.CCalendarId* p, uint s)
 	{
-		eol((ATL.ValueHandle*)p);
+		DestructorH((ATL.ValueHandle*)p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
@@ -279,7 +279,7 @@ internal partial class Module1
 					{
 						num2 = 268435455u;
 					}
-					epu(ar, ptr, num2 * 8u);
+					WriteArchive(ar, ptr, num2 * 8u);
 					num -= num2;
 					ptr = (iCalendar.CEventId*)((int)(num2 * 8u) + (int)ptr);
 				}
@@ -304,7 +304,7 @@ internal partial class Module1
 						num4 = 268435455u;
 					}
 					uint num5 = num4 * 8u;
-					if (ept(ar, ptr2, num5) != num5)
+					if (ReadArchive(ar, ptr2, num5) != num5)
 					{
 						AfxThrowArchiveException(3, null);
 					}
@@ -317,42 +317,42 @@ internal partial class Module1
 	}
 	internal static unsafe void* DestroyICalValue(CValueType* p, uint s)
 	{
-		erq(p);
+		destructor(p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void* DestroyICalDuration(CDuration* p, uint s)
 	{
-		erv(p);
+		destructor(p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void* DestroyICalTime(CTime* p, uint s)
 	{
-		esa(p);
+		destructor(p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void RegisterExitCleanup()
 	{
 		// Schedules this cleanup to run at process exit through the CRT's managed atexit list.
-		_atexit_m((delegate*<void>)(&ebq));
+		_atexit_m((delegate*<void>)(&ExitCleanup));
 	}
 	internal static unsafe void* DestroyEventPropertyInfo(CEventPropertyInfo* p, uint s)
 	{
-		etf((ATL.ValueBox*)((byte*)p + 4));
+		DestructorH((ATL.ValueBox*)((byte*)p + 4));
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
@@ -375,13 +375,13 @@ internal partial class Module1
 		for (EventPropertyInfoList.CNode* ptr = (EventPropertyInfoList.CNode*)*(int*)((byte*)p + 4); ptr != null; ptr = (EventPropertyInfoList.CNode*)*(int*)ptr)
 		{
 			CEventPropertyInfo* t = (CEventPropertyInfo*)((byte*)ptr + 8);
-			etf((ATL.ValueBox*)((byte*)t + 4));
+			DestructorH((ATL.ValueBox*)((byte*)t + 4));
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq((void*)*(int*)((byte*)p + 20));
+		FreeDataChain((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void SerializePropertyInfos(CArchive* ar, CEventPropertyInfo* pElements, int nCount)
@@ -410,7 +410,7 @@ internal partial class Module1
 						num2 = 178956970u;
 					}
 					uint num3 = num2 * 12u;
-					epu(ar, ptr, num3);
+					WriteArchive(ar, ptr, num3);
 					num -= num2;
 					ptr = (CEventPropertyInfo*)((int)num3 + (int)ptr);
 				}
@@ -435,7 +435,7 @@ internal partial class Module1
 						num5 = 178956970u;
 					}
 					uint num3 = num5 * 12u;
-					if (ept(ar, ptr2, num3) != num3)
+					if (ReadArchive(ar, ptr2, num3) != num3)
 					{
 						AfxThrowArchiveException(3, null);
 					}
@@ -448,14 +448,14 @@ internal partial class Module1
 	}
 	internal static unsafe void FreeMemory(void* p)
 	{
-		etc(p);
+		operatorDelete(p);
 	}
 	internal static unsafe void* DestroyTimeZoneId(CTimeZoneId* p, uint s)
 	{
-		eol((ATL.ValueHandle*)p);
+		DestructorH((ATL.ValueHandle*)p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
@@ -464,13 +464,13 @@ internal partial class Module1
 		for (TimeZoneIdList.CNode* ptr = (TimeZoneIdList.CNode*)*(int*)((byte*)p + 4); ptr != null; ptr = (TimeZoneIdList.CNode*)*(int*)ptr)
 		{
 			CTimeZoneId* ptr2 = (CTimeZoneId*)((byte*)ptr + 8);
-			eol((ATL.ValueHandle*)ptr2);
+			DestructorH((ATL.ValueHandle*)ptr2);
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq((void*)*(int*)((byte*)p + 20));
+		FreeDataChain((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void SerializeTimeZoneIds(CArchive* ar, CTimeZoneId* pElements, int nCount)
@@ -496,7 +496,7 @@ internal partial class Module1
 					{
 						num2 = 536870911u;
 					}
-					epu(ar, ptr, num2 * 4u);
+					WriteArchive(ar, ptr, num2 * 4u);
 					num -= num2;
 					ptr = (CTimeZoneId*)((int)(num2 * 4u) + (int)ptr);
 				}
@@ -521,7 +521,7 @@ internal partial class Module1
 						num4 = 536870911u;
 					}
 					uint num5 = num4 * 4u;
-					if (ept(ar, ptr2, num5) != num5)
+					if (ReadArchive(ar, ptr2, num5) != num5)
 					{
 						AfxThrowArchiveException(3, null);
 					}
@@ -534,111 +534,111 @@ internal partial class Module1
 	}
 	internal static unsafe void RegisterExitCleanupSecond()
 	{
-		_atexit_m((delegate*<void>)(&edd));
+		_atexit_m((delegate*<void>)(&ExitCleanupSecond));
 	}
 	internal static unsafe void RegisterExitCleanupThird()
 	{
-		_atexit_m((delegate*<void>)(&edf));
+		_atexit_m((delegate*<void>)(&ExitCleanupThird));
 	}
 	internal static unsafe void* DestroyRecurrence(CRecurrence* p, uint s)
 	{
-		erl(p);
+		destructor(p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void DestroyPropertyInfoSortedList(PropertyInfoSortedList* p)
 	{
-		edi((OrderedListBase*)p);
+		destructor((OrderedListBase*)p);
 	}
 	internal static unsafe void DestroyPropertyOrderedList(PropertyOrderedList* p)
 	{
-		edi((OrderedListBase*)p);
+		destructor((OrderedListBase*)p);
 	}
 	internal static unsafe PropertyOrderedList* AssignPropertyOrderedList(PropertyOrderedList* p, PropertyOrderedList* s)
 	{
 		// After copying from the source, the field at offset 28 is reset to 0 on the target.
-		ehn((OrderedListBase*)p, (OrderedListBase*)s);
+		operatorAssign((OrderedListBase*)p, (OrderedListBase*)s);
 		*(int*)((byte*)p + 28) = 0;
 		return p;
 	}
 	internal static unsafe void* DisposePropertyOrderedList(PropertyOrderedList* p, uint s)
 	{
-		edi((OrderedListBase*)p);
+		destructor((OrderedListBase*)p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void DestroyValueList(ValueList* p)
 	{
-		edq((ValueListBase*)p);
+		destructor((ValueListBase*)p);
 	}
 	internal static unsafe void DestroyValueOrderedList(ValueOrderedList* p)
 	{
-		edq((ValueListBase*)p);
+		destructor((ValueListBase*)p);
 	}
 	internal static unsafe ValueOrderedList* AssignValueOrderedList(ValueOrderedList* p, ValueOrderedList* s)
 	{
-		eit((ValueListBase*)p, (ValueListBase*)s);
+		operatorAssign((ValueListBase*)p, (ValueListBase*)s);
 		*(int*)((byte*)p + 28) = 0;
 		return p;
 	}
 	internal static unsafe void* DisposeValueOrderedList(ValueOrderedList* p, uint s)
 	{
-		edq((ValueListBase*)p);
+		destructor((ValueListBase*)p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void DestroyComponentList(ComponentList* p)
 	{
-		edy((ComponentListBase*)p);
+		destructor((ComponentListBase*)p);
 	}
 	internal static unsafe void DestroyComponentOrderedList(ComponentOrderedList* p)
 	{
-		edy((ComponentListBase*)p);
+		destructor((ComponentListBase*)p);
 	}
 	internal static unsafe ComponentOrderedList* AssignComponentOrderedList(ComponentOrderedList* p, ComponentOrderedList* s)
 	{
-		ejz((ComponentListBase*)p, (ComponentListBase*)s);
+		operatorAssign((ComponentListBase*)p, (ComponentListBase*)s);
 		*(int*)((byte*)p + 28) = 0;
 		return p;
 	}
 	internal static unsafe void* DisposeComponentOrderedList(ComponentOrderedList* p, uint s)
 	{
-		edy((ComponentListBase*)p);
+		destructor((ComponentListBase*)p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void DestroyParameterList(ParameterList* p)
 	{
-		eeg((ParameterListBase*)p);
+		destructor((ParameterListBase*)p);
 	}
 	internal static unsafe void DestroyParameterOrderedList(ParameterOrderedList* p)
 	{
-		eeg((ParameterListBase*)p);
+		destructor((ParameterListBase*)p);
 	}
 	internal static unsafe ParameterOrderedList* AssignParameterOrderedList(ParameterOrderedList* p, ParameterOrderedList* s)
 	{
-		elf((ParameterListBase*)p, (ParameterListBase*)s);
+		operatorAssign((ParameterListBase*)p, (ParameterListBase*)s);
 		*(int*)((byte*)p + 28) = 0;
 		return p;
 	}
 	internal static unsafe void* DisposeParameterOrderedList(ParameterOrderedList* p, uint s)
 	{
-		eeg((ParameterListBase*)p);
+		destructor((ParameterListBase*)p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
@@ -658,7 +658,7 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq((void*)*(int*)((byte*)p + 20));
+		FreeDataChain((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void ClearValueList(ValueList* p)
@@ -677,7 +677,7 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq((void*)*(int*)((byte*)p + 20));
+		FreeDataChain((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void ClearComponentList(ComponentList* p)
@@ -696,7 +696,7 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq((void*)*(int*)((byte*)p + 20));
+		FreeDataChain((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void ClearParameterList(ParameterList* p)
@@ -715,78 +715,78 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq((void*)*(int*)((byte*)p + 20));
+		FreeDataChain((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe void* DisposePropertyInfoSortedList(PropertyInfoSortedList* p, uint s)
 	{
-		edi((OrderedListBase*)p);
+		destructor((OrderedListBase*)p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void* DisposeOrderedListBase(OrderedListBase* p, uint s)
 	{
-		edi(p);
+		destructor(p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void* DisposeValueList(ValueList* p, uint s)
 	{
-		edq((ValueListBase*)p);
+		destructor((ValueListBase*)p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void* DisposeValueListBase(ValueListBase* p, uint s)
 	{
-		edq(p);
+		destructor(p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void* DisposeComponentList(ComponentList* p, uint s)
 	{
-		edy((ComponentListBase*)p);
+		destructor((ComponentListBase*)p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void* DisposeComponentListBase(ComponentListBase* p, uint s)
 	{
-		edy(p);
+		destructor(p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void* DisposeParameterList(ParameterList* p, uint s)
 	{
-		eeg((ParameterListBase*)p);
+		destructor((ParameterListBase*)p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
 	internal static unsafe void* DisposeParameterListBase(ParameterListBase* p, uint s)
 	{
-		eeg(p);
+		destructor(p);
 		if ((s & 1u) != 0u)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 		return p;
 	}
@@ -836,7 +836,7 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq((void*)*(int*)((byte*)p + 20));
+		FreeDataChain((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe __POSITION* GetHeadPropertyInfoPosition(NativeBlock* p)
@@ -957,13 +957,13 @@ internal partial class Module1
 			*(int*)((byte*)p + 16) = 0;
 			*(int*)((byte*)p + 8) = 0;
 			*(int*)((byte*)p + 4) = 0;
-			eqq((void*)*(int*)((byte*)p + 20));
+			FreeDataChain((void*)*(int*)((byte*)p + 20));
 			*(int*)((byte*)p + 20) = 0;
 		}
 	}
 	internal static unsafe PropertyInfoSortedList* AssignPropertyInfoSortedList(PropertyInfoSortedList* p, PropertyInfoSortedList* Other)
 	{
-		ehn((OrderedListBase*)p, (OrderedListBase*)Other);
+		operatorAssign((OrderedListBase*)p, (OrderedListBase*)Other);
 		*(int*)((byte*)p + 28) = 0;
 		return p;
 	}
@@ -1010,7 +1010,7 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq((void*)*(int*)((byte*)p + 20));
+		FreeDataChain((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 	internal static unsafe __POSITION* GetHeadValueRecordPosition(ValueRecordList* p)
@@ -1122,13 +1122,13 @@ internal partial class Module1
 			*(int*)((byte*)p + 16) = 0;
 			*(int*)((byte*)p + 8) = 0;
 			*(int*)((byte*)p + 4) = 0;
-			eqq((void*)*(int*)((byte*)p + 20));
+			FreeDataChain((void*)*(int*)((byte*)p + 20));
 			*(int*)((byte*)p + 20) = 0;
 		}
 	}
 	internal static unsafe ValueList* AssignValueList(ValueList* p, ValueList* Other)
 	{
-		eit((ValueListBase*)p, (ValueListBase*)Other);
+		operatorAssign((ValueListBase*)p, (ValueListBase*)Other);
 		*(int*)((byte*)p + 28) = 0;
 		return p;
 	}
@@ -1175,7 +1175,7 @@ internal partial class Module1
 		*(int*)((byte*)p + 16) = 0;
 		*(int*)((byte*)p + 8) = 0;
 		*(int*)((byte*)p + 4) = 0;
-		eqq((void*)*(int*)((byte*)p + 20));
+		FreeDataChain((void*)*(int*)((byte*)p + 20));
 		*(int*)((byte*)p + 20) = 0;
 	}
 }

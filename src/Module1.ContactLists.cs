@@ -8,13 +8,13 @@ internal partial class Module1
 
 	internal static unsafe void* FreeParameterizedHeader(CParameterizedHeader* p, uint s)
 	{
-		dqn(p);
+		DestructParameterizedHeader(p);
 		// Bit 0 of s asks for the memory to be freed as well as destroyed. Without it, only the
 		// destructor runs and the caller keeps ownership of the storage. The same rule applies to
 		// every Destroy method here.
 		if ((s & 1) != 0)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 
 		return p;
@@ -50,7 +50,7 @@ internal partial class Module1
 		return false;
 	}
 
-	internal static unsafe void SetValueByKey(ValueMap* p, char* key, char* newValue) => eom(drm(p, key), newValue);
+	internal static unsafe void SetValueByKey(ValueMap* p, char* key, char* newValue) => operatorAssign(GetOrAddValue(p, key), newValue);
 
 	internal static unsafe __POSITION* GetStartPosition(ValueMap* p)
 	{
@@ -73,11 +73,11 @@ internal partial class Module1
 		}
 
 		char* value = *pElement2;
-		return ((eon(pElement1, value) == 0) ? 1 : 0);
+		return ((CompareWideString(pElement1, value) == 0) ? 1 : 0);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsStringEqual(ATL.ValueHandle* str1, char* psz2) => eon(str1, psz2) == 0;
+	internal static unsafe bool IsStringEqual(ATL.ValueHandle* str1, char* psz2) => CompareWideString(str1, psz2) == 0;
 
 	internal static int DecodeBase64Char(byte ch)
 	{
@@ -114,7 +114,7 @@ internal partial class Module1
 		CMailboxDestructor(p);
 		if ((s & 1) != 0)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 
 		return p;
@@ -124,29 +124,29 @@ internal partial class Module1
 
 	internal static unsafe void* DestroyDomain(CDomain* p, uint s)
 	{
-		exj(p);
+		DestructDomain(p);
 		if ((s & 1) != 0)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 
 		return p;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool AddHeaderByName(CMessageMaker* p, sbyte* HeaderName, char* HeaderValue) => exq((CMessageMaker.CBodyPart*)((nint)p + 4), HeaderName, HeaderValue);
+	internal static unsafe bool AddHeaderByName(CMessageMaker* p, sbyte* HeaderName, char* HeaderValue) => AddHeader((CMessageMaker.CBodyPart*)((nint)p + 4), HeaderName, HeaderValue);
 
 	internal static unsafe void AddHeader(CMessageMaker* p, CMailHeader* Header)
 	{
-		exq((CMessageMaker.CBodyPart*)((nint)p + 4), Header);
+		AddHeader((CMessageMaker.CBodyPart*)((nint)p + 4), Header);
 	}
 
 	internal static unsafe void* DestroyEnvelopeMaker(CEnvelopeMaker* p, uint s)
 	{
-		exo(p);
+		DestructEnvelopeMaker(p);
 		if ((s & 1) != 0)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 
 		return p;
@@ -154,15 +154,15 @@ internal partial class Module1
 
 	internal static unsafe void ResetLogRecord(CLogRecord* p)
 	{
-		ext(p, 0, 0, 0);
+		SetLogRecord(p, 0, 0, 0);
 	}
 
 	internal static unsafe void* DestroyMessageMaker(CMessageMaker* p, uint s)
 	{
-		eyd(p);
+		DestructMessageMaker(p);
 		if ((s & 1) != 0)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 
 		return p;
@@ -176,18 +176,18 @@ internal partial class Module1
 	internal static unsafe uint GetContactIdValue(ContactMgr.CContactId* p) => (uint)*(int*)((nint)p + 4);
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsEqualContactId(ContactMgr.CContactId* p, ContactMgr.CContactId* Other) => (eot((ATL.ValueBox*)p, ern((ATL.NativeChars*)Other)) == 0) ? true : false;
+	internal static unsafe bool IsEqualContactId(ContactMgr.CContactId* p, ContactMgr.CContactId* Other) => (CompareAnsiString((ATL.ValueBox*)p, GetAnsiChars((ATL.NativeChars*)Other)) == 0) ? true : false;
 
 	internal static unsafe void ReleaseContactId(ContactMgr.CContactId* p)
 	{
-		etf((ATL.ValueBox*)p);
+		DestructorH((ATL.ValueBox*)p);
 	}
 
 	internal static unsafe ContactMgr.CContactId* CopyContactId(ContactMgr.CContactId* p, ContactMgr.CContactId* s)
 	{
 		// The contact id holds the string at offset 0, a numeric value at offset 4, and the
 		// default flag byte at offset 8.
-		ete((ATL.ValueBox*)p, (ATL.ValueBox*)s);
+		operatorAssign((ATL.ValueBox*)p, (ATL.ValueBox*)s);
 		*(int*)((nint)p + 4) = *(int*)((nint)s + 4);
 		*(byte*)((nint)p + 8) = *(byte*)((nint)s + 8);
 		return p;
@@ -195,7 +195,7 @@ internal partial class Module1
 
 	internal static unsafe CContactProperties* ResetContactProperties(CContactProperties* p)
 	{
-		eyt(p);
+		ctor(p);
 		return p;
 	}
 
@@ -228,7 +228,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool SetTelNumber(CContactTel* p, ATL.ValueBox* Number)
 	{
-		ete((ATL.ValueBox*)((nint)p + 8), Number);
+		operatorAssign((ATL.ValueBox*)((nint)p + 8), Number);
 		return true;
 	}
 
@@ -242,49 +242,49 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool SetAddressStreet(CContactAddr* p, ATL.ValueHandle* Value)
 	{
-		eom((ATL.ValueHandle*)((nint)p + 8), Value);
+		operatorAssign((ATL.ValueHandle*)((nint)p + 8), Value);
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool SetAddressCity(CContactAddr* p, ATL.ValueHandle* Value)
 	{
-		eom((ATL.ValueHandle*)((nint)p + 12), Value);
+		operatorAssign((ATL.ValueHandle*)((nint)p + 12), Value);
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool SetAddressRegion(CContactAddr* p, ATL.ValueHandle* Value)
 	{
-		eom((ATL.ValueHandle*)((nint)p + 16), Value);
+		operatorAssign((ATL.ValueHandle*)((nint)p + 16), Value);
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool SetAddressPostcode(CContactAddr* p, ATL.ValueHandle* Value)
 	{
-		eom((ATL.ValueHandle*)((nint)p + 20), Value);
+		operatorAssign((ATL.ValueHandle*)((nint)p + 20), Value);
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool SetAddressCountry(CContactAddr* p, ATL.ValueHandle* Value)
 	{
-		eom((ATL.ValueHandle*)((nint)p + 24), Value);
+		operatorAssign((ATL.ValueHandle*)((nint)p + 24), Value);
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool SetAddressNote1(CContactAddr* p, ATL.ValueHandle* Value)
 	{
-		eom((ATL.ValueHandle*)((nint)p + 28), Value);
+		operatorAssign((ATL.ValueHandle*)((nint)p + 28), Value);
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool SetAddressNote2(CContactAddr* p, ATL.ValueHandle* Value)
 	{
-		eom((ATL.ValueHandle*)((nint)p + 32), Value);
+		operatorAssign((ATL.ValueHandle*)((nint)p + 32), Value);
 		return true;
 	}
 
@@ -298,7 +298,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool SetImAddress(CContactIM* p, ATL.ValueHandle* Address)
 	{
-		eom((ATL.ValueHandle*)((nint)p + 8), Address);
+		operatorAssign((ATL.ValueHandle*)((nint)p + 8), Address);
 		return true;
 	}
 
@@ -333,7 +333,7 @@ internal partial class Module1
 			// The next link is read before the element is added, so the walk still works when p
 			// and pNewList are the same list.
 			actual = (__POSITION*)*(int*)((nint)actual + 4);
-			duy(p, (ContactMgr.CContactId*)((nint)node + 8));
+			AddHead(p, (ContactMgr.CContactId*)((nint)node + 8));
 		}
 	}
 
@@ -351,7 +351,7 @@ internal partial class Module1
 		{
 			ContactBuffer.CNode* node = (ContactBuffer.CNode*)actual;
 			actual = (__POSITION*)*(int*)actual;
-			duz(p, (ContactMgr.CContactId*)((nint)node + 8));
+			AddTail(p, (ContactMgr.CContactId*)((nint)node + 8));
 		}
 	}
 
@@ -363,7 +363,7 @@ internal partial class Module1
 		while (actual != null)
 		{
 			ContactMgr.CContactId* element = (ContactMgr.CContactId*)((nint)actual + 8);
-			etf((ATL.ValueBox*)element);
+			DestructorH((ATL.ValueBox*)element);
 			actual = (ContactBuffer.CNode*)*(int*)actual;
 		}
 
@@ -373,7 +373,7 @@ internal partial class Module1
 		*(int*)((nint)p + 4) = 0;
 		// Clears the count, the free list, tail and head before freeing the block chain, so no
 		// field points into freed memory afterward.
-		eqq((CPlex*)*(int*)((nint)p + 20));
+		FreeDataChain((CPlex*)*(int*)((nint)p + 20));
 		*(int*)((nint)p + 20) = 0;
 	}
 
@@ -422,7 +422,7 @@ internal partial class Module1
 		// Copies the string through its assignment call, not with a raw copy, so both lists keep
 		// correct references. The plain id value at offset 4 and the flag byte at offset 8 are
 		// copied directly.
-		ete((ATL.ValueBox*)element, (ATL.ValueBox*)newElement);
+		operatorAssign((ATL.ValueBox*)element, (ATL.ValueBox*)newElement);
 		*(int*)((nint)element + 4) = *(int*)((nint)newElement + 4);
 		*(byte*)((nint)element + 8) = *(byte*)((nint)newElement + 8);
 	}
@@ -453,7 +453,7 @@ internal partial class Module1
 
 			// Matches only on the id string. The numeric value and the default flag are not
 			// compared.
-			if ((eot((ATL.ValueBox*)element, ern((ATL.NativeChars*)searchValue)) == 0) ? true : false)
+			if ((CompareAnsiString((ATL.ValueBox*)element, GetAnsiChars((ATL.NativeChars*)searchValue)) == 0) ? true : false)
 			{
 				return (__POSITION*)actual;
 			}
@@ -487,7 +487,7 @@ internal partial class Module1
 		ContactMgr.CContactId* element = (ContactMgr.CContactId*)((nint)s + 8);
 		// The freed node goes onto the free list at offset 16 for reuse. It is not unlinked from
 		// its neighbours here, so callers must relink them first.
-		etf((ATL.ValueBox*)element);
+		DestructorH((ATL.ValueBox*)element);
 		*(int*)s = *(int*)((nint)p + 16);
 		*(int*)((nint)p + 16) = (int)s;
 		*(int*)((nint)p + 12) = *(int*)((nint)p + 12) - 1;
@@ -540,10 +540,10 @@ internal partial class Module1
 
 	internal static unsafe void* DestroyContactId(ContactMgr.CContactId* p, uint s)
 	{
-		etf((ATL.ValueBox*)p);
+		DestructorH((ATL.ValueBox*)p);
 		if ((s & 1) != 0)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 
 		return p;
@@ -559,27 +559,27 @@ internal partial class Module1
 	internal static unsafe CContactTel* CopyTel(CContactTel* p, CContactTel* s)
 	{
 		*(int*)((nint)p + 4) = *(int*)((nint)s + 4);
-		ete((ATL.ValueBox*)((nint)p + 8), (ATL.ValueBox*)((nint)s + 8));
+		operatorAssign((ATL.ValueBox*)((nint)p + 8), (ATL.ValueBox*)((nint)s + 8));
 		return p;
 	}
 
 	internal static unsafe CContactAddr* CopyAddress(CContactAddr* p, CContactAddr* s)
 	{
 		*(int*)((nint)p + 4) = *(int*)((nint)s + 4);
-		eom((ATL.ValueHandle*)((nint)p + 8), (ATL.ValueHandle*)((nint)s + 8));
-		eom((ATL.ValueHandle*)((nint)p + 12), (ATL.ValueHandle*)((nint)s + 12));
-		eom((ATL.ValueHandle*)((nint)p + 16), (ATL.ValueHandle*)((nint)s + 16));
-		eom((ATL.ValueHandle*)((nint)p + 20), (ATL.ValueHandle*)((nint)s + 20));
-		eom((ATL.ValueHandle*)((nint)p + 24), (ATL.ValueHandle*)((nint)s + 24));
-		eom((ATL.ValueHandle*)((nint)p + 28), (ATL.ValueHandle*)((nint)s + 28));
-		eom((ATL.ValueHandle*)((nint)p + 32), (ATL.ValueHandle*)((nint)s + 32));
+		operatorAssign((ATL.ValueHandle*)((nint)p + 8), (ATL.ValueHandle*)((nint)s + 8));
+		operatorAssign((ATL.ValueHandle*)((nint)p + 12), (ATL.ValueHandle*)((nint)s + 12));
+		operatorAssign((ATL.ValueHandle*)((nint)p + 16), (ATL.ValueHandle*)((nint)s + 16));
+		operatorAssign((ATL.ValueHandle*)((nint)p + 20), (ATL.ValueHandle*)((nint)s + 20));
+		operatorAssign((ATL.ValueHandle*)((nint)p + 24), (ATL.ValueHandle*)((nint)s + 24));
+		operatorAssign((ATL.ValueHandle*)((nint)p + 28), (ATL.ValueHandle*)((nint)s + 28));
+		operatorAssign((ATL.ValueHandle*)((nint)p + 32), (ATL.ValueHandle*)((nint)s + 32));
 		return p;
 	}
 
 	internal static unsafe CContactIM* CopyIm(CContactIM* p, CContactIM* s)
 	{
 		*(int*)((nint)p + 4) = *(int*)((nint)s + 4);
-		eom((ATL.ValueHandle*)((nint)p + 8), (ATL.ValueHandle*)((nint)s + 8));
+		operatorAssign((ATL.ValueHandle*)((nint)p + 8), (ATL.ValueHandle*)((nint)s + 8));
 		return p;
 	}
 
@@ -590,7 +590,7 @@ internal partial class Module1
 			AfxThrowInvalidArgException();
 		}
 
-		return (eot((ATL.ValueBox*)pElement1, ern((ATL.NativeChars*)pElement2)) == 0) ? 1 : 0;
+		return (CompareAnsiString((ATL.ValueBox*)pElement1, GetAnsiChars((ATL.NativeChars*)pElement2)) == 0) ? 1 : 0;
 	}
 
 	internal static unsafe void SerializeContactIds(CArchive* ar, ContactMgr.CContactId* pElements, int nCount)
@@ -617,7 +617,7 @@ internal partial class Module1
 					// one pass.
 					uint chunk = ((remaining < 178956970) ? remaining : 178956970);
 					uint byteCount = chunk * 12;
-					epu(ar, current, byteCount);
+					WriteArchive(ar, current, byteCount);
 					remaining -= chunk;
 					// Moves the cursor by the bytes just written, not by an element count, because
 					// byteCount is already scaled by the element size.
@@ -648,7 +648,7 @@ internal partial class Module1
 			uint expected = readBytes;
 			// A short read on any chunk leaves the loop and throws an archive exception (code 3).
 			// The elements already read stay in the buffer.
-			if (ept(ar, target, expected) != expected)
+			if (ReadArchive(ar, target, expected) != expected)
 			{
 				break;
 			}
@@ -683,7 +683,7 @@ internal partial class Module1
 					// each byte count within a uint.
 					uint chunk = ((remaining < 48806446) ? remaining : 48806446);
 					uint byteCount = chunk * 44;
-					epu(ar, current, byteCount);
+					WriteArchive(ar, current, byteCount);
 					remaining -= chunk;
 					current = (CContactEmail*)((int)byteCount + (nint)current);
 					if (remaining <= 0)
@@ -708,7 +708,7 @@ internal partial class Module1
 			uint readChunk = ((toRead < 48806446) ? toRead : 48806446);
 			uint readBytes = readChunk * 44;
 			uint expected = readBytes;
-			if (ept(ar, target, expected) != expected)
+			if (ReadArchive(ar, target, expected) != expected)
 			{
 				break;
 			}
@@ -741,7 +741,7 @@ internal partial class Module1
 				{
 					uint chunk = ((remaining < 178956970) ? remaining : 178956970);
 					uint byteCount = chunk * 12;
-					epu(ar, current, byteCount);
+					WriteArchive(ar, current, byteCount);
 					remaining -= chunk;
 					current = (CContactTel*)((int)byteCount + (nint)current);
 					if (remaining <= 0)
@@ -766,7 +766,7 @@ internal partial class Module1
 			uint readChunk = ((toRead < 178956970) ? toRead : 178956970);
 			uint readBytes = readChunk * 12;
 			uint expected = readBytes;
-			if (ept(ar, target, expected) != expected)
+			if (ReadArchive(ar, target, expected) != expected)
 			{
 				break;
 			}
@@ -801,7 +801,7 @@ internal partial class Module1
 					// each byte count within a uint.
 					uint chunk = ((remaining < 59652323) ? remaining : 59652323);
 					uint byteCount = chunk * 36;
-					epu(ar, current, byteCount);
+					WriteArchive(ar, current, byteCount);
 					remaining -= chunk;
 					current = (CContactAddr*)((int)byteCount + (nint)current);
 					if (remaining <= 0)
@@ -826,7 +826,7 @@ internal partial class Module1
 			uint readChunk = ((toRead < 59652323) ? toRead : 59652323);
 			uint readBytes = readChunk * 36;
 			uint expected = readBytes;
-			if (ept(ar, target, expected) != expected)
+			if (ReadArchive(ar, target, expected) != expected)
 			{
 				break;
 			}
@@ -859,7 +859,7 @@ internal partial class Module1
 				{
 					uint chunk = ((remaining < 178956970) ? remaining : 178956970);
 					uint byteCount = chunk * 12;
-					epu(ar, current, byteCount);
+					WriteArchive(ar, current, byteCount);
 					remaining -= chunk;
 					current = (CContactIM*)((int)byteCount + (nint)current);
 					if (remaining <= 0)
@@ -884,7 +884,7 @@ internal partial class Module1
 			uint readChunk = ((toRead < 178956970) ? toRead : 178956970);
 			uint readBytes = readChunk * 12;
 			uint expected = readBytes;
-			if (ept(ar, target, expected) != expected)
+			if (ReadArchive(ar, target, expected) != expected)
 			{
 				break;
 			}
@@ -922,10 +922,10 @@ internal partial class Module1
 
 	internal static unsafe void* DestroyContactManager(CContactMgr* p, uint s)
 	{
-		eyr(p);
+		DestructContactMgr(p);
 		if ((s & 1) != 0)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 
 		return p;
@@ -938,7 +938,7 @@ internal partial class Module1
 	internal static unsafe CalendarMgr.CCalendarPlgId* InitCalendarPluginId(CalendarMgr.CWebCalCalendar* p, CalendarMgr.CCalendarPlgId* s)
 	{
 		// Writes into s and returns it. Nothing in p is read.
-		ezg(s, 4u);
+		ctor(s, 4u);
 		return s;
 	}
 
@@ -949,10 +949,10 @@ internal partial class Module1
 
 	internal static unsafe void* DestroyTimeZoneEnumerator(CalendarMgr.CTimeZoneIdEnumerator* p, uint s)
 	{
-		dyf(p);
+		DestructTimeZoneIdEnumerator(p);
 		if ((s & 1) != 0)
 		{
-			etc(p);
+			operatorDelete(p);
 		}
 
 		return p;

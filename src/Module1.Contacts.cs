@@ -2,17 +2,11 @@ using System;
 
 internal unsafe partial class Module1
 {
-	/// <summary>
-	/// The text property's destructor.
-	/// </summary>
-	internal static void cbq(iCalendar.CTextProperty* p) => destructor(p);
-
-	internal static int eot(ATL.ValueBox* p, sbyte* psz) => CompareAnsiString(p, psz);
 
 	/// <summary>
 	/// Adds a copy of newElement at the head of the list.
 	/// </summary>
-	internal static __POSITION* duy(ContactBuffer* p, ContactMgr.CContactId* newElement)
+	internal static __POSITION* AddHead(ContactBuffer* p, ContactMgr.CContactId* newElement)
 	{
 		NodeList.CNode* node = AddTailNode((NodeList*)p, 20);
 		int prev = *(int*)((nint)node + 4);
@@ -33,7 +27,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Adds a copy of newElement at the tail of the list.
 	/// </summary>
-	internal static __POSITION* duz(ContactBuffer* p, ContactMgr.CContactId* newElement)
+	internal static __POSITION* AddTail(ContactBuffer* p, ContactMgr.CContactId* newElement)
 	{
 		NodeList.CNode* node = AddTailNode((NodeList*)p, 20);
 		CopyContactId((ContactMgr.CContactId*)((nint)node + 8), newElement);
@@ -43,7 +37,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Constructs empty properties: no names and four empty lists.
 	/// </summary>
-	internal static void eyt(CContactProperties* p)
+	internal static void ctor(CContactProperties* p)
 	{
 		for (int i = 0; i < 120; i += 4)
 		{
@@ -58,7 +52,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The contact manager holds nothing of its own to release.
 	/// </summary>
-	internal static void eyr(CContactMgr* p)
+	internal static void DestructContactMgr(CContactMgr* p)
 	{
 	}
 }

@@ -64,11 +64,6 @@ internal unsafe partial class Module1
 
     internal static void InitAnsiString(ATL.ValueBox* p) => ctor(p);
 
-    /// <summary>
-    /// Copy-constructs p from s.
-    /// </summary>
-    internal static void eoi(ATL.ValueBox* p, ATL.ValueBox* s) => ctor(p, s);
-
     internal static ATL.ValueBox* operatorAssign(ATL.ValueBox* __this, sbyte* s)
     {
         sbyte* pOld = (sbyte*)*(int*)__this;
@@ -79,8 +74,6 @@ internal unsafe partial class Module1
 
     internal static ATL.ValueBox* operatorAssign(ATL.ValueBox* __this, ATL.ValueBox* s) => operatorAssign(__this, (sbyte*)*(int*)s);
 
-    internal static ATL.ValueBox* ete(ATL.ValueBox* p, ATL.ValueBox* s) => operatorAssign(p, s);
-
     internal static void AssignAnsiString(ATL.ValueBox* p, ATL.ValueBox* s) => operatorAssign(p, s);
 
     internal static void DestructorH(ATL.ValueBox* __this)
@@ -89,15 +82,11 @@ internal unsafe partial class Module1
         *(int*)__this = 0;
     }
 
-    internal static void etf(ATL.ValueBox* p) => DestructorH(p);
-
     internal static void DestroyAnsiString(ATL.ValueBox* p) => DestructorH(p);
 
     internal static sbyte* GetAnsiChars(ATL.NativeChars* p) => *(int*)p != 0 ? (sbyte*)*(int*)p : EmptyAnsi;
 
-    internal static sbyte* ern(ATL.NativeChars* p) => GetAnsiChars(p);
-
-    internal static bool eoh(ATL.NativeChars* p) => *(int*)p == 0;
+    internal static bool IsEmpty(ATL.NativeChars* p) => *(int*)p == 0;
 
     internal static int CompareAnsiString(ATL.ValueBox* p, sbyte* psz)
     {
@@ -127,11 +116,6 @@ internal unsafe partial class Module1
 
     internal static ATL.ValueHandle* ctor(ATL.ValueHandle* __this, ATL.ValueHandle* String) => ctor(__this, (char*)*(int*)String);
 
-    /// <summary>
-    /// Copy-constructs p from s.
-    /// </summary>
-    internal static void eok(ATL.ValueHandle* p, ATL.ValueHandle* s) => ctor(p, s);
-
     internal static ATL.ValueHandle* operatorAssign(ATL.ValueHandle* __this, char* s)
     {
         char* pOld = (char*)*(int*)__this;
@@ -142,10 +126,6 @@ internal unsafe partial class Module1
 
     internal static ATL.ValueHandle* operatorAssign(ATL.ValueHandle* __this, ATL.ValueHandle* s) => operatorAssign(__this, (char*)*(int*)s);
 
-    internal static ATL.ValueHandle* eom(ATL.ValueHandle* p, ATL.ValueHandle* s) => operatorAssign(p, s);
-
-    internal static ATL.ValueHandle* eom(ATL.ValueHandle* p, char* s) => operatorAssign(p, s);
-
     internal static void AssignWideString(ATL.ValueHandle* p, ATL.ValueHandle* s) => operatorAssign(p, s);
 
     internal static void DestructorH(ATL.ValueHandle* __this)
@@ -154,11 +134,7 @@ internal unsafe partial class Module1
         *(int*)__this = 0;
     }
 
-    internal static void eol(ATL.ValueHandle* p) => DestructorH(p);
-
     internal static char* GetWideChars(ATL.NativeTimeZoneId* p) => *(int*)p != 0 ? (char*)*(int*)p : EmptyWide;
-
-    internal static char* eoj(ATL.NativeTimeZoneId* p) => GetWideChars(p);
 
     internal static char* GetString(ATL.NativeTimeZoneId* p) => GetWideChars(p);
 
@@ -202,8 +178,6 @@ internal unsafe partial class Module1
 
     internal static string GetString(ATL.ValueHandle* p) => new string(GetWideChars((ATL.NativeTimeZoneId*)p));
 
-    internal static int eon(ATL.ValueHandle* p, char* psz) => CompareWideString(p, psz);
-
     // collections
 
     /// <summary>
@@ -222,30 +196,26 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void edi(OrderedListBase* p) => ClearNodeListChain(&p->m_OList);
+    internal static void destructor(OrderedListBase* p) => ClearNodeListChain(&p->m_OList);
 
-    internal static void ehn(OrderedListBase* p, OrderedListBase* s) => CopyNodes(&p->m_OList, &s->m_OList, 4);
+    internal static void operatorAssign(OrderedListBase* p, OrderedListBase* s) => CopyNodes(&p->m_OList, &s->m_OList, 4);
 
-    internal static void edq(ValueListBase* p) => ClearNodeListChain(&p->m_OList);
+    internal static void destructor(ValueListBase* p) => ClearNodeListChain(&p->m_OList);
 
-    internal static void eit(ValueListBase* p, ValueListBase* s) => CopyNodes(&p->m_OList, &s->m_OList, 4);
+    internal static void operatorAssign(ValueListBase* p, ValueListBase* s) => CopyNodes(&p->m_OList, &s->m_OList, 4);
 
-    internal static void edy(iCalendar.ComponentListBase* p) => ClearNodeListChain((NodeList*)p);
+    internal static void destructor(iCalendar.ComponentListBase* p) => ClearNodeListChain((NodeList*)p);
 
-    internal static void ejz(iCalendar.ComponentListBase* p, iCalendar.ComponentListBase* s) => CopyNodes((NodeList*)p, (NodeList*)s, 4);
+    internal static void operatorAssign(iCalendar.ComponentListBase* p, iCalendar.ComponentListBase* s) => CopyNodes((NodeList*)p, (NodeList*)s, 4);
 
-    internal static void eeg(iCalendar.ParameterListBase* p) => ClearNodeListChain((NodeList*)p);
+    internal static void destructor(iCalendar.ParameterListBase* p) => ClearNodeListChain((NodeList*)p);
 
-    internal static void elf(iCalendar.ParameterListBase* p, iCalendar.ParameterListBase* s) => CopyNodes((NodeList*)p, (NodeList*)s, 4);
-
-    internal static uint ept(CArchive* ar, void* lpBuf, uint nMax) => ReadArchive(ar, lpBuf, nMax);
-
-    internal static void epu(CArchive* ar, void* lpBuf, uint nMax) => WriteArchive(ar, lpBuf, nMax);
+    internal static void operatorAssign(iCalendar.ParameterListBase* p, iCalendar.ParameterListBase* s) => CopyNodes((NodeList*)p, (NodeList*)s, 4);
 
     /// <summary>
     /// The hash of a map key: h * 33 + c over its bytes.
     /// </summary>
-    internal static uint eql(sbyte* key)
+    internal static uint HashAnsi(sbyte* key)
     {
         uint hash = 0;
         for (byte* c = (byte*)key; *c != 0; c++)
@@ -308,9 +278,9 @@ internal unsafe partial class Module1
     /// <summary>
     /// The value slot of key in an 8-bit string map, added when missing.
     /// </summary>
-    internal static void* cuk(BlockRecord* p, sbyte* key)
+    internal static void* GetOrAddValue(BlockRecord* p, sbyte* key)
     {
-        uint hash = eql(key);
+        uint hash = HashAnsi(key);
         int* table = (int*)*(int*)((byte*)p + 4);
         if (table != null)
         {
@@ -330,7 +300,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The value of key in a wide string map, added empty when missing.
     /// </summary>
-    internal static ATL.ValueHandle* drm(ValueMap* p, char* key)
+    internal static ATL.ValueHandle* GetOrAddValue(ValueMap* p, char* key)
     {
         uint hash = HashWide(key);
         int* table = (int*)*(int*)((byte*)p + 4);
@@ -352,7 +322,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Empties an 8-bit string map: every key is released, the table and blocks freed.
     /// </summary>
-    internal static void cun(BlockRecord* p)
+    internal static void RemoveAll(BlockRecord* p)
     {
         int* table = (int*)*(int*)((byte*)p + 4);
         if (table != null)
@@ -361,7 +331,7 @@ internal unsafe partial class Module1
             {
                 for (int* entry = (int*)table[i]; entry != null; entry = (int*)entry[2])
                 {
-                    etf((ATL.ValueBox*)entry);
+                    DestructorH((ATL.ValueBox*)entry);
                 }
             }
             free(table);
@@ -377,19 +347,19 @@ internal unsafe partial class Module1
     /// Exit handlers that RegisterExitCleanup* would schedule for the layer's static objects; this
     /// library keeps no such objects, so there is nothing left to release at exit.
     /// </summary>
-    private static void ebq() { }
+    private static void ExitCleanup() { }
 
-    private static void edd() { }
+    private static void ExitCleanupSecond() { }
 
-    private static void edf() { }
+    private static void ExitCleanupThird() { }
 
-    private static void ene() { }
+    private static void ExitHandlerA() { }
 
-    private static void eng() { }
+    private static void ExitHandlerB() { }
 
-    private static void enr() { }
+    private static void ExitHandlerC() { }
 
-    private static void enx() { }
+    private static void ExitHandlerD() { }
 
     /// <summary>
     /// The managed-construction mark is bookkeeping of the C++/CLI runtime, which this library
@@ -414,11 +384,11 @@ internal unsafe partial class Module1
         list->m_nCount--;
     }
 
-    internal static void czv(TodoBase* p) => ClearNodeListChain((NodeList*)p);
+    internal static void RemoveAll(TodoBase* p) => ClearNodeListChain((NodeList*)p);
 
-    internal static void dac(TodoBase* p, __POSITION* position) => RemoveNodeAt((NodeList*)p, position);
+    internal static void RemoveAt(TodoBase* p, __POSITION* position) => RemoveNodeAt((NodeList*)p, position);
 
-    internal static void dgk(FreeBusyBase* p) => ClearNodeListChain((NodeList*)p);
+    internal static void RemoveAll(FreeBusyBase* p) => ClearNodeListChain((NodeList*)p);
 
-    internal static void dgr(FreeBusyBase* p, __POSITION* position) => RemoveNodeAt((NodeList*)p, position);
+    internal static void RemoveAt(FreeBusyBase* p, __POSITION* position) => RemoveNodeAt((NodeList*)p, position);
 }

@@ -9,25 +9,25 @@ internal partial class Module1
 	{
 		// Offset 8 holds the host part, and offset 4 holds the mailbox part, read by
 		// GetMailboxText.
-		return !eoh((ATL.NativeChars*)((nint)p + 8));
+		return !IsEmpty((ATL.NativeChars*)((nint)p + 8));
 	}
 
 	internal unsafe static sbyte* GetMailboxText(
 		CRfc822Address* p)
 	{
-		return ern((ATL.NativeChars*)((nint)p + 4));
+		return GetAnsiChars((ATL.NativeChars*)((nint)p + 4));
 	}
 
 	internal unsafe static sbyte* GetHostText(
 		CRfc822Address* p)
 	{
-		return ern((ATL.NativeChars*)((nint)p + 8));
+		return GetAnsiChars((ATL.NativeChars*)((nint)p + 8));
 	}
 
 	internal unsafe static sbyte* GetRawText(
 		CRfc822Address* p)
 	{
-		return ern((ATL.NativeChars*)p);
+		return GetAnsiChars((ATL.NativeChars*)p);
 	}
 
 	/// <summary>
@@ -38,15 +38,15 @@ internal partial class Module1
 		CRfc822Address* p,
 		CRfc822Address* src)
 	{
-		ete((ATL.ValueBox*)p, (ATL.ValueBox*)src);
-		ete((ATL.ValueBox*)((nint)p + 4), (ATL.ValueBox*)((nint)src + 4));
-		ete((ATL.ValueBox*)((nint)p + 8), (ATL.ValueBox*)((nint)src + 8));
-		ete((ATL.ValueBox*)((nint)p + 12), (ATL.ValueBox*)((nint)src + 12));
-		ete((ATL.ValueBox*)((nint)p + 16), (ATL.ValueBox*)((nint)src + 16));
-		eom((ATL.ValueHandle*)((nint)p + 20), (ATL.ValueHandle*)((nint)src + 20));
-		eom((ATL.ValueHandle*)((nint)p + 24), (ATL.ValueHandle*)((nint)src + 24));
-		eom((ATL.ValueHandle*)((nint)p + 28), (ATL.ValueHandle*)((nint)src + 28));
-		eom((ATL.ValueHandle*)((nint)p + 32), (ATL.ValueHandle*)((nint)src + 32));
+		operatorAssign((ATL.ValueBox*)p, (ATL.ValueBox*)src);
+		operatorAssign((ATL.ValueBox*)((nint)p + 4), (ATL.ValueBox*)((nint)src + 4));
+		operatorAssign((ATL.ValueBox*)((nint)p + 8), (ATL.ValueBox*)((nint)src + 8));
+		operatorAssign((ATL.ValueBox*)((nint)p + 12), (ATL.ValueBox*)((nint)src + 12));
+		operatorAssign((ATL.ValueBox*)((nint)p + 16), (ATL.ValueBox*)((nint)src + 16));
+		operatorAssign((ATL.ValueHandle*)((nint)p + 20), (ATL.ValueHandle*)((nint)src + 20));
+		operatorAssign((ATL.ValueHandle*)((nint)p + 24), (ATL.ValueHandle*)((nint)src + 24));
+		operatorAssign((ATL.ValueHandle*)((nint)p + 28), (ATL.ValueHandle*)((nint)src + 28));
+		operatorAssign((ATL.ValueHandle*)((nint)p + 32), (ATL.ValueHandle*)((nint)src + 32));
 		return p;
 	}
 
@@ -134,22 +134,22 @@ internal partial class Module1
 		CalendarMgr.CCalendar* p)
 	{
 		// Published views live in a list at offset 8 of the calendar.
-		cqj((CalendarMgr.CPublishedCalendarViewList*)((nint)p + 8));
+		RemoveAll((CalendarMgr.CPublishedCalendarViewList*)((nint)p + 8));
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IsDependencyReady(
+	internal unsafe static bool InitDependency(
 		CalendarMgr.CCalendarMgrDependancy* p,
 		CMailServer* s)
 	{
-		return eqt();
+		return InitMailboxManager();
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IsDependencyAvailable(
+	internal unsafe static bool TermDependency(
 		CalendarMgr.CCalendarMgrDependancy* p)
 	{
-		return eqs();
+		return TermMailboxManager();
 	}
 
 	internal unsafe static CalendarMgr.CCalendarMgrDependancy* CopyDependencyFlag(
@@ -178,7 +178,7 @@ internal partial class Module1
 		*(int*)((nint)p + 16) = 0;
 		*(int*)((nint)p + 8) = 0;
 		*(int*)((nint)p + 4) = 0;
-		eqq((CPlex*)*(int*)((nint)p + 20));
+		FreeDataChain((CPlex*)*(int*)((nint)p + 20));
 		*(int*)((nint)p + 20) = 0;
 	}
 
@@ -190,7 +190,7 @@ internal partial class Module1
 		iCalendar.AlarmBlock* p)
 	{
 		*(int*)((nint)p + 28) = 0;
-		cyp((DateTimeList*)p);
+		RemoveAll((DateTimeList*)p);
 	}
 
 	internal unsafe static void RemoveAlarmAt(
@@ -202,14 +202,14 @@ internal partial class Module1
 		if ((__POSITION*)*(uint*)((nint)p + 28) == position) {
 			*(int*)((nint)p + 28) = 0;
 		}
-		cyw((DateTimeList*)p, position);
+		RemoveAt((DateTimeList*)p, position);
 	}
 
 	internal unsafe static void ResetTodoBlock(
 		iCalendar.TodoBlock* p)
 	{
 		*(int*)((nint)p + 28) = 0;
-		czv((TodoBase*)p);
+		RemoveAll((TodoBase*)p);
 	}
 
 	internal unsafe static void RemoveTodoAt(
@@ -217,11 +217,11 @@ internal partial class Module1
 		__POSITION* position)
 	{
 		// Same rule as alarms: clear the cached position at offset 28 when it names the node being
-		// removed, before dac unlinks it.
+		// removed, before RemoveAt unlinks it.
 		if ((__POSITION*)*(uint*)((nint)p + 28) == position) {
 			*(int*)((nint)p + 28) = 0;
 		}
-		dac((TodoBase*)p, position);
+		RemoveAt((TodoBase*)p, position);
 	}
 
 	internal unsafe static void ResetJournalBlock(
@@ -232,7 +232,7 @@ internal partial class Module1
 		*(int*)((nint)p + 16) = 0;
 		*(int*)((nint)p + 8) = 0;
 		*(int*)((nint)p + 4) = 0;
-		eqq((CPlex*)*(int*)((nint)p + 20));
+		FreeDataChain((CPlex*)*(int*)((nint)p + 20));
 		*(int*)((nint)p + 20) = 0;
 	}
 
@@ -240,7 +240,7 @@ internal partial class Module1
 		iCalendar.FreeBusyBlock* p)
 	{
 		*(int*)((nint)p + 28) = 0;
-		dgk((FreeBusyBase*)p);
+		RemoveAll((FreeBusyBase*)p);
 	}
 
 	internal unsafe static void RemoveFreeBusyAt(
@@ -252,7 +252,7 @@ internal partial class Module1
 		if ((__POSITION*)*(uint*)((nint)p + 28) == position) {
 			*(int*)((nint)p + 28) = 0;
 		}
-		dgr((FreeBusyBase*)p, position);
+		RemoveAt((FreeBusyBase*)p, position);
 	}
 
 	/// <summary>
@@ -263,9 +263,9 @@ internal partial class Module1
 		iCalendar.DateListNode* p,
 		uint flags)
 	{
-		ccn((iCalendar.DateListBase*)p);
+		destructor((iCalendar.DateListBase*)p);
 		if ((flags & 1u) != 0u) {
-			etc((void*)p);
+			operatorDelete(p);
 		}
 		return (void*)p;
 	}
@@ -274,9 +274,9 @@ internal partial class Module1
 		iCalendar.DateListBase* p,
 		uint flags)
 	{
-		ccn(p);
+		destructor(p);
 		if ((flags & 1u) != 0u) {
-			etc((void*)p);
+			operatorDelete(p);
 		}
 		return (void*)p;
 	}
@@ -285,9 +285,9 @@ internal partial class Module1
 		iCalendar.IntegerListNode* p,
 		uint flags)
 	{
-		ces((iCalendar.IntegerListBase*)p);
+		destructor((iCalendar.IntegerListBase*)p);
 		if ((flags & 1u) != 0u) {
-			etc((void*)p);
+			operatorDelete(p);
 		}
 		return (void*)p;
 	}
@@ -296,9 +296,9 @@ internal partial class Module1
 		iCalendar.IntegerListBase* p,
 		uint flags)
 	{
-		ces(p);
+		destructor(p);
 		if ((flags & 1u) != 0u) {
-			etc((void*)p);
+			operatorDelete(p);
 		}
 		return (void*)p;
 	}
@@ -307,9 +307,9 @@ internal partial class Module1
 		iCalendar.ByDayListBase* p,
 		uint flags)
 	{
-		cfc(p);
+		destructor(p);
 		if ((flags & 1u) != 0u) {
-			etc((void*)p);
+			operatorDelete(p);
 		}
 		return (void*)p;
 	}
@@ -369,7 +369,7 @@ internal partial class Module1
 	{
 		SlotRecord.CNode* s = (SlotRecord.CNode*)*(int*)((nint)p + 4);
 		while (s != null) {
-			eol((ATL.ValueHandle*)((nint)s + 8));
+			DestructorH((ATL.ValueHandle*)((nint)s + 8));
 			// Node layout: next at offset 0, previous at 4, element at 8. A position is the node
 			// address itself.
 			s = (SlotRecord.CNode*)*(int*)s;
@@ -380,7 +380,7 @@ internal partial class Module1
 		*(int*)((nint)p + 4) = 0;
 		// The block chain is released only after the fields are zeroed, and the field is then
 		// nulled so a second clear passes null.
-		eqq((CPlex*)*(int*)((nint)p + 20));
+		FreeDataChain((CPlex*)*(int*)((nint)p + 20));
 		*(int*)((nint)p + 20) = 0;
 	}
 
@@ -461,7 +461,7 @@ internal partial class Module1
 		__POSITION* pos,
 		ATL.ValueHandle* newElement)
 	{
-		eom((ATL.ValueHandle*)((nint)pos + 8), newElement);
+		operatorAssign((ATL.ValueHandle*)((nint)pos + 8), newElement);
 	}
 
 	/// <summary>
@@ -487,8 +487,8 @@ internal partial class Module1
 				AfxThrowInvalidArgException();
 				return (__POSITION*)s;
 			}
-			// A match is eon returning 0 against the converted search value.
-			if (eon(t, eoj((ATL.NativeTimeZoneId*)searchValue)) == 0) {
+			// A match is CompareWideString returning 0 against the converted search value.
+			if (CompareWideString(t, GetWideChars((ATL.NativeTimeZoneId*)searchValue)) == 0) {
 				return (__POSITION*)s;
 			}
 			s = (SlotRecord.CNode*)*(int*)s;
@@ -516,15 +516,15 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Releases the element with eol, then pushes the node onto the free list at offset 16 and
-	/// decrements the count at offset 12. The node must already be unlinked from the head and tail
-	/// chain.
+	/// Releases the element with DestructorH, then pushes the node onto the free list at offset 16
+	/// and decrements the count at offset 12. The node must already be unlinked from the head and
+	/// tail chain.
 	/// </summary>
 	internal unsafe static void ReturnNodeToPool(
 		SlotRecord* p,
 		SlotRecord.CNode* s)
 	{
-		eol((ATL.ValueHandle*)((nint)s + 8));
+		DestructorH((ATL.ValueHandle*)((nint)s + 8));
 		*(int*)s = *(int*)((nint)p + 16);
 		*(int*)((nint)p + 16) = (int)s;
 		*(int*)((nint)p + 12) = *(int*)((nint)p + 12) - 1;
@@ -558,7 +558,7 @@ internal partial class Module1
 		sbyte* key,
 		DirectoryUtils.CParameterValues* newValue)
 	{
-		*(int*)cuk(p, key) = (int)newValue;
+		*(int*)GetOrAddValue(p, key) = (int)newValue;
 	}
 
 	/// <summary>
@@ -572,26 +572,26 @@ internal partial class Module1
 		if (*(int*)((nint)p + 4) == 0) {
 			return 0;
 		}
-		uint hash = eql(key);
+		uint hash = HashAnsi(key);
 		// Bucket index is hash modulo the table size at offset 8, times 4 bytes per bucket
 		// pointer. For example, hash 37 with 17 buckets gives bucket 3, at byte 12 of the table.
 		int* slot = (int*)((int)(hash % (uint)*(int*)((nint)p + 8) * 4u) + *(int*)((nint)p + 4));
 		BlockRecord.CAssoc* s = (BlockRecord.CAssoc*)*slot;
 		while (s != null) {
-			// The stored hash at offset 12 is compared first, so the key comparison in eot runs
-			// only for entries whose hash is equal.
-			if (*(int*)((nint)s + 12) == (int)hash && eot((ATL.ValueBox*)s, key) == 0) {
+			// The stored hash at offset 12 is compared first, so the key comparison in
+			// CompareAnsiString runs only for entries whose hash is equal.
+			if (*(int*)((nint)s + 12) == (int)hash && CompareAnsiString((ATL.ValueBox*)s, key) == 0) {
 				*slot = *(int*)((nint)s + 8);
 				// Release the key and value before the entry's next field is reused as the
 				// free-list link.
-				etf((ATL.ValueBox*)s);
+				DestructorH((ATL.ValueBox*)s);
 				*(int*)((nint)s + 8) = *(int*)((nint)p + 16);
 				*(int*)((nint)p + 16) = (int)s;
 				*(int*)((nint)p + 12) = *(int*)((nint)p + 12) - 1;
-				// The last removal hands the whole map to cun. Any entry pointer held from before
-				// the call must not be used after this.
+				// The last removal hands the whole map to RemoveAll. Any entry pointer held from
+				// before the call must not be used after this.
 				if (*(int*)((nint)p + 12) == 0) {
-					cun(p);
+					RemoveAll(p);
 				}
 				return 1;
 			}
@@ -625,13 +625,13 @@ internal partial class Module1
 		BlockRecord.CAssoc* s)
 	{
 		// Same pooling as RemoveMapKey: release the contents, push the entry onto the free list at
-		// offset 16, and decrement the count. An empty map then goes to cun.
-		etf((ATL.ValueBox*)s);
+		// offset 16, and decrement the count. An empty map then goes to RemoveAll.
+		DestructorH((ATL.ValueBox*)s);
 		*(int*)((nint)s + 8) = *(int*)((nint)p + 16);
 		*(int*)((nint)p + 16) = (int)s;
 		*(int*)((nint)p + 12) = *(int*)((nint)p + 12) - 1;
 		if (*(int*)((nint)p + 12) == 0) {
-			cun(p);
+			RemoveAll(p);
 		}
 	}
 
@@ -684,7 +684,7 @@ internal partial class Module1
 		*(int*)((nint)p + 16) = 0;
 		*(int*)((nint)p + 8) = 0;
 		*(int*)((nint)p + 4) = 0;
-		eqq((CPlex*)*(int*)((nint)p + 20));
+		FreeDataChain((CPlex*)*(int*)((nint)p + 20));
 		*(int*)((nint)p + 20) = 0;
 	}
 
@@ -817,7 +817,7 @@ internal partial class Module1
 			*(int*)((nint)p + 16) = 0;
 			*(int*)((nint)p + 8) = 0;
 			*(int*)((nint)p + 4) = 0;
-			eqq((CPlex*)*(int*)((nint)p + 20));
+			FreeDataChain((CPlex*)*(int*)((nint)p + 20));
 			*(int*)((nint)p + 20) = 0;
 		}
 	}
@@ -871,7 +871,7 @@ internal partial class Module1
 		*(int*)((nint)p + 16) = 0;
 		*(int*)((nint)p + 8) = 0;
 		*(int*)((nint)p + 4) = 0;
-		eqq((CPlex*)*(int*)((nint)p + 20));
+		FreeDataChain((CPlex*)*(int*)((nint)p + 20));
 		*(int*)((nint)p + 20) = 0;
 	}
 
@@ -1000,7 +1000,7 @@ internal partial class Module1
 			*(int*)((nint)p + 16) = 0;
 			*(int*)((nint)p + 8) = 0;
 			*(int*)((nint)p + 4) = 0;
-			eqq((CPlex*)*(int*)((nint)p + 20));
+			FreeDataChain((CPlex*)*(int*)((nint)p + 20));
 			*(int*)((nint)p + 20) = 0;
 		}
 	}
@@ -1054,7 +1054,7 @@ internal partial class Module1
 		*(int*)((nint)p + 16) = 0;
 		*(int*)((nint)p + 8) = 0;
 		*(int*)((nint)p + 4) = 0;
-		eqq((CPlex*)*(int*)((nint)p + 20));
+		FreeDataChain((CPlex*)*(int*)((nint)p + 20));
 		*(int*)((nint)p + 20) = 0;
 	}
 
@@ -1137,9 +1137,9 @@ internal partial class Module1
 				AfxThrowInvalidArgException();
 				return (__POSITION*)s;
 			}
-			// Dates compare through est, not by address, so equal dates held in different nodes
-			// match.
-			if (est(t, searchValue)) {
+			// Dates compare through operatorEqualsEquals, not by address, so equal dates held in
+			// different nodes match.
+			if (operatorEqualsEquals(t, searchValue)) {
 				return (__POSITION*)s;
 			}
 			s = (CellRecord.CNode*)*(int*)s;
@@ -1174,7 +1174,7 @@ internal partial class Module1
 			*(int*)((nint)p + 16) = 0;
 			*(int*)((nint)p + 8) = 0;
 			*(int*)((nint)p + 4) = 0;
-			eqq((CPlex*)*(int*)((nint)p + 20));
+			FreeDataChain((CPlex*)*(int*)((nint)p + 20));
 			*(int*)((nint)p + 20) = 0;
 		}
 	}
@@ -1183,9 +1183,9 @@ internal partial class Module1
 		iCalendar.DateListNode* p,
 		iCalendar.DateListNode* Other)
 	{
-		// After the copy in cxz, the cached position at offset 28 is reset. A position cached in
-		// Other's nodes would not belong to p.
-		cxz((iCalendar.DateListBase*)p, (iCalendar.DateListBase*)Other);
+		// After the copy in operatorAssign, the cached position at offset 28 is reset. A position
+		// cached in Other's nodes would not belong to p.
+		operatorAssign((iCalendar.DateListBase*)p, (iCalendar.DateListBase*)Other);
 		*(int*)((nint)p + 28) = 0;
 		return p;
 	}

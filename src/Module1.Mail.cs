@@ -5,26 +5,14 @@ internal unsafe partial class Module1
 {
     internal static void CMailboxDestructor(CMailbox* p) => CMailboxReset(p);
 
-    internal static void evo(CMailOwner* p) => DestructMailOwner(p);
-
-    internal static void eun(CMailOwner* p) => CleanupMailOwner(p);
-
-    internal static void eup(CMailFolderEnumeration* p) => DestructMailFolderEnumeration(p);
-
-    internal static void eum(CMailFolder* p) => CleanupMailFolder(p);
-
-    internal static void euf(CMailMessage* p) => CleanupMailMessage(p);
-
-    internal static bool eva(CMailMessage* p, CMailFolder* folder, uint uid, uint flags)
+    internal static bool OpenMailMessage(CMailMessage* p, CMailFolder* folder, uint uid, uint flags)
     {
         ATL.ValueBox id = default;
         SetString(&id, uid.ToString());
-        bool result = OpenMailMessage(p, folder, ern((ATL.NativeChars*)&id), flags);
-        etf(&id);
+        bool result = OpenMailMessage(p, folder, GetAnsiChars((ATL.NativeChars*)&id), flags);
+        DestructorH(&id);
         return result;
     }
-
-    internal static void evz(CFunctionDebugging* p) => DestructFunctionDebugging(p);
 
     /// <summary>
     /// Takes the name a Next call put in the box into current; false once there are no more
@@ -42,7 +30,7 @@ internal unsafe partial class Module1
             return false;
         }
         current = GetString(name);
-        etf(name);
+        DestructorH(name);
         return true;
     }
 }

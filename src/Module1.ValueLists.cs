@@ -40,8 +40,6 @@ internal unsafe partial class Module1 {
     
     public static partial void AfxThrowInvalidArgException();
     
-    public static partial void etc(void* p0);
-    
     public static partial void CleanupTimeZoneRepository(CalendarMgr.CTimeZoneRepository* p0);
     
     internal static __POSITION* GetHead(PointerNodeChain* p) => (__POSITION*)*(int*)((byte*)p + ListHeadOffset);
@@ -169,7 +167,7 @@ internal unsafe partial class Module1 {
     /// </summary>
     internal static iCalendar.ComponentList* AssignPointerList(iCalendar.ComponentList* p, iCalendar.ComponentList* Other) {
         
-        ejz((iCalendar.ComponentListBase*)p, (iCalendar.ComponentListBase*)Other);
+        operatorAssign((iCalendar.ComponentListBase*)p, (iCalendar.ComponentListBase*)Other);
         
         *(int*)((byte*)p + 28) = 0;
         return p;
@@ -306,7 +304,7 @@ internal unsafe partial class Module1 {
     
     internal static iCalendar.ParameterList* AssignValueList(iCalendar.ParameterList* p, iCalendar.ParameterList* Other) {
         
-        elf((iCalendar.ParameterListBase*)p, (iCalendar.ParameterListBase*)Other);
+        operatorAssign((iCalendar.ParameterListBase*)p, (iCalendar.ParameterListBase*)Other);
         
         *(int*)((byte*)p + 28) = 0;
         return p;
@@ -581,11 +579,11 @@ internal unsafe partial class Module1 {
     /// Registers a native teardown routine to run at process or module exit.
     /// </summary>
     internal static void RegisterExitHandlerA() {
-        _atexit_m((delegate*<void>)(&ene));
+        _atexit_m((delegate*<void>)(&ExitHandlerA));
     }
     
     internal static void RegisterExitHandlerB() {
-        _atexit_m((delegate*<void>)(&eng));
+        _atexit_m((delegate*<void>)(&ExitHandlerB));
     }
     
     /// <summary>
@@ -596,16 +594,16 @@ internal unsafe partial class Module1 {
         
         CleanupTimeZoneRepository(p);
         if ((s & 1u) != 0u) {
-            etc(p);
+            operatorDelete(p);
         }
         return (void*)p;
     }
     
     internal static void RegisterExitHandlerC() {
-        _atexit_m((delegate*<void>)(&enr));
+        _atexit_m((delegate*<void>)(&ExitHandlerC));
     }
     
     internal static void RegisterExitHandlerD() {
-        _atexit_m((delegate*<void>)(&enx));
+        _atexit_m((delegate*<void>)(&ExitHandlerD));
     }
 }

@@ -37,17 +37,17 @@ internal unsafe partial class Module1
 
     internal static void assign(CDuration* __this, CDuration.tDurationType Value) => *(int*)__this = (int)Value;
 
-    internal static void esy(CDuration* p, CDuration* s) => *(int*)p = *(int*)s;
+    internal static void operatorAssign(CDuration* p, CDuration* s) => *(int*)p = *(int*)s;
 
-    internal static void erv(CDuration* p)
+    internal static void destructor(CDuration* p)
     {
     }
 
-    internal static void erq(CValueType* p)
+    internal static void destructor(CValueType* p)
     {
     }
 
-    internal static void esa(CTime* p)
+    internal static void destructor(CTime* p)
     {
     }
 
@@ -85,8 +85,6 @@ internal unsafe partial class Module1
 
     internal static bool operatorEqualsEquals(CDate* __this, CDate* Other) =>
         *(uint*)__this == *(uint*)Other && *(uint*)((byte*)__this + 8) == *(uint*)((byte*)Other + 8);
-
-    internal static bool est(CDate* p, CDate* Other) => operatorEqualsEquals(p, Other);
 
     internal static bool operatorLess(CDate* __this, CDate* Other) =>
         *(uint*)__this < *(uint*)Other ||
@@ -168,76 +166,68 @@ internal unsafe partial class Module1
         operatorLess((CDateTime*)__this, (CDateTime*)((byte*)Other + 4)) &&
         operatorLess((CDateTime*)Other, (CDateTime*)((byte*)__this + 4));
 
-    internal static CDate* fxp(CDateTime* p) => (CDate*)Block(p);
+    internal static CDate* GetDateRef(CDateTime* p) => (CDate*)Block(p);
 
-    internal static CDate* esq(CDateTime* p) => (CDate*)Block(p);
+    internal static CDate* GetDate(CDateTime* p) => (CDate*)Block(p);
 
-    internal static CTime* fxo(CDateTime* p) => (CTime*)((byte*)Block(p) + 12);
+    internal static CTime* GetTimeRef(CDateTime* p) => (CTime*)((byte*)Block(p) + 12);
 
-    internal static CTime* esl(CDateTime* p) => (CTime*)((byte*)Block(p) + 12);
+    internal static CTime* GetTime(CDateTime* p) => (CTime*)((byte*)Block(p) + 12);
 
-    internal static bool esr(CDate* p, uint Value) => set_Flags(p, Value);
+    internal static ushort get_Day(CDate* p) => (ushort)Day(*(uint*)p);
 
-    internal static bool esp(CDate* p, uint Value) => set_Sequence(p, Value);
+    internal static ushort get_Hour(CTime* p) => *(ushort*)p;
 
-    internal static bool eso(CDate* p, uint Value) => set_Period(p, Value);
+    internal static ushort get_Minute(CTime* p) => *(ushort*)((byte*)p + 2);
 
-    internal static ushort ese(CDate* p) => (ushort)Day(*(uint*)p);
+    internal static ushort get_Second(CTime* p) => *(ushort*)((byte*)p + 4);
 
-    internal static ushort esn(CTime* p) => *(ushort*)p;
+    internal static bool get_UTC(CTime* p) => (*(ushort*)((byte*)p + 6) & 1) != 0;
 
-    internal static ushort esk(CTime* p) => *(ushort*)((byte*)p + 2);
-
-    internal static ushort esi(CTime* p) => *(ushort*)((byte*)p + 4);
-
-    internal static bool esg(CTime* p) => (*(ushort*)((byte*)p + 6) & 1) != 0;
-
-    internal static bool esm(CTime* p, uint Value)
+    internal static bool set_Hour(CTime* p, uint Value)
     {
         *(ushort*)p = (ushort)Value;
         return true;
     }
 
-    internal static bool esj(CTime* p, uint Value)
+    internal static bool set_Minute(CTime* p, uint Value)
     {
         *(ushort*)((byte*)p + 2) = (ushort)Value;
         return true;
     }
 
-    internal static bool esh(CTime* p, uint Value)
+    internal static bool set_Second(CTime* p, uint Value)
     {
         *(ushort*)((byte*)p + 4) = (ushort)Value;
         return true;
     }
 
-    internal static void era(CDateTime* p, CDateTime* s) => *Block(p) = *Block(s);
+    internal static void operatorAssign(CDateTime* p, CDateTime* s) => *Block(p) = *Block(s);
 
-    internal static void eqz(CTimeZone* p, CTimeZone* s)
+    internal static void operatorAssign(CTimeZone* p, CTimeZone* s)
     {
         operatorAssign((ATL.ValueHandle*)p, (ATL.ValueHandle*)s);
         *(int*)((byte*)p + 4) = *(int*)((byte*)s + 4);
     }
 
-    internal static bool erh(CTimeZone* p, CTimeZone* Other) =>
-        Compare((ATL.ValueHandle*)p, eoj((ATL.NativeTimeZoneId*)Other)) == 0 && *(int*)((byte*)p + 4) == *(int*)((byte*)Other + 4);
+    internal static bool operatorEqualsEquals(CTimeZone* p, CTimeZone* Other) =>
+        Compare((ATL.ValueHandle*)p, GetWideChars((ATL.NativeTimeZoneId*)Other)) == 0 && *(int*)((byte*)p + 4) == *(int*)((byte*)Other + 4);
 
     /// <summary>
     /// Equal date and time, whatever the time zone.
     /// </summary>
-    internal static bool eqx(CLocalTime* p, CLocalTime* Other) => operatorEqualsEquals((CDateTime*)p, (CDateTime*)Other);
+    internal static bool LocalTimeEqualsIgnoringZone(CLocalTime* p, CLocalTime* Other) => operatorEqualsEquals((CDateTime*)p, (CDateTime*)Other);
 
-    internal static bool eqx(CLocalTime* p, CDateTime* Other) => operatorEqualsEquals((CDateTime*)p, Other);
+    internal static bool LocalTimeEqualsIgnoringZone(CLocalTime* p, CDateTime* Other) => operatorEqualsEquals((CDateTime*)p, Other);
 
-    internal static bool eqy(CLocalTime* p, CLocalTime* Other) => eqx(p, Other) && erh(GetTimeZone(p), GetTimeZone(Other));
+    internal static bool LocalTimeEquals(CLocalTime* p, CLocalTime* Other) => LocalTimeEqualsIgnoringZone(p, Other) && operatorEqualsEquals(GetTimeZone(p), GetTimeZone(Other));
 
     /// <summary>
     /// A date-time without a zone equals a local time whose zone has no id.
     /// </summary>
-    internal static bool eqy(CLocalTime* p, CDateTime* Other) => eqx(p, Other) && *(int*)((byte*)p + 4) == 0;
+    internal static bool LocalTimeEquals(CLocalTime* p, CDateTime* Other) => LocalTimeEqualsIgnoringZone(p, Other) && *(int*)((byte*)p + 4) == 0;
 
-    internal static bool LocalTimeEquals(CLocalTime* p, CLocalTime* Other) => eqy(p, Other);
-
-    internal static char* as_tchar(ATL.NativeTimeZoneId* p) => eoj(p);
+    internal static char* as_tchar(ATL.NativeTimeZoneId* p) => GetWideChars(p);
 
     // lists (Collections.cs layout)
 
@@ -247,21 +237,15 @@ internal unsafe partial class Module1
         CopyNodes(p, s, size);
     }
 
-    internal static void ccn(DateListBase* p) => ClearNodeListChain((NodeList*)p);
-
     internal static void destructor(DateListBase* p) => ClearNodeListChain((NodeList*)p);
 
     internal static void ctor(DateListBase* p, DateListBase* s) => ConstructList((NodeList*)p, (NodeList*)s, 12);
 
-    internal static void cxz(DateListBase* p, DateListBase* s) => CopyNodes((NodeList*)p, (NodeList*)s, 12);
-
-    internal static void ces(IntegerListBase* p) => ClearNodeListChain((NodeList*)p);
+    internal static void operatorAssign(DateListBase* p, DateListBase* s) => CopyNodes((NodeList*)p, (NodeList*)s, 12);
 
     internal static void destructor(IntegerListBase* p) => ClearNodeListChain((NodeList*)p);
 
     internal static void ctor(IntegerListBase* p, IntegerListBase* s) => ConstructList((NodeList*)p, (NodeList*)s, 4);
-
-    internal static void cfc(ByDayListBase* p) => ClearNodeListChain((NodeList*)p);
 
     internal static void destructor(ByDayListBase* p) => ClearNodeListChain((NodeList*)p);
 
@@ -276,15 +260,15 @@ internal unsafe partial class Module1
         for (NodeList.CNode* node = (NodeList.CNode*)((NodeList*)s)->pHead; node != null; node = (NodeList.CNode*)node->pNext)
         {
             CDateTime* period = (CDateTime*)&AddTailNode((NodeList*)p, 16)->Data;
-            era(period, (CDateTime*)&node->Data);
-            era(period + 1, (CDateTime*)&node->Data + 1);
+            operatorAssign(period, (CDateTime*)&node->Data);
+            operatorAssign(period + 1, (CDateTime*)&node->Data + 1);
         }
     }
 
     /// <summary>
     /// Copies a list of local times: each date-time gets its own block and each zone its own id.
     /// </summary>
-    internal static void dha(TimeListBase* p, TimeListBase* s)
+    internal static void operatorAssign(TimeListBase* p, TimeListBase* s)
     {
         ClearNodeListChain((NodeList*)p);
         for (NodeList.CNode* node = (NodeList.CNode*)((NodeList*)s)->pHead; node != null; node = (NodeList.CNode*)node->pNext)
@@ -293,11 +277,11 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void cyp(DateTimeList* p)
+    internal static void RemoveAll(DateTimeList* p)
     {
         for (NodeList.CNode* node = (NodeList.CNode*)((NodeList*)p)->pHead; node != null; node = (NodeList.CNode*)node->pNext)
         {
-            etc((void*)node->Data);
+            operatorDelete((void*)node->Data);
         }
         ClearNodeListChain((NodeList*)p);
     }
@@ -306,28 +290,28 @@ internal unsafe partial class Module1
     /// Unlinks the node at position, frees its date-time block and returns the node to the free
     /// chain.
     /// </summary>
-    internal static void cyw(DateTimeList* p, __POSITION* position)
+    internal static void RemoveAt(DateTimeList* p, __POSITION* position)
     {
-        etc((void*)((NodeList.CNode*)position)->Data);
+        operatorDelete((void*)((NodeList.CNode*)position)->Data);
         RemoveNodeAt((NodeList*)p, position);
     }
 
     /// <summary>
     /// Destroys the list's time zones, then empties it.
     /// </summary>
-    internal static void erf(CTimeZoneList* p)
+    internal static void destructor(CTimeZoneList* p)
     {
         for (NodeList.CNode* node = (NodeList.CNode*)p->m_OList.pHead; node != null; node = (NodeList.CNode*)node->pNext)
         {
-            eol((ATL.ValueHandle*)node->Data);
-            etc((void*)node->Data);
+            DestructorH((ATL.ValueHandle*)node->Data);
+            operatorDelete((void*)node->Data);
         }
         ClearNodeListChain(&p->m_OList);
     }
 
-    internal static void eri(CUtcOffsetList* p) => ClearNodeListChain((NodeList*)p);
+    internal static void destructor(CUtcOffsetList* p) => ClearNodeListChain((NodeList*)p);
 
-    internal static void ero(CFreeBusyPropertyList* p) => ClearNodeListChain((NodeList*)p);
+    internal static void destructor(CFreeBusyPropertyList* p) => ClearNodeListChain((NodeList*)p);
 
     // parameters: a map (BlockRecord layout) of 8-bit names to CParameterValues chains
 
@@ -388,11 +372,11 @@ internal unsafe partial class Module1
             for (DirectoryUtils.CParameterValues* v = (DirectoryUtils.CParameterValues*)values, next; v != null; v = next)
             {
                 next = v->Next;
-                etf((ATL.ValueBox*)((byte*)v + 4));
-                etc(v);
+                DestructorH((ATL.ValueBox*)((byte*)v + 4));
+                operatorDelete(v);
             }
         });
-        cun((BlockRecord*)p);
+        RemoveAll((BlockRecord*)p);
     }
 
     // properties: kind at 0, content line (8-bit) at 4, group at 8, parameters at 12, value (wide)
@@ -432,9 +416,9 @@ internal unsafe partial class Module1
         return (CEventPropertyInfo*)((byte*)s_EventProperties + (int)kind * 12);
     }
 
-    internal static bool erj(CEventPropertyInfo* p, CEventPropertyInfo* Other) =>
+    internal static bool operatorEqualsEquals(CEventPropertyInfo* p, CEventPropertyInfo* Other) =>
         GetPropertyKind(p) == GetPropertyKind(Other) && GetConformanceLevel(p) == GetConformanceLevel(Other) &&
-        CompareAnsiString(&p->m_Description, ern((ATL.NativeChars*)&Other->m_Description)) == 0;
+        CompareAnsiString(&p->m_Description, GetAnsiChars((ATL.NativeChars*)&Other->m_Description)) == 0;
 
     private static CProperty.tProperty Kind(CProperty* p) => *(CProperty.tProperty*)p;
 
@@ -641,44 +625,42 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void erl(CRecurrence* p)
+    internal static void destructor(CRecurrence* p)
     {
         CleanupParsedData(p);
-        etc((void*)*(int*)((byte*)p + 12));
+        operatorDelete((void*)*(int*)((byte*)p + 12));
         *(int*)((byte*)p + 12) = 0;
     }
 
     internal static void destructor(CProperty* p)
     {
-        etf((ATL.ValueBox*)((byte*)p + 4));
-        etf((ATL.ValueBox*)((byte*)p + 8));
+        DestructorH((ATL.ValueBox*)((byte*)p + 4));
+        DestructorH((ATL.ValueBox*)((byte*)p + 8));
         DestroyParameters((DirectoryUtils.CParameters*)((byte*)p + 12));
-        eol((ATL.ValueHandle*)((byte*)p + 40));
+        DestructorH((ATL.ValueHandle*)((byte*)p + 40));
     }
-
-    internal static void eta(CProperty* p) => destructor(p);
 
     internal static void destructor(CTextProperty* p)
     {
-        eol((ATL.ValueHandle*)((byte*)p + 44));
-        eol((ATL.ValueHandle*)((byte*)p + 48));
-        eol((ATL.ValueHandle*)((byte*)p + 52));
+        DestructorH((ATL.ValueHandle*)((byte*)p + 44));
+        DestructorH((ATL.ValueHandle*)((byte*)p + 48));
+        DestructorH((ATL.ValueHandle*)((byte*)p + 52));
         destructor((CProperty*)p);
     }
 
-    internal static void cfu(CDateOrDateTimeProperty* p)
+    internal static void destructor(CDateOrDateTimeProperty* p)
     {
-        etc((void*)*(int*)((byte*)p + 44));
+        operatorDelete((void*)*(int*)((byte*)p + 44));
         *(int*)((byte*)p + 44) = 0;
-        eol((ATL.ValueHandle*)((byte*)p + 48));
+        DestructorH((ATL.ValueHandle*)((byte*)p + 48));
         destructor((CProperty*)p);
     }
 
-    internal static void cmc(CCreatedProperty* p) => cfu((CDateOrDateTimeProperty*)p);
+    internal static void destructor(CCreatedProperty* p) => destructor((CDateOrDateTimeProperty*)p);
 
-    internal static void cmi(CTimeStampProperty* p) => cfu((CDateOrDateTimeProperty*)p);
+    internal static void destructor(CTimeStampProperty* p) => destructor((CDateOrDateTimeProperty*)p);
 
-    internal static void cmo(CLastModifiedProperty* p) => cfu((CDateOrDateTimeProperty*)p);
+    internal static void destructor(CLastModifiedProperty* p) => destructor((CDateOrDateTimeProperty*)p);
 
     /// <summary>
     /// Destroys a property of any kind and frees it.
@@ -692,20 +674,20 @@ internal unsafe partial class Module1
         }
         else if (IsDate(kind))
         {
-            cfu((CDateOrDateTimeProperty*)p);
+            destructor((CDateOrDateTimeProperty*)p);
         }
         else
         {
             if (kind == CProperty.tProperty.RRule)
             {
-                erl((CRecurrence*)((byte*)p + 44));
+                destructor((CRecurrence*)((byte*)p + 44));
             }
             destructor(p);
         }
-        etc(p);
+        operatorDelete(p);
     }
 
-    internal static bool getDatePropertyIsUtc(CDateTimeProperty* p) => esg(fxo((CDateTime*)((byte*)p + 44)));
+    internal static bool getDatePropertyIsUtc(CDateTimeProperty* p) => get_UTC(GetTimeRef((CDateTime*)((byte*)p + 44)));
 
     internal static bool getDatePropertyIsLocal(CDateTimeProperty* p) => *(int*)((byte*)p + 48) != 0 && *(char*)*(int*)((byte*)p + 48) != 0;
 
@@ -714,7 +696,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// DATE when the value has no time (VALUE=DATE), else DATE-TIME.
     /// </summary>
-    internal static bool IsDateValue(CDateOrDateTimeProperty* p) => (*(ushort*)((byte*)fxo((CDateTime*)((byte*)p + 44)) + 6) & 2) == 0;
+    internal static bool IsDateValue(CDateOrDateTimeProperty* p) => (*(ushort*)((byte*)GetTimeRef((CDateTime*)((byte*)p + 44)) + 6) & 2) == 0;
 
     // events: the event id at 0, then one list of properties (CProperty* elements) per event
     // property kind, 28 bytes each
@@ -761,7 +743,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The event's id: its UID and RECURRENCE-ID values.
     /// </summary>
-    internal static CEventId* ffn(CEvent* p)
+    internal static CEventId* GetEventId(CEvent* p)
     {
         CProperty* uid = GetEventProperty(p, CProperty.tProperty.Uid);
         CProperty* recurrenceId = GetEventProperty(p, CProperty.tProperty.RecurrenceId);
@@ -773,10 +755,10 @@ internal unsafe partial class Module1
     /// <summary>
     /// An event recurs when it has an RRULE or an RDATE.
     /// </summary>
-    internal static bool eze(CEvent* p) =>
+    internal static bool IsRecurring(CEvent* p) =>
         GetEventProperty(p, CProperty.tProperty.RRule) != null || GetEventProperty(p, CProperty.tProperty.RDate) != null;
 
-    internal static void eqv(CEventId* p, CEventId* s)
+    internal static void operatorAssign(CEventId* p, CEventId* s)
     {
         operatorAssign((ATL.ValueHandle*)p, (ATL.ValueHandle*)s);
         operatorAssign((ATL.ValueHandle*)((byte*)p + 4), (ATL.ValueHandle*)((byte*)s + 4));

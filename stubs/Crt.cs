@@ -106,11 +106,6 @@ internal unsafe partial class Module1
     internal static void* mallocH(uint nBytes, sbyte* file, uint line) => malloc(nBytes);
 
     /// <summary>
-    /// The native operator delete.
-    /// </summary>
-    public static partial void etc(void* p0) => free(p0);
-
-    /// <summary>
     /// Registers a function run when the process exits.
     /// </summary>
     internal static int _atexit_m(delegate*<void> func)

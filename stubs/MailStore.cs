@@ -82,7 +82,7 @@ internal unsafe partial class Module1
         ATL.ValueBox* h = (ATL.ValueBox*)*(int*)slot;
         if (h != null)
         {
-            etf(h);
+            DestructorH(h);
             free(h);
             *(int*)slot = 0;
         }
@@ -126,9 +126,9 @@ internal unsafe partial class Module1
 
     internal static bool TermDomainManager() => StopManager(2);
 
-    internal static bool eqt() => StartManager(4);
+    internal static bool InitMailboxManager() => StartManager(4);
 
-    internal static bool eqs() => StopManager(4);
+    internal static bool TermMailboxManager() => StopManager(4);
 
     internal static bool InitMailFolderManager() => StartManager(8);
 
@@ -147,11 +147,11 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static void DestructMailServer(CMailServer* p) => etf(&p->m_Root);
+    internal static void DestructMailServer(CMailServer* p) => DestructorH(&p->m_Root);
 
     internal static bool PutMailServerProperty(CMailServer* p, sbyte* family, sbyte* name, uint value)
     {
-        if (eoh((ATL.NativeChars*)&p->m_Root))
+        if (IsEmpty((ATL.NativeChars*)&p->m_Root))
         {
             return Fail(ErrorInvalidHandleState);
         }
@@ -161,7 +161,7 @@ internal unsafe partial class Module1
 
     internal static bool IncrementMailServerProperty(CMailServer* p, sbyte* family, sbyte* name, uint value)
     {
-        if (eoh((ATL.NativeChars*)&p->m_Root))
+        if (IsEmpty((ATL.NativeChars*)&p->m_Root))
         {
             return Fail(ErrorInvalidHandleState);
         }
@@ -177,7 +177,7 @@ internal unsafe partial class Module1
             box = (ATL.ValueBox*)calloc(1, 4);
             SetString(box, text);
         }
-        return ern((ATL.NativeChars*)box);
+        return GetAnsiChars((ATL.NativeChars*)box);
     }
 
     internal static sbyte* GetMailServerCompanyName() => AssemblyText(ref s_companyName, typeof(Module1).Assembly.GetCustomAttribute<AssemblyCompanyAttribute>().Company);
@@ -190,7 +190,7 @@ internal unsafe partial class Module1
     /// </summary>
     private static string StorePath(CMailServer* server, sbyte* domain, sbyte* mailbox)
     {
-        if (eoh((ATL.NativeChars*)&server->m_Root))
+        if (IsEmpty((ATL.NativeChars*)&server->m_Root))
         {
             Fail(ErrorInvalidHandleState);
             return null;
@@ -208,7 +208,7 @@ internal unsafe partial class Module1
         return path;
     }
 
-    internal static void exj(CDomain* p) => etf((ATL.ValueBox*)p);
+    internal static void DestructDomain(CDomain* p) => DestructorH((ATL.ValueBox*)p);
 
     // mailboxes
 
@@ -238,7 +238,7 @@ internal unsafe partial class Module1
 
     internal static int CloseMailboxEnumeration(_tMailboxEnum* e)
     {
-        etf(&e->m_Path);
+        DestructorH(&e->m_Path);
         free(e);
         return 1;
     }
@@ -327,7 +327,7 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static void DestructMailFolderEnumeration(CMailFolderEnumeration* p) => etf(&p->m_Path);
+    internal static void DestructMailFolderEnumeration(CMailFolderEnumeration* p) => DestructorH(&p->m_Path);
 
     // folders
 
@@ -360,7 +360,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Locks the folder; a folder locked through another object gives 32.
     /// </summary>
-    internal static bool euc(CMailFolder* p, int flags)
+    internal static bool LockMailFolder(CMailFolder* p, int flags)
     {
         CMailFolderImpl* impl = GetMailFolderImpl(p);
         if (impl == null)
@@ -382,7 +382,7 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static bool eub(CMailFolder* p, int flags)
+    internal static bool UnlockMailFolder(CMailFolder* p, int flags)
     {
         CMailFolderImpl* impl = GetMailFolderImpl(p);
         if (impl == null)
@@ -410,7 +410,7 @@ internal unsafe partial class Module1
         return *(_FILETIME*)&version;
     }
 
-    internal static bool etx(CMailFolder* p, uint uid)
+    internal static bool RemoveMailFolderMessage(CMailFolder* p, uint uid)
     {
         CMailFolderImpl* impl = GetMailFolderImpl(p);
         if (impl == null)
@@ -456,7 +456,7 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static bool ets(CMailFolder* p)
+    internal static bool EmptyMailFolder(CMailFolder* p)
     {
         CMailFolderImpl* impl = GetMailFolderImpl(p);
         if (impl == null)
@@ -503,7 +503,7 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static void evc(CMailFolder* p)
+    internal static void StopMessageEnumeration(CMailFolder* p)
     {
         CMailFolderImpl* impl = GetMailFolderImpl(p);
         if (impl != null)
@@ -553,7 +553,7 @@ internal unsafe partial class Module1
     /// The message's header size (up to and with the blank line), body size and count of MIME
     /// parts (1 unless the header names a boundary).
     /// </summary>
-    internal static _tMessageStructure* euv(CMailMessage* p)
+    internal static _tMessageStructure* GetMessageStructure(CMailMessage* p)
     {
         CMailMessageImpl* impl = GetMailMessageImpl(p);
         if (impl == null)
@@ -592,11 +592,11 @@ internal unsafe partial class Module1
 
     internal static void DestructFunctionDebugging(CFunctionDebugging* p)
     {
-        etf(GetFunctionPathBuffer(p));
-        etf(GetFunctionNameBuffer(p));
+        DestructorH(GetFunctionPathBuffer(p));
+        DestructorH(GetFunctionNameBuffer(p));
     }
 
-    internal static void ext(CLogRecord* p, int a, int b, int c)
+    internal static void SetLogRecord(CLogRecord* p, int a, int b, int c)
     {
         *(int*)p = a;
         *(int*)((byte*)p + 4) = b;

@@ -81,9 +81,7 @@ internal unsafe partial class Module1
 
     internal static void FreePlexChain(CPlex* p) => FreeDataChain(p);
 
-    internal static void eqq(CPlex* p) => FreeDataChain(p);
-
-    internal static void eqq(void* p) => FreeDataChain((CPlex*)p);
+    internal static void FreeDataChain(void* p) => FreeDataChain((CPlex*)p);
 
     /// <summary>
     /// Links a new zeroed node of nNodeSize bytes at the list's tail and returns it. Nodes come

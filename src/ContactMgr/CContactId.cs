@@ -16,7 +16,7 @@ namespace ContactMgr
         [SpecialName]
         public static unsafe void Destruct(ContactMgr.CContactId* p)
         {
-            Module1.etf((ATL.ValueBox*)p);
+            Module1.DestructorH((ATL.ValueBox*)p);
         }
     }
 	#endregion

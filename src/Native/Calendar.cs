@@ -238,7 +238,7 @@ namespace CalendarMgr
         {
             fixed (CPublishedCalendarViewId* p = &this)
             {
-                Module1.etc(p);
+                Module1.operatorDelete(p);
             }
         }
     }

@@ -111,7 +111,7 @@ namespace iCalendar
     [DebugInfoInPDB]
     public unsafe struct CTimeZoneId
     {
-        public char* Id() { fixed (CTimeZoneId* p = &this) return Module1.eoj((ATL.NativeTimeZoneId*)p); }
+        public char* Id() { fixed (CTimeZoneId* p = &this) return Module1.GetWideChars((ATL.NativeTimeZoneId*)p); }
     }
 
     /// <summary>
@@ -157,9 +157,9 @@ namespace iCalendar
     [DebugInfoInPDB]
     public unsafe struct CEventId
     {
-        public char* Uid() { fixed (CEventId* p = &this) return Module1.eoj((ATL.NativeTimeZoneId*)p); }
+        public char* Uid() { fixed (CEventId* p = &this) return Module1.GetWideChars((ATL.NativeTimeZoneId*)p); }
 
-        public char* RecurrenceId() { fixed (CEventId* p = &this) return Module1.eoj((ATL.NativeTimeZoneId*)((byte*)p + 4)); }
+        public char* RecurrenceId() { fixed (CEventId* p = &this) return Module1.GetWideChars((ATL.NativeTimeZoneId*)((byte*)p + 4)); }
     }
 
     /// <summary>
@@ -523,7 +523,7 @@ namespace iCalendar
         /// <summary>
         /// Runs the destructor; the memory stays with its owner.
         /// </summary>
-        public void free() { fixed (CRecurrence* p = &this) Module1.erl(p); }
+        public void free() { fixed (CRecurrence* p = &this) Module1.destructor(p); }
 
         /// <summary>
         /// A BYDAY entry: the week offset at 0 (0: every), the weekday at 4 (0: Sunday).
@@ -849,7 +849,7 @@ namespace DirectoryUtils
             {
                 fixed (ATL.ValueBox* p = &m_Value)
                 {
-                    return Module1.ern((ATL.NativeChars*)p);
+                    return Module1.GetAnsiChars((ATL.NativeChars*)p);
                 }
             }
         }

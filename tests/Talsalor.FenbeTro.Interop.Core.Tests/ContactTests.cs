@@ -116,9 +116,9 @@ public unsafe class ContactTests
     public void ContactIdListBecomesManagedIds()
     {
         var list = (ContactBuffer*)Module1.calloc(1, 28);
-        Module1.duz(list, Id("b", 2, false));
-        Module1.duy(list, Id("a", 1, true));
-        Module1.duz(list, Id("c", 3, false));
+        Module1.AddTail(list, Id("b", 2, false));
+        Module1.AddHead(list, Id("a", 1, true));
+        Module1.AddTail(list, Id("c", 3, false));
 
         var ids = Module1.ToContactIdList((ContactMgr.CContactIdList*)list);
         Assert.Equal(new[] { "a", "b", "c" }, ids.ConvertAll(i => i.m_Id));

@@ -110,9 +110,9 @@ namespace Talsalor.FenbeTro.Interop.Core.Tests
             }
             ATL.ValueBox.AssignValue(copy, box);
             ATL.ValueBox.ReleaseValue(box);
-            Assert.True(Module1.eoh((ATL.NativeChars*)box));
-            Assert.Equal("", new string(Module1.ern((ATL.NativeChars*)box)));
-            Assert.Equal("Gr\u00fc\u00dfe", new string(Module1.ern((ATL.NativeChars*)copy)));
+            Assert.True(Module1.IsEmpty((ATL.NativeChars*)box));
+            Assert.Equal("", new string(Module1.GetAnsiChars((ATL.NativeChars*)box)));
+            Assert.Equal("Gr\u00fc\u00dfe", new string(Module1.GetAnsiChars((ATL.NativeChars*)copy)));
 
             var wide = (ATL.ValueHandle*)Module1.malloc(4);
             var wideCopy = (ATL.ValueHandle*)Module1.malloc(4);
@@ -120,12 +120,12 @@ namespace Talsalor.FenbeTro.Interop.Core.Tests
             Module1.ctor(wideCopy);
             fixed (char* p = "\u65e5\u672c")
             {
-                Module1.eom(wide, p);
+                Module1.operatorAssign(wide, p);
             }
-            Module1.eom(wideCopy, wide);
+            Module1.operatorAssign(wideCopy, wide);
             ATL.ValueHandle.ReleaseHandle(wide);
-            Assert.Equal("\u65e5\u672c", new string(Module1.eoj((ATL.NativeTimeZoneId*)wideCopy)));
-            Assert.Equal("", new string(Module1.eoj((ATL.NativeTimeZoneId*)wide)));
+            Assert.Equal("\u65e5\u672c", new string(Module1.GetWideChars((ATL.NativeTimeZoneId*)wideCopy)));
+            Assert.Equal("", new string(Module1.GetWideChars((ATL.NativeTimeZoneId*)wide)));
         }
 
         [Fact]

@@ -32,16 +32,16 @@ namespace Talsalor.FenbeTro.Interop.Core.Tests
         private static CDateTime* NewDateTime(uint date, uint hour)
         {
             CDateTime* p = (CDateTime*)Module1.calloc(1, 4);
-            Module1.esr(Module1.esq(p), date);
-            Module1.esm(Module1.esl(p), hour);
+            Module1.set_Flags(Module1.GetDate(p), date);
+            Module1.set_Hour(Module1.GetTime(p), hour);
             return p;
         }
 
         private static CTimePeriod* NewPeriod(uint date, uint fromHour, uint toHour)
         {
             CTimePeriod* p = (CTimePeriod*)Module1.calloc(1, 8);
-            Module1.era((CDateTime*)p, NewDateTime(date, fromHour));
-            Module1.era((CDateTime*)((byte*)p + 4), NewDateTime(date, toHour));
+            Module1.operatorAssign((CDateTime*)p, NewDateTime(date, fromHour));
+            Module1.operatorAssign((CDateTime*)((byte*)p + 4), NewDateTime(date, toHour));
             return p;
         }
 

@@ -16,7 +16,7 @@ namespace Talsalor.FenbeTro {
                 if (Managers.m_Initialized) {
                     return;
                 }
-                if (!Module1.InitMailServerManager() || !Module1.InitDomainManager() || !Module1.eqt() || !Module1.InitMailFolderManager()) {
+                if (!Module1.InitMailServerManager() || !Module1.InitDomainManager() || !Module1.InitMailboxManager() || !Module1.InitMailFolderManager()) {
                     throw new UnmanagedApiException("Managers::Init", Module1.GetLastError());
                 }
                 Managers.m_Initialized = true;
@@ -35,7 +35,7 @@ namespace Talsalor.FenbeTro {
                 {
                     // Managers are terminated in reverse dependency order: mail folders, then
                     // domains, then the mail server. Keep this order when adding managers.
-                    Module1.eqs();
+                    Module1.TermMailboxManager();
                     Module1.TermMailFolderManager();
                     Module1.TermDomainManager();
                     Module1.TermMailServerManager();
@@ -202,12 +202,12 @@ namespace ATL {
     internal unsafe struct ValueBox {
         [SpecialName]
         public static void AssignValue(ValueBox* p, ValueBox* s) {
-            Module1.eoi(p, s);
+            Module1.ctor(p, s);
         }
         
         [SpecialName]
         public static void ReleaseValue(ValueBox* p) {
-            Module1.etf(p);
+            Module1.DestructorH(p);
         }
     }
 }
@@ -255,12 +255,12 @@ namespace ATL {
     internal unsafe struct ValueHandle {
         [SpecialName]
         public static void AssignHandle(ValueHandle* p, ValueHandle* s) {
-            Module1.eok(p, s);
+            Module1.ctor(p, s);
         }
         
         [SpecialName]
         public static void ReleaseHandle(ValueHandle* p) {
-            Module1.eol(p);
+            Module1.DestructorH(p);
         }
 
         /// <summary>
@@ -268,7 +268,7 @@ namespace ATL {
         /// </summary>
         public void Cleanup() {
             fixed (ValueHandle* p = &this) {
-                Module1.eol(p);
+                Module1.DestructorH(p);
             }
         }
     }
@@ -317,12 +317,12 @@ namespace iCalendar {
     public unsafe partial struct CDuration {
         [SpecialName]
         public static void AssignDuration(CDuration* p, CDuration* s) {
-            Module1.esy(p, s);
+            Module1.operatorAssign(p, s);
         }
         
         [SpecialName]
         public static void ReleaseDuration(CDuration* p) {
-            Module1.erv(p);
+            Module1.destructor(p);
         }
     }
 }

@@ -18,17 +18,17 @@ namespace Talsalor.FenbeTro.CalendarManager
 		}
 
 		/// <summary>
-		/// The address of m_pView goes to Module1.cqj as a CPublishedCalendarViewList*, and only
-		/// then does the calendar struct go to Module1.etc. The field is then nulled so that
-		/// Dispose can run twice.
+		/// The address of m_pView goes to Module1.RemoveAll as a CPublishedCalendarViewList*, and
+		/// only then does the calendar struct go to Module1.operatorDelete. The field is then
+		/// nulled so that Dispose can run twice.
 		/// </summary>
 		private unsafe void FreeNative()
 		{
 			CalendarMgr.CCalendar* pCalendar = m_pCalendar;
 			if(pCalendar != null)
 			{
-				Module1.cqj((CalendarMgr.CPublishedCalendarViewList*)&pCalendar->m_pView);
-				Module1.etc(pCalendar);
+				Module1.RemoveAll((CalendarMgr.CPublishedCalendarViewList*)&pCalendar->m_pView);
+				Module1.operatorDelete(pCalendar);
 			}
 			m_pCalendar = null;
 		}

@@ -91,7 +91,7 @@ namespace Talsalor.FenbeTro.CalendarManager
 			if (pEnumeration != null)
 			{
 				Module1.DestroyCalendarIdEnumerator(pEnumeration);
-				Module1.etc(pEnumeration);
+				Module1.operatorDelete(pEnumeration);
 			}
 			m_pEnumeration = null;
 		}

@@ -27,7 +27,7 @@ namespace Talsalor.FenbeTro.CalendarManager
 			if (pCalendarIdList != null)
 			{
 				Module1.ClearCalendarIds((global::CalendarIdList*)pCalendarIdList);
-				Module1.etc(pCalendarIdList);
+				Module1.operatorDelete(pCalendarIdList);
 			}
 			m_pCalendarIdList = null;
 		}

@@ -29,15 +29,16 @@ namespace Talsalor.FenbeTro.CalendarManager
 		}
 
 		/// <summary>
-		/// Calls Module1.fbb, then Module1.etc, then nulls the field so that Dispose can run twice.
+		/// Calls Module1.DestructCalendarMgr, then Module1.operatorDelete, then nulls the field so
+		/// that Dispose can run twice.
 		/// </summary>
 		private unsafe void FreeNative()
 		{
 			CalendarMgr.CCalendarMgr* pCalendarMgr = m_pCalendarMgr;
 			if(pCalendarMgr != null)
 			{
-				Module1.fbb(pCalendarMgr);
-				Module1.etc(pCalendarMgr);
+				Module1.DestructCalendarMgr(pCalendarMgr);
+				Module1.operatorDelete(pCalendarMgr);
 			}
 			m_pCalendarMgr = null;
 		}
@@ -69,7 +70,7 @@ namespace Talsalor.FenbeTro.CalendarManager
 		{
 			// Each call gets a new native enumeration. The returned enumerator shares this
 			// manager's mailbox pointer.
-			CalendarMgr.CCalendarIdEnumerator *pEnumeration = Module1.faz(m_pCalendarMgr);
+			CalendarMgr.CCalendarIdEnumerator *pEnumeration = Module1.StartCalendarIdEnumeration(m_pCalendarMgr);
 			return new CalendarIdEnumerator(m_Mailbox, pEnumeration);
 		}
 
@@ -82,7 +83,7 @@ namespace Talsalor.FenbeTro.CalendarManager
 		{
 			// A null eventId throws NullReferenceException before any native call. Each call
 			// returns a new CalendarEvent.
-			return new CalendarEvent(Module1.fbr(m_pCalendarMgr, eventId.UnWrap()));
+			return new CalendarEvent(Module1.GetCalendarEvent(m_pCalendarMgr, eventId.UnWrap()));
 		}
 	}
 }

@@ -25,16 +25,16 @@ namespace Talsalor.FenbeTro.CalendarManager
 		}
 
 		/// <summary>
-		/// Calls Module1.cpg, then Module1.etc, then nulls the field so that a repeated Dispose
-		/// skips both calls.
+		/// Calls Module1.DestructEventId, then Module1.operatorDelete, then nulls the field so that
+		/// a repeated Dispose skips both calls.
 		/// </summary>
 		private unsafe void FreeNative()
 		{
 			CalendarMgr.CEventId* pEventId = m_pEventId;
 			if(pEventId != null)
 			{
-				Module1.cpg(pEventId);
-				Module1.etc(pEventId);
+				Module1.DestructEventId(pEventId);
+				Module1.operatorDelete(pEventId);
 			}
 			m_pEventId = null;
 		}
@@ -70,7 +70,7 @@ namespace Talsalor.FenbeTro.CalendarManager
 			get
 			{
 				// Builds a new CalendarId and a new string on every read.
-				return new CalendarId(new string(Module1.eoj((ATL.NativeTimeZoneId*)m_pEventId)));
+				return new CalendarId(new string(Module1.GetWideChars((ATL.NativeTimeZoneId*)m_pEventId)));
 			}
 		}
 		/// <summary>
@@ -93,7 +93,7 @@ namespace Talsalor.FenbeTro.CalendarManager
 			get
 			{
 				// Reads m_plugin_id by address and returns a new managed string on each call.
-				return new string(Module1.eoj((ATL.NativeTimeZoneId*)&m_pEventId->m_plugin_id));
+				return new string(Module1.GetWideChars((ATL.NativeTimeZoneId*)&m_pEventId->m_plugin_id));
 			}
 		}
 		

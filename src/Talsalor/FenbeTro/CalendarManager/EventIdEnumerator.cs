@@ -19,7 +19,7 @@ namespace Talsalor.FenbeTro.CalendarManager
 			if (pEventIdEnumerator != null)
 			{
 				Module1.DestroyEventIdEnumerator(pEventIdEnumerator);
-				Module1.etc(pEventIdEnumerator);
+				Module1.operatorDelete(pEventIdEnumerator);
 			}
 			m_pEventIdEnumerator = null;
 		}

@@ -32,7 +32,7 @@ namespace Talsalor.FenbeTro.CalendarManager
 			global::iCalendar.CFilter* pFilter = m_pFilter;
 			if (pFilter != null)
 			{
-				Module1.etc(pFilter);
+				Module1.operatorDelete(pFilter);
 			}
 			m_pFilter = null;
 		}

@@ -34,9 +34,9 @@ namespace Talsalor.FenbeTro.CalendarManager
 		{
 			get
 			{
-				// Each read wraps the pointer from Module1.fhx in a new Filter, and each such
+				// Each read wraps the pointer from Module1.GetFilter in a new Filter, and each such
 				// Filter has its own Dispose.
-				return new Filter(Module1.fhx(m_pPublishedCalendarView));
+				return new Filter(Module1.GetFilter(m_pPublishedCalendarView));
 			}
 		}
 		

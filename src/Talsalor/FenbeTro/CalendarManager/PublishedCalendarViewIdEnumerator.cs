@@ -66,7 +66,7 @@ namespace Talsalor.FenbeTro.CalendarManager
 			if (pEnumerator != null)
 			{
 				Module1.DestroyPublishedViewIdEnumerator(pEnumerator);
-				Module1.etc(pEnumerator);
+				Module1.operatorDelete(pEnumerator);
 			}
 			m_pPublishedCalendarViewIdEnumerator = null;
 		}

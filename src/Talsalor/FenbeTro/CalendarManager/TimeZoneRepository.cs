@@ -32,8 +32,8 @@ namespace Talsalor.FenbeTro.CalendarManager
       if (v2 != null)
       {
         v1 = v2;
-        Module1.fik(v1);
-        Module1.etc(v1);
+        Module1.CleanupTimeZoneRepository(v1);
+        Module1.operatorDelete(v1);
       }
       // Cleared even when already null, so a repeated Dispose finds null and skips the native
       // calls.
@@ -43,7 +43,7 @@ namespace Talsalor.FenbeTro.CalendarManager
     public unsafe TimeZoneIdEnumerator GetEnumerator()
     {
       // Each call wraps a separate enumerator, which the caller should dispose.
-      return new TimeZoneIdEnumerator(Module1.fij(m_pTimeZoneRepository));
+      return new TimeZoneIdEnumerator(Module1.StartTimeZoneIdEnumeration(m_pTimeZoneRepository));
     }
     
     internal unsafe CalendarMgr.CTimeZoneRepository* UnWrap()

@@ -13,7 +13,7 @@ namespace Talsalor.FenbeTro.ContactManager
 
 		internal unsafe ContactId(ContactMgr.CContactId* id)
 		{
-			m_Id = new string(Module1.ern((ATL.NativeChars*)Module1.GetContactIdString(id)));
+			m_Id = new string(Module1.GetAnsiChars((ATL.NativeChars*)Module1.GetContactIdString(id)));
 			m_Value = Module1.GetContactIdValue(id);
 			m_IsDefault = Module1.IsDefaultContact(id);
 		}

@@ -61,7 +61,7 @@ namespace Talsalor.FenbeTro.ContactManager
 		public unsafe ContactTel(CContactTel* telephone)
 		{
 			m_Type   = *((UInt32*)((Byte*)telephone + 4));
-			m_Number = new string(Module1.ern((NativeChars*)((byte*)telephone + 8)));
+			m_Number = new string(Module1.GetAnsiChars((NativeChars*)((byte*)telephone + 8)));
 		}
 
 		/// <summary>
@@ -146,13 +146,13 @@ namespace Talsalor.FenbeTro.ContactManager
         public unsafe ContactAddr(CContactAddr* address)
         {
             m_Type				= *((UInt32*)((Byte*)address + 4));
-            m_PoBox				= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 28)));
-            m_ExtendedAddress	= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 32)));
-            m_Street			= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 8)));
-            m_Locality			= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 12)));
-            m_Region			= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 16)));
-            m_PostalCode		= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 20)));
-            m_CountryName		= new string(Module1.eoj((NativeTimeZoneId*)((byte*)address + 24)));
+            m_PoBox				= new string(Module1.GetWideChars((NativeTimeZoneId*)((byte*)address + 28)));
+            m_ExtendedAddress	= new string(Module1.GetWideChars((NativeTimeZoneId*)((byte*)address + 32)));
+            m_Street			= new string(Module1.GetWideChars((NativeTimeZoneId*)((byte*)address + 8)));
+            m_Locality			= new string(Module1.GetWideChars((NativeTimeZoneId*)((byte*)address + 12)));
+            m_Region			= new string(Module1.GetWideChars((NativeTimeZoneId*)((byte*)address + 16)));
+            m_PostalCode		= new string(Module1.GetWideChars((NativeTimeZoneId*)((byte*)address + 20)));
+            m_CountryName		= new string(Module1.GetWideChars((NativeTimeZoneId*)((byte*)address + 24)));
         }
 
         public ContactAddr()
@@ -301,11 +301,11 @@ namespace Talsalor.FenbeTro.ContactManager
 		{
 			m_Type			= *((UInt32*)((Byte*)address + 4));
 			m_Address		= new MailAddress();
-            string t        = new string(Module1.ern((NativeChars*)((byte*)address + 8)));
+            string t        = new string(Module1.GetAnsiChars((NativeChars*)((byte*)address + 8)));
            m_Address.Comment  = t;
-           string s         = new string(Module1.ern((NativeChars*)((byte*)address + 12)));
+           string s         = new string(Module1.GetAnsiChars((NativeChars*)((byte*)address + 12)));
            m_Address.Name   = s;
-           string p         = new string(Module1.ern((NativeChars*)((byte*)address + 16)));
+           string p         = new string(Module1.GetAnsiChars((NativeChars*)((byte*)address + 16)));
            m_Address.Domain = p;
 		}
 
@@ -379,7 +379,7 @@ namespace Talsalor.FenbeTro.ContactManager
 		public unsafe ContactIM(CContactIM* iMAddress)
 		{
 			m_Type		= *(UInt32*)((byte*)iMAddress + 4);
-			m_Address	= new string(Module1.eoj((NativeTimeZoneId*)((byte*)iMAddress + 8)));
+			m_Address	= new string(Module1.GetWideChars((NativeTimeZoneId*)((byte*)iMAddress + 8)));
 		}
 
 		public ContactIM()

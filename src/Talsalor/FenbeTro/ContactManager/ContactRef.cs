@@ -53,7 +53,7 @@ namespace Talsalor.FenbeTro.ContactManager
 		{
 			get
 			{
-				return m_pContact == null ? string.Empty : new string(Module1.eoj((ATL.NativeTimeZoneId*)((byte*)m_pContact + 4)));
+				return m_pContact == null ? string.Empty : new string(Module1.GetWideChars((ATL.NativeTimeZoneId*)((byte*)m_pContact + 4)));
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace Talsalor.FenbeTro.ContactManager
 		{
 			get
 			{
-				return m_pContact == null ? string.Empty : new string(Module1.eoj((ATL.NativeTimeZoneId*)((byte*)m_pContact + 8)));
+				return m_pContact == null ? string.Empty : new string(Module1.GetWideChars((ATL.NativeTimeZoneId*)((byte*)m_pContact + 8)));
 			}
 		}
 		#endregion

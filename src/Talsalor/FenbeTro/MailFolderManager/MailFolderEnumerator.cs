@@ -31,14 +31,15 @@ public partial class MailFolderEnumerator : IEnumerator<string>
 
     private unsafe void ReleaseNative()
     {
-        // Frees with eup and then etc, and nulls the field so a second call does nothing. Reset,
-        // Stop and the managed Dispose path repeat this same sequence.
+        // Frees with DestructMailFolderEnumeration and then operatorDelete, and nulls the field so
+        // a second call does nothing. Reset, Stop and the managed Dispose path repeat this same
+        // sequence.
         CMailFolderEnumeration* ptr = m_pEnumeration;
         if (ptr != (CMailFolderEnumeration*)0)
         {
             CMailFolderEnumeration* enumeration = ptr;
-            Module1.eup(enumeration);
-            Module1.etc(enumeration);
+            Module1.DestructMailFolderEnumeration(enumeration);
+            Module1.operatorDelete(enumeration);
             m_pEnumeration = null;
         }
     }
@@ -89,8 +90,8 @@ public partial class MailFolderEnumerator : IEnumerator<string>
         if (ptr != (CMailFolderEnumeration*)0)
         {
             CMailFolderEnumeration* enumeration = ptr;
-            Module1.eup(enumeration);
-            Module1.etc(enumeration);
+            Module1.DestructMailFolderEnumeration(enumeration);
+            Module1.operatorDelete(enumeration);
             m_pEnumeration = null;
         }
     }
@@ -122,8 +123,8 @@ public partial class MailFolderEnumerator : IEnumerator<string>
         if (ptr != (CMailFolderEnumeration*)0)
         {
             CMailFolderEnumeration* enumeration = ptr;
-            Module1.eup(enumeration);
-            Module1.etc(enumeration);
+            Module1.DestructMailFolderEnumeration(enumeration);
+            Module1.operatorDelete(enumeration);
             m_pEnumeration = null;
         }
 
@@ -138,8 +139,8 @@ public partial class MailFolderEnumerator : IEnumerator<string>
             if (ptr != (CMailFolderEnumeration*)0)
             {
                 CMailFolderEnumeration* enumeration = ptr;
-                Module1.eup(enumeration);
-                Module1.etc(enumeration);
+                Module1.DestructMailFolderEnumeration(enumeration);
+                Module1.operatorDelete(enumeration);
                 m_pEnumeration = null;
             }
 

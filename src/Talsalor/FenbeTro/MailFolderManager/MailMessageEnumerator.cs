@@ -92,7 +92,7 @@ public partial class MailMessageEnumerator : IEnumerator<string>
     {
         if (m_LockRequested)
         {
-            if (!Module1.euc(m_MailFolder.UnWrap(), 0))
+            if (!Module1.LockMailFolder(m_MailFolder.UnWrap(), 0))
             {
                 return false;
             }
@@ -149,12 +149,13 @@ public partial class MailMessageEnumerator : IEnumerator<string>
     {
         if (m_EnumerationStarted)
         {
-            // evc runs on the folder before any lock is released. The lock is released only if
-            // this enumerator obtained it, and the flag is cleared so it is never released twice.
-            Module1.evc(m_MailFolder.UnWrap());
+            // StopMessageEnumeration runs on the folder before any lock is released. The lock is
+            // released only if this enumerator obtained it, and the flag is cleared so it is never
+            // released twice.
+            Module1.StopMessageEnumeration(m_MailFolder.UnWrap());
             if (m_LockObtained)
             {
-                Module1.eub(m_MailFolder.UnWrap(), 0);
+                Module1.UnlockMailFolder(m_MailFolder.UnWrap(), 0);
                 m_LockObtained = false;
             }
 

@@ -14,8 +14,8 @@ public partial class MailOwner : MarshalByRefObject, IDisposable
     }
 
     /// <summary>
-    /// Native teardown is two calls on the same pointer, evo first and then etc. Both dispose paths
-    /// end here.
+    /// Native teardown is two calls on the same pointer, DestructMailOwner first and then
+    /// operatorDelete. Both dispose paths end here.
     /// </summary>
     private unsafe void ReleaseNative()
     {
@@ -23,15 +23,15 @@ public partial class MailOwner : MarshalByRefObject, IDisposable
         if (ptr != (CMailOwner*)0)
         {
             CMailOwner* mailOwner = ptr;
-            Module1.evo(mailOwner);
-            Module1.etc(mailOwner);
+            Module1.DestructMailOwner(mailOwner);
+            Module1.operatorDelete(mailOwner);
         }
         m_MailOwner = null;
     }
 
     public unsafe void Reset()
     {
-        Module1.eun(m_MailOwner);
+        Module1.CleanupMailOwner(m_MailOwner);
     }
 
     public unsafe MailOwner()
@@ -125,13 +125,13 @@ public partial class MailFolder : IDisposable
 
     public unsafe void Reset()
     {
-        Module1.eum(m_MailFolder);
+        Module1.CleanupMailFolder(m_MailFolder);
         m_Opened = false;
     }
 
     public unsafe void Close()
     {
-        Module1.eum(m_MailFolder);
+        Module1.CleanupMailFolder(m_MailFolder);
         m_Opened = false;
     }
 
@@ -156,7 +156,7 @@ public partial class MailFolder : IDisposable
     /// </summary>
     public unsafe void Lock(ref DateTime version)
     {
-        if (!Module1.euc(m_MailFolder, 0))
+        if (!Module1.LockMailFolder(m_MailFolder, 0))
         {
             throw new UnmanagedApiException("CMailFolder::Lock", Module1.GetLastError());
         }
@@ -170,7 +170,7 @@ public partial class MailFolder : IDisposable
     /// </summary>
     public unsafe void Unlock(ref DateTime version)
     {
-        if (!Module1.eub(m_MailFolder, 0))
+        if (!Module1.UnlockMailFolder(m_MailFolder, 0))
         {
             throw new UnmanagedApiException("CMailFolder::Unlock", Module1.GetLastError());
         }
@@ -188,7 +188,7 @@ public partial class MailFolder : IDisposable
 
         // False means failure. GetLastError is read right after, before any other native call can
         // change it.
-        var flag = Module1.etx(m_MailFolder, uid);
+        var flag = Module1.RemoveMailFolderMessage(m_MailFolder, uid);
         if (!flag)
         {
             throw new UnmanagedApiException("CMailFolder::RemoveMessage", Module1.GetLastError());
@@ -224,11 +224,11 @@ public partial class MailFolder : IDisposable
 
     public unsafe void Empty()
     {
-        Module1.euc(m_MailFolder, 0);
-        // eub runs before the result is checked, so the euc/eub pair is closed even when ets
-        // fails.
-        var flag = Module1.ets(m_MailFolder);
-        Module1.eub(m_MailFolder, 0);
+        Module1.LockMailFolder(m_MailFolder, 0);
+        // UnlockMailFolder runs before the result is checked, so the
+        // LockMailFolder/UnlockMailFolder pair is closed even when EmptyMailFolder fails.
+        var flag = Module1.EmptyMailFolder(m_MailFolder);
+        Module1.UnlockMailFolder(m_MailFolder, 0);
         if (!flag)
         {
             throw new UnmanagedApiException("CMailFolder::Empty", Module1.GetLastError());
@@ -245,8 +245,8 @@ public partial class MailFolder : IDisposable
         CMailFolder* ptr = m_MailFolder;
         if (ptr != (CMailFolder*)0)
         {
-            Module1.eum(ptr);
-            Module1.etc(ptr);
+            Module1.CleanupMailFolder(ptr);
+            Module1.operatorDelete(ptr);
             m_MailFolder = null;
         }
 

@@ -15,13 +15,13 @@ public partial class MailMessage : IDisposable
     }
 
     /// <summary>
-    /// Reset and Close are identical. They drop the folder reference and then call euf on the
-    /// native message.
+    /// Reset and Close are identical. They drop the folder reference and then call
+    /// CleanupMailMessage on the native message.
     /// </summary>
     public unsafe void Reset()
     {
         m_MailFolder = null;
-        Module1.euf(m_MailMessage);
+        Module1.CleanupMailMessage(m_MailMessage);
     }
 
     public void Open(MailFolder mailFolder, string msMessageId)
@@ -48,7 +48,7 @@ public partial class MailMessage : IDisposable
     {
         // Assigned before the native call, so the folder stays referenced even when Open throws.
         m_MailFolder = mailFolder;
-        var flag = Module1.eva(m_MailMessage, mailFolder.UnWrap(), uid, flags);
+        var flag = Module1.OpenMailMessage(m_MailMessage, mailFolder.UnWrap(), uid, flags);
         if (!flag)
         {
             throw new UnmanagedApiException("CMailMessage::Open()", Module1.GetLastError());
@@ -63,7 +63,7 @@ public partial class MailMessage : IDisposable
     public unsafe void Close()
     {
         m_MailFolder = null;
-        Module1.euf(m_MailMessage);
+        Module1.CleanupMailMessage(m_MailMessage);
     }
 
     public void Read(uint startOffset, uint bytesToRead, Stream stream)
@@ -102,7 +102,7 @@ public partial class MailMessage : IDisposable
         get
         {
             // A null result means failure. Each read of Structure builds a new MessageStructure.
-            _tMessageStructure* ptr = Module1.euv(m_MailMessage);
+            _tMessageStructure* ptr = Module1.GetMessageStructure(m_MailMessage);
             if (ptr == (_tMessageStructure*)0)
             {
                 throw new UnmanagedApiException("CMailMessage::GetStructure()", Module1.GetLastError());
@@ -125,8 +125,8 @@ public partial class MailMessage : IDisposable
         CMailMessage* ptr = m_MailMessage;
         if (ptr != (CMailMessage*)0)
         {
-            Module1.euf(ptr);
-            Module1.etc(ptr);
+            Module1.CleanupMailMessage(ptr);
+            Module1.operatorDelete(ptr);
             m_MailMessage = null;
         }
 

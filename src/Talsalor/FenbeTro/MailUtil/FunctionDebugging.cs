@@ -10,14 +10,15 @@ public partial class FunctionDebugging : IDisposable
 
     private unsafe void ReleaseNative()
     {
-        // Reached only from Dispose(false). The native object is still freed with evz and then
-        // etc, and the missing Dispose() call is then reported by an exception with code 170.
+        // Reached only from Dispose(false). The native object is still freed with
+        // DestructFunctionDebugging and then operatorDelete, and the missing Dispose() call is then
+        // reported by an exception with code 170.
         CFunctionDebugging* ptr = m_pDebugging;
         if (ptr != (CFunctionDebugging*)0)
         {
             CFunctionDebugging* debugging = ptr;
-            Module1.evz(debugging);
-            Module1.etc(debugging);
+            Module1.DestructFunctionDebugging(debugging);
+            Module1.operatorDelete(debugging);
             throw new UnmanagedApiException("FunctionDebugging::~FunctionDebugging", 170u, "FunctionDebugging object not explicitly Dispose()d");
         }
     }
@@ -49,8 +50,8 @@ public partial class FunctionDebugging : IDisposable
             if (ptr != (CFunctionDebugging*)0)
             {
                 CFunctionDebugging* debugging = ptr;
-                Module1.evz(debugging);
-                Module1.etc(debugging);
+                Module1.DestructFunctionDebugging(debugging);
+                Module1.operatorDelete(debugging);
             }
 
             // Cleared so that a later ReleaseNative finds nothing to free and does not throw.

@@ -4,8 +4,8 @@ using ATL;
 namespace Talsalor.FenbeTro.MailUtil;
 
 /// <summary>
-/// Owns the native address given to the constructor. Dispose frees it with cqe and then etc, so
-/// nothing else may free that pointer.
+/// Owns the native address given to the constructor. Dispose frees it with DestructRfc822Address
+/// and then operatorDelete, so nothing else may free that pointer.
 /// </summary>
 public class MailAddress : IDisposable
 {
@@ -28,7 +28,7 @@ public class MailAddress : IDisposable
         {
             // Offset 0 is the field EncodedComment reads, offset 4 the one EncodedName reads, and
             // offset 8 the one EncodedDomain reads. These reads depend on that native layout.
-            var text = new string(Module1.ern((NativeChars*)m_Address));
+            var text = new string(Module1.GetAnsiChars((NativeChars*)m_Address));
             return text != string.Empty;
         }
     }
@@ -39,7 +39,7 @@ public class MailAddress : IDisposable
         get
         {
             // Reads the same field as EncodedDomain and is true only when it is non-empty.
-            var text = new string(Module1.ern((NativeChars*)((byte*)m_Address + 8)));
+            var text = new string(Module1.GetAnsiChars((NativeChars*)((byte*)m_Address + 8)));
             return text != string.Empty;
         }
     }
@@ -50,15 +50,15 @@ public class MailAddress : IDisposable
         {
             // When the offset-0 field is non-empty, Display returns the same text as Comment.
             // Otherwise it returns the same text as FullAddress.
-            var text = new string(Module1.ern((NativeChars*)m_Address));
+            var text = new string(Module1.GetAnsiChars((NativeChars*)m_Address));
             if (text != string.Empty)
             {
-                var text2 = new string(Module1.eui(m_Address));
+                var text2 = new string(Module1.GetCommentText(m_Address));
                 return text2;
             }
             else
             {
-                var text3 = new string(Module1.eul(m_Address));
+                var text3 = new string(Module1.GetFullAddressText(m_Address));
                 return text3;
             }
         }
@@ -68,7 +68,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.eul(m_Address));
+            var text = new string(Module1.GetFullAddressText(m_Address));
             return text;
         }
     }
@@ -77,7 +77,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.euk(m_Address));
+            var text = new string(Module1.GetNameText(m_Address));
             return text;
         }
         set
@@ -93,7 +93,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.euj(m_Address));
+            var text = new string(Module1.GetDomainText(m_Address));
             return text;
         }
         set
@@ -109,7 +109,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.eui(m_Address));
+            var text = new string(Module1.GetCommentText(m_Address));
             return text;
         }
         set
@@ -125,7 +125,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.euh(m_Address));
+            var text = new string(Module1.GetRawFullAddressText(m_Address));
             return text;
         }
     }
@@ -134,7 +134,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.eug(m_Address));
+            var text = new string(Module1.GetRawAddressText(m_Address));
             return text;
         }
     }
@@ -143,7 +143,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.ern((NativeChars*)((byte*)m_Address + 4)));
+            var text = new string(Module1.GetAnsiChars((NativeChars*)((byte*)m_Address + 4)));
             return text;
         }
     }
@@ -152,7 +152,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.ern((NativeChars*)((byte*)m_Address + 8)));
+            var text = new string(Module1.GetAnsiChars((NativeChars*)((byte*)m_Address + 8)));
             return text;
         }
     }
@@ -161,7 +161,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.ern((NativeChars*)m_Address));
+            var text = new string(Module1.GetAnsiChars((NativeChars*)m_Address));
             return text;
         }
     }
@@ -172,8 +172,8 @@ public class MailAddress : IDisposable
     }
 
     /// <summary>
-    /// The managed path frees inline exactly as ReleaseNative does, so either path runs cqe before
-    /// etc.
+    /// The managed path frees inline exactly as ReleaseNative does, so either path runs
+    /// DestructRfc822Address before operatorDelete.
     /// </summary>
     protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool p)
     {
@@ -183,8 +183,8 @@ public class MailAddress : IDisposable
             if (ptr != (CRfc822Address*)0)
             {
                 CRfc822Address* pAddress = ptr;
-                Module1.cqe(pAddress);
-                Module1.etc(pAddress);
+                Module1.DestructRfc822Address(pAddress);
+                Module1.operatorDelete(pAddress);
                 m_Address = null;
             }
             return;
@@ -198,8 +198,8 @@ public class MailAddress : IDisposable
         if (ptr != (CRfc822Address*)0)
         {
             CRfc822Address* pAddress = ptr;
-            Module1.cqe(pAddress);
-            Module1.etc(pAddress);
+            Module1.DestructRfc822Address(pAddress);
+            Module1.operatorDelete(pAddress);
             m_Address = null;
         }
     }
@@ -223,9 +223,9 @@ public partial class MailHeader : IDisposable
     {
         get
         {
-            // Reads the string stored 8 bytes into the native header through eoj, and returns a
-            // new managed copy on every read.
-            var text = new string(Module1.eoj((NativeTimeZoneId*)((byte*)m_pMailHeader + 8)));
+            // Reads the string stored 8 bytes into the native header through GetWideChars, and
+            // returns a new managed copy on every read.
+            var text = new string(Module1.GetWideChars((NativeTimeZoneId*)((byte*)m_pMailHeader + 8)));
             return text;
         }
     }

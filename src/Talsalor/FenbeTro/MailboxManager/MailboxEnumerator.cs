@@ -52,7 +52,7 @@ namespace Talsalor.FenbeTro.MailboxManager
             if (pMailbox != null)
             {
                 Module1.CMailboxDestructor(pMailbox);
-                Module1.operatorDelete((void*)pMailbox);
+                Module1.operatorDelete(pMailbox);
                 this.m_Mailbox = null;
             }
         }

@@ -20,11 +20,11 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 		/// </summary>
 		public unsafe EventId EventUID
 		{
-			// Builds a new EventId from Module1.ffn on each read, and each returned object has its
-			// own Dispose.
+			// Builds a new EventId from Module1.GetEventId on each read, and each returned object
+			// has its own Dispose.
 			get
 			{
-				return new EventId(Module1.ffn(m_piCalendarEvent));
+				return new EventId(Module1.GetEventId(m_piCalendarEvent));
 			}
 		}
 		/// <summary>
@@ -421,9 +421,9 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 		/// <returns>true is the event is recurring, false otherwise.</returns>
 		public unsafe bool IsRecurring()
 		{
-			// Not cached: each call asks Module1.eze about the native event as it stands at that
-			// moment.
-			return Module1.eze(m_piCalendarEvent);
+			// Not cached: each call asks Module1.IsRecurring about the native event as it stands at
+			// that moment.
+			return Module1.IsRecurring(m_piCalendarEvent);
 		}
 		
 		#region IDisposable Members

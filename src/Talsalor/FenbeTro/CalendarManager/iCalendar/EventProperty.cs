@@ -313,16 +313,16 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 		#endregion
 
 		/// <summary>
-		/// Finalizer path: the m_Description member goes to Module1.etf first, then the whole
-		/// struct goes to Module1.etc.
+		/// Finalizer path: the m_Description member goes to Module1.DestructorH first, then the
+		/// whole struct goes to Module1.operatorDelete.
 		/// </summary>
 		private unsafe void FreeNative()
 		{
 			global::iCalendar.CEventPropertyInfo* pEventProperty = m_pEventProperty;
 			if(pEventProperty != null)
 			{
-				Module1.etf((ATL.ValueBox*)&(pEventProperty->m_Description));
-				Module1.etc(pEventProperty);
+				Module1.DestructorH((ATL.ValueBox*)&(pEventProperty->m_Description));
+				Module1.operatorDelete(pEventProperty);
 			}
 			m_pEventProperty = null;
 		}
@@ -339,7 +339,8 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 		#region IDisposable Members
 		/// <summary>
 		/// The disposing path calls Module1.ClearEventPropertyInfo where the finalizer path calls
-		/// Module1.etf on m_Description. Both then hand the struct to Module1.etc.
+		/// Module1.DestructorH on m_Description. Both then hand the struct to
+		/// Module1.operatorDelete.
 		/// </summary>
 		protected virtual unsafe void Dispose(bool p)
 		{
@@ -349,7 +350,7 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 				if(pEventProperty != null)
 				{
 					Module1.ClearEventPropertyInfo(pEventProperty);
-					Module1.etc(pEventProperty);
+					Module1.operatorDelete(pEventProperty);
 				}
 				// Cleared on both paths, so a later Dispose, FreeNative or UnWrap sees null.
 				m_pEventProperty = null;

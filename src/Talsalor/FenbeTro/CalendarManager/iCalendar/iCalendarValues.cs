@@ -235,7 +235,7 @@ namespace Talsalor.FenbeTro.CalendarManager.iCalendar
 	{
 		private unsafe void FreeNative()
 		{
-			if (m_pCoreObject != null) Module1.etc(m_pCoreObject);
+			if (m_pCoreObject != null) Module1.operatorDelete(m_pCoreObject);
 			m_pCoreObject = null;
 		}
 	}
