@@ -25,9 +25,9 @@ internal partial class Module1
     /// Copies only the single byte at offset 4 from the source. No other byte of the target
     /// changes, so this does not copy the whole object.
     /// </summary>
-    internal unsafe static MailServerHandle* operatorAssign(MailServerHandle* __this, MailServerHandle* __0I)
+    internal unsafe static MailServerHandle* operatorAssign(MailServerHandle* __this, MailServerHandle* s)
     {
-        *(byte*)((byte*)(__this) + 4) = *(byte*)((byte*)(__0I) + 4);
+        *(byte*)((byte*)(__this) + 4) = *(byte*)((byte*)(s) + 4);
         return __this;
     }
 
@@ -35,9 +35,9 @@ internal partial class Module1
     /// Same one-byte copy at offset 4 as the MailServerHandle overload. The two layouts must keep
     /// that byte at the same offset.
     /// </summary>
-    internal unsafe static CDomainMgrDependancy* operatorAssign(CDomainMgrDependancy* __this, CDomainMgrDependancy* __0I)
+    internal unsafe static CDomainMgrDependancy* operatorAssign(CDomainMgrDependancy* __this, CDomainMgrDependancy* s)
     {
-        *(byte*)((byte*)(__this) + 4) = *(byte*)((byte*)(__0I) + 4);
+        *(byte*)((byte*)(__this) + 4) = *(byte*)((byte*)(s) + 4);
         return __this;
     }
 
@@ -46,9 +46,9 @@ internal partial class Module1
         reset_mctor(pClass);
     }
 
-    internal unsafe static CMlbxMgrDependancy* operatorAssign(CMlbxMgrDependancy* __this, CMlbxMgrDependancy* __0I)
+    internal unsafe static CMlbxMgrDependancy* operatorAssign(CMlbxMgrDependancy* __this, CMlbxMgrDependancy* s)
     {
-        *(byte*)((byte*)(__this) + 4) = *(byte*)((byte*)(__0I) + 4);
+        *(byte*)((byte*)(__this) + 4) = *(byte*)((byte*)(s) + 4);
         return __this;
     }
 
@@ -327,12 +327,12 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void clearTime(iCalendar.CDate* __this)
     {
-        set_iCalendar__CBaseDate_Time(__this, 1);
+        set_Period(__this, 1);
     }
 
     internal unsafe static void clearSequence(iCalendar.CDate* __this)
     {
-        set_iCalendar__CBaseDate_Sequence(__this, 1);
+        set_Sequence(__this, 1);
     }
 
     [return: MarshalAs(UnmanagedType.I1)]
@@ -389,89 +389,89 @@ internal partial class Module1
     internal unsafe static UInt32 get_Flags(iCalendar.CDateTime* __this)
     {
         // Flags, sequence (offset 4) and period (offset 8) are read from the block returned by
-        // __arrow_Flags. Their setters go through the packed form instead.
-        return (UInt32)(*(Int32*)(__arrow_Flags(__this)));
+        // GetDateRef. Their setters go through the packed form instead.
+        return (UInt32)(*(Int32*)(GetDateRef(__this)));
     }
 
     [return: MarshalAs(UnmanagedType.I1)]
     internal unsafe static bool set_Flags(iCalendar.CDateTime* __this, UInt32 Value)
     {
-        return set_Flags(_CDateTime_CPacked_Packed(__this), Value);
+        return set_Flags(GetDate(__this), Value);
     }
 
     internal unsafe static UInt16 get_Sequence(iCalendar.CDateTime* __this)
     {
-        return *(UInt16*)((byte*)(__arrow_Flags(__this)) + 4);
+        return *(UInt16*)((byte*)(GetDateRef(__this)) + 4);
     }
 
     [return: MarshalAs(UnmanagedType.I1)]
     internal unsafe static bool set_Sequence(iCalendar.CDateTime* __this, UInt32 Value)
     {
-        return set_Sequence(_CDateTime_CPacked_Packed(__this), Value);
+        return set_Sequence(GetDate(__this), Value);
     }
 
     internal unsafe static UInt32 get_Period(iCalendar.CDateTime* __this)
     {
-        return (UInt32)(*(Int32*)((byte*)(__arrow_Flags(__this)) + 8));
+        return (UInt32)(*(Int32*)((byte*)(GetDateRef(__this)) + 8));
     }
 
     [return: MarshalAs(UnmanagedType.I1)]
     internal unsafe static bool set_Period(iCalendar.CDateTime* __this, UInt32 Value)
     {
-        return set_Period(_CDateTime_CPacked_Packed(__this), Value);
+        return set_Period(GetDate(__this), Value);
     }
 
     internal unsafe static UInt16 get_Day(iCalendar.CDateTime* __this)
     {
         // Day, month and year are read and written through the unpacked form, while flags,
         // sequence and period use the packed one.
-        return get_Day(iCalendar__CDateTime_CPacked_Unpacked(__this));
+        return get_Day(Block(__this));
     }
 
     [return: MarshalAs(UnmanagedType.I1)]
     internal unsafe static bool set_Day(iCalendar.CDateTime* __this, UInt32 Value)
     {
-        return set_Day(_CDateTime_CPacked_Unpacked(__this), Value);
+        return set_Day(Block(__this), Value);
     }
 
     internal unsafe static UInt16 get_Month(iCalendar.CDateTime* __this)
     {
-        return get_Month(iCalendar__CDateTime_CPacked_Unpacked(__this));
+        return get_Month(Block(__this));
     }
 
     [return: MarshalAs(UnmanagedType.I1)]
     internal unsafe static bool set_Month(iCalendar.CDateTime* __this, UInt32 Value)
     {
-        return set_Month(_CDateTime_CPacked_Unpacked(__this), Value);
+        return set_Month(Block(__this), Value);
     }
 
     internal unsafe static UInt16 get_Year(iCalendar.CDateTime* __this)
     {
-        return get_Year(iCalendar__CDateTime_CPacked_Unpacked(__this));
+        return get_Year(Block(__this));
     }
 
     [return: MarshalAs(UnmanagedType.I1)]
     internal unsafe static bool set_Year(iCalendar.CDateTime* __this, UInt32 Value)
     {
-        return set_Year(_CDateTime_CPacked_Unpacked(__this), Value);
+        return set_Year(Block(__this), Value);
     }
 
     [return: MarshalAs(UnmanagedType.I1)]
     internal unsafe static bool isNull(iCalendar.CDateTime* __this)
     {
-        return isNull(iCalendar__CDateTime_CPacked_Unpacked(__this));
+        return isNull(Block(__this));
     }
 
     [return: MarshalAs(UnmanagedType.I1)]
     internal unsafe static bool set_UTC(iCalendar.CDateTime* __this, [MarshalAs(UnmanagedType.I1)] bool isUtc)
     {
-        return set_UTC(_CDateTime_CPacked_Unpacked(__this), isUtc);
+        return set_UTC(Block(__this), isUtc);
     }
 
     internal unsafe static UInt16 get_DayOfWeek(iCalendar.CDateTime* __this)
     {
         // Day of week is computed from the flags block on every call, not stored.
-        return makeDayOfWeek(__arrow_Flags(__this));
+        return makeDayOfWeek(GetDateRef(__this));
     }
 
     [return: MarshalAs(UnmanagedType.I1)]

@@ -79,10 +79,6 @@ internal unsafe partial class Module1
 
     internal static bool valid_time(CDate* p) => ValidDate(*(uint*)p);
 
-    internal static void set_iCalendar__CBaseDate_Time(CDate* p, uint Value) => set_Period(p, Value);
-
-    internal static void set_iCalendar__CBaseDate_Sequence(CDate* p, uint Value) => set_Sequence(p, Value);
-
     internal static bool operatorEqualsEquals(CDate* __this, CDate* Other) =>
         *(uint*)__this == *(uint*)Other && *(uint*)((byte*)__this + 8) == *(uint*)((byte*)Other + 8);
 
@@ -104,14 +100,6 @@ internal unsafe partial class Module1
         int t = "\0\u0003\u0002\u0005\0\u0003\u0005\u0001\u0004\u0006\u0002\u0004"[m - 1];
         return (ushort)((y + y / 4 - y / 100 + y / 400 + t + d) % 7);
     }
-
-    internal static CDate* __arrow_Flags(CDateTime* p) => (CDate*)Block(p);
-
-    internal static CDate* _CDateTime_CPacked_Packed(CDateTime* p) => (CDate*)Block(p);
-
-    internal static CDateTime.CPacked* _CDateTime_CPacked_Unpacked(CDateTime* p) => Block(p);
-
-    internal static CDateTime.CPacked* iCalendar__CDateTime_CPacked_Unpacked(CDateTime* p) => Block(p);
 
     internal static bool set_Flags(CDate* p, uint Value)
     {
