@@ -14,11 +14,11 @@ internal partial class Module1
 		// Walks the native list from its head pointer at offset 4; each node's first field is the
 		// next-node pointer, so the loop stops at a null link and an empty list yields an empty
 		// managed list.
-		for (NodeList.CNode* ptr = (NodeList.CNode*)*(int*)((byte*)List + 4); ptr != null; ptr = (NodeList.CNode*)*(int*)ptr)
+		for (NodeList.CNode* node = (NodeList.CNode*)*(int*)((byte*)List + 4); node != null; node = (NodeList.CNode*)*(int*)node)
 		{
 			// The element payload starts 8 bytes into each node, after the next and previous
 			// links; each id is wrapped in a new managed EventId in list order.
-			Talsalor.FenbeTro.CalendarManager.EventId item = new Talsalor.FenbeTro.CalendarManager.EventId((CalendarMgr.CEventId*)((byte*)ptr + 8));
+			Talsalor.FenbeTro.CalendarManager.EventId item = new Talsalor.FenbeTro.CalendarManager.EventId((CalendarMgr.CEventId*)((byte*)node + 8));
 			list.Add(item);
 		}
 		return list;
@@ -45,19 +45,19 @@ internal partial class Module1
 	{
 		// A position is the node address itself; the caller's position is moved to the next node,
 		// so it becomes null after the last element and ends the iteration.
-		NodeList.CNode* ptr = *(NodeList.CNode**)rPosition;
-		CalendarMgr.CEventId* result = (CalendarMgr.CEventId*)((byte*)ptr + 8);
-		*(int*)rPosition = *(int*)ptr;
+		NodeList.CNode* node = *(NodeList.CNode**)rPosition;
+		CalendarMgr.CEventId* result = (CalendarMgr.CEventId*)((byte*)node + 8);
+		*(int*)rPosition = *(int*)node;
 		return result;
 	}
 	internal static unsafe void ClearEventIds(NodeList* p)
 	{
 		// Each stored id is torn down in place before the list's bookkeeping is reset; the node
 		// memory itself goes back with the block released below.
-		for (NodeList.CNode* ptr = (NodeList.CNode*)*(int*)((byte*)p + 4); ptr != null; ptr = (NodeList.CNode*)*(int*)ptr)
+		for (NodeList.CNode* node = (NodeList.CNode*)*(int*)((byte*)p + 4); node != null; node = (NodeList.CNode*)*(int*)node)
 		{
-			CalendarMgr.CEventId* p2 = (CalendarMgr.CEventId*)((byte*)ptr + 8);
-			DestructEventId(p2);
+			CalendarMgr.CEventId* id = (CalendarMgr.CEventId*)((byte*)node + 8);
+			DestructEventId(id);
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
@@ -81,65 +81,65 @@ internal partial class Module1
 		// elements are written, set means they are read back into the same buffer.
 		if ((*(int*)((byte*)ar + 24) & 1) == 0)
 		{
-			uint num = (uint)nCount;
-			CalendarMgr.CEventId* ptr = pElements;
+			uint remaining = (uint)nCount;
+			CalendarMgr.CEventId* current = pElements;
 			// The loop runs only for a positive count, so zero or a negative count leaves the
 			// archive untouched.
 			if (nCount > 0)
 			{
 				do
 				{
-					uint num2;
+					uint chunk;
 					// Chunks are capped at 89478485 elements so the byte count stays within 32
 					// bits: 89478485 * 24 = 2147483640, just under 2^31. A count of 100000000 goes
 					// out as 89478485 then 10521515 elements.
-					if (num < 89478485u)
+					if (remaining < 89478485u)
 					{
-						num2 = num;
+						chunk = remaining;
 					}
 					else
 					{
-						num2 = 89478485u;
+						chunk = 89478485u;
 					}
-					uint num3 = num2 * 24u;
-					WriteArchive(ar, ptr, num3);
-					num -= num2;
+					uint byteCount = chunk * 24u;
+					WriteArchive(ar, current, byteCount);
+					remaining -= chunk;
 					// The pointer advances by the bytes just moved, so the next chunk starts where
 					// this one ended.
-					ptr = (CalendarMgr.CEventId*)((int)num3 + (int)ptr);
+					current = (CalendarMgr.CEventId*)((int)byteCount + (int)current);
 				}
-				while (num > 0u);
+				while (remaining > 0u);
 			}
 		}
 		else
 		{
-			uint num4 = (uint)nCount;
-			CalendarMgr.CEventId* ptr2 = pElements;
+			uint remaining = (uint)nCount;
+			CalendarMgr.CEventId* current = pElements;
 			if (nCount > 0)
 			{
 				do
 				{
-					uint num5;
-					if (num4 < 89478485u)
+					uint chunk;
+					if (remaining < 89478485u)
 					{
-						num5 = num4;
+						chunk = remaining;
 					}
 					else
 					{
-						num5 = 89478485u;
+						chunk = 89478485u;
 					}
-					uint num3 = num5 * 24u;
+					uint byteCount = chunk * 24u;
 					// A short read means the archive ran out before the whole chunk arrived, so it
 					// throws an archive exception with code 3 instead of leaving a partly filled
 					// element.
-					if (ReadArchive(ar, ptr2, num3) != num3)
+					if (ReadArchive(ar, current, byteCount) != byteCount)
 					{
 						AfxThrowArchiveException(3, null);
 					}
-					num4 -= num5;
-					ptr2 = (CalendarMgr.CEventId*)((int)num3 + (int)ptr2);
+					remaining -= chunk;
+					current = (CalendarMgr.CEventId*)((int)byteCount + (int)current);
 				}
-				while (num4 > 0u);
+				while (remaining > 0u);
 			}
 		}
 	}
@@ -172,10 +172,10 @@ internal partial class Module1
 	}
 	internal static unsafe void ClearCalendarIds(CalendarIdList* p)
 	{
-		for (CalendarIdList.CNode* ptr = (CalendarIdList.CNode*)*(int*)((byte*)p + 4); ptr != null; ptr = (CalendarIdList.CNode*)*(int*)ptr)
+		for (CalendarIdList.CNode* node = (CalendarIdList.CNode*)*(int*)((byte*)p + 4); node != null; node = (CalendarIdList.CNode*)*(int*)node)
 		{
-			CalendarMgr.CCalendarId* ptr2 = (CalendarMgr.CCalendarId*)((byte*)ptr + 8);
-			DestructorH((ATL.ValueHandle*)ptr2);
+			CalendarMgr.CCalendarId* element = (CalendarMgr.CCalendarId*)((byte*)node + 8);
+			DestructorH((ATL.ValueHandle*)element);
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
@@ -192,56 +192,56 @@ internal partial class Module1
 		}
 		if ((*(int*)((byte*)ar + 24) & 1) == 0)
 		{
-			uint num = (uint)nCount;
-			CalendarMgr.CCalendarId* ptr = pElements;
+			uint remaining = (uint)nCount;
+			CalendarMgr.CCalendarId* current = pElements;
 			if (nCount > 0)
 			{
 				do
 				{
-					uint num2;
+					uint chunk;
 					// Elements are 4 bytes here, so the cap is 536870911 elements: 536870911 * 4 =
 					// 2147483644, which still fits in a signed 32-bit count.
-					if (num < 536870911u)
+					if (remaining < 536870911u)
 					{
-						num2 = num;
+						chunk = remaining;
 					}
 					else
 					{
-						num2 = 536870911u;
+						chunk = 536870911u;
 					}
-					WriteArchive(ar, ptr, num2 * 4u);
-					num -= num2;
-					ptr = (CalendarMgr.CCalendarId*)((int)(num2 * 4u) + (int)ptr);
+					WriteArchive(ar, current, chunk * 4u);
+					remaining -= chunk;
+					current = (CalendarMgr.CCalendarId*)((int)(chunk * 4u) + (int)current);
 				}
-				while (num > 0u);
+				while (remaining > 0u);
 			}
 		}
 		else
 		{
-			uint num3 = (uint)nCount;
-			CalendarMgr.CCalendarId* ptr2 = pElements;
+			uint remaining = (uint)nCount;
+			CalendarMgr.CCalendarId* current = pElements;
 			if (nCount > 0)
 			{
 				do
 				{
-					uint num4;
-					if (num3 < 536870911u)
+					uint chunk;
+					if (remaining < 536870911u)
 					{
-						num4 = num3;
+						chunk = remaining;
 					}
 					else
 					{
-						num4 = 536870911u;
+						chunk = 536870911u;
 					}
-					uint num5 = num4 * 4u;
-					if (ReadArchive(ar, ptr2, num5) != num5)
+					uint byteCount = chunk * 4u;
+					if (ReadArchive(ar, current, byteCount) != byteCount)
 					{
 						AfxThrowArchiveException(3, null);
 					}
-					num3 -= num4;
-					ptr2 = (CalendarMgr.CCalendarId*)((int)(num4 * 4u) + (int)ptr2);
+					remaining -= chunk;
+					current = (CalendarMgr.CCalendarId*)((int)(chunk * 4u) + (int)current);
 				}
-				while (num3 > 0u);
+				while (remaining > 0u);
 			}
 		}
 	}
@@ -262,56 +262,56 @@ internal partial class Module1
 		}
 		if ((*(int*)((byte*)ar + 24) & 1) == 0)
 		{
-			uint num = (uint)nCount;
-			iCalendar.CEventId* ptr = pElements;
+			uint remaining = (uint)nCount;
+			iCalendar.CEventId* current = pElements;
 			if (nCount > 0)
 			{
 				do
 				{
-					uint num2;
+					uint chunk;
 					// Elements are 8 bytes here, so the cap is 268435455 elements: 268435455 * 8 =
 					// 2147483640.
-					if (num < 268435455u)
+					if (remaining < 268435455u)
 					{
-						num2 = num;
+						chunk = remaining;
 					}
 					else
 					{
-						num2 = 268435455u;
+						chunk = 268435455u;
 					}
-					WriteArchive(ar, ptr, num2 * 8u);
-					num -= num2;
-					ptr = (iCalendar.CEventId*)((int)(num2 * 8u) + (int)ptr);
+					WriteArchive(ar, current, chunk * 8u);
+					remaining -= chunk;
+					current = (iCalendar.CEventId*)((int)(chunk * 8u) + (int)current);
 				}
-				while (num > 0u);
+				while (remaining > 0u);
 			}
 		}
 		else
 		{
-			uint num3 = (uint)nCount;
-			iCalendar.CEventId* ptr2 = pElements;
+			uint remaining = (uint)nCount;
+			iCalendar.CEventId* current = pElements;
 			if (nCount > 0)
 			{
 				do
 				{
-					uint num4;
-					if (num3 < 268435455u)
+					uint chunk;
+					if (remaining < 268435455u)
 					{
-						num4 = num3;
+						chunk = remaining;
 					}
 					else
 					{
-						num4 = 268435455u;
+						chunk = 268435455u;
 					}
-					uint num5 = num4 * 8u;
-					if (ReadArchive(ar, ptr2, num5) != num5)
+					uint byteCount = chunk * 8u;
+					if (ReadArchive(ar, current, byteCount) != byteCount)
 					{
 						AfxThrowArchiveException(3, null);
 					}
-					num3 -= num4;
-					ptr2 = (iCalendar.CEventId*)((int)(num4 * 8u) + (int)ptr2);
+					remaining -= chunk;
+					current = (iCalendar.CEventId*)((int)(chunk * 8u) + (int)current);
 				}
-				while (num3 > 0u);
+				while (remaining > 0u);
 			}
 		}
 	}
@@ -365,16 +365,16 @@ internal partial class Module1
 	}
 	internal static unsafe CEventPropertyInfo* GetNextPropertyInfo(EventPropertyInfoList* p, __POSITION** rPosition)
 	{
-		EventPropertyInfoList.CNode* ptr = *(EventPropertyInfoList.CNode**)rPosition;
-		CEventPropertyInfo* result = (CEventPropertyInfo*)((byte*)ptr + 8);
-		*(int*)rPosition = *(int*)ptr;
+		EventPropertyInfoList.CNode* node = *(EventPropertyInfoList.CNode**)rPosition;
+		CEventPropertyInfo* result = (CEventPropertyInfo*)((byte*)node + 8);
+		*(int*)rPosition = *(int*)node;
 		return result;
 	}
 	internal static unsafe void ClearPropertyInfos(EventPropertyInfoList* p)
 	{
-		for (EventPropertyInfoList.CNode* ptr = (EventPropertyInfoList.CNode*)*(int*)((byte*)p + 4); ptr != null; ptr = (EventPropertyInfoList.CNode*)*(int*)ptr)
+		for (EventPropertyInfoList.CNode* node = (EventPropertyInfoList.CNode*)*(int*)((byte*)p + 4); node != null; node = (EventPropertyInfoList.CNode*)*(int*)node)
 		{
-			CEventPropertyInfo* t = (CEventPropertyInfo*)((byte*)ptr + 8);
+			CEventPropertyInfo* t = (CEventPropertyInfo*)((byte*)node + 8);
 			DestructorH((ATL.ValueBox*)((byte*)t + 4));
 		}
 		*(int*)((byte*)p + 12) = 0;
@@ -392,57 +392,57 @@ internal partial class Module1
 		}
 		if ((*(int*)((byte*)ar + 24) & 1) == 0)
 		{
-			uint num = (uint)nCount;
-			CEventPropertyInfo* ptr = pElements;
+			uint remaining = (uint)nCount;
+			CEventPropertyInfo* current = pElements;
 			if (nCount > 0)
 			{
 				do
 				{
-					uint num2;
+					uint chunk;
 					// Elements are 12 bytes here, so the cap is 178956970 elements: 178956970 * 12
 					// = 2147483640.
-					if (num < 178956970u)
+					if (remaining < 178956970u)
 					{
-						num2 = num;
+						chunk = remaining;
 					}
 					else
 					{
-						num2 = 178956970u;
+						chunk = 178956970u;
 					}
-					uint num3 = num2 * 12u;
-					WriteArchive(ar, ptr, num3);
-					num -= num2;
-					ptr = (CEventPropertyInfo*)((int)num3 + (int)ptr);
+					uint byteCount = chunk * 12u;
+					WriteArchive(ar, current, byteCount);
+					remaining -= chunk;
+					current = (CEventPropertyInfo*)((int)byteCount + (int)current);
 				}
-				while (num > 0u);
+				while (remaining > 0u);
 			}
 		}
 		else
 		{
-			uint num4 = (uint)nCount;
-			CEventPropertyInfo* ptr2 = pElements;
+			uint remaining = (uint)nCount;
+			CEventPropertyInfo* current = pElements;
 			if (nCount > 0)
 			{
 				do
 				{
-					uint num5;
-					if (num4 < 178956970u)
+					uint chunk;
+					if (remaining < 178956970u)
 					{
-						num5 = num4;
+						chunk = remaining;
 					}
 					else
 					{
-						num5 = 178956970u;
+						chunk = 178956970u;
 					}
-					uint num3 = num5 * 12u;
-					if (ReadArchive(ar, ptr2, num3) != num3)
+					uint byteCount = chunk * 12u;
+					if (ReadArchive(ar, current, byteCount) != byteCount)
 					{
 						AfxThrowArchiveException(3, null);
 					}
-					num4 -= num5;
-					ptr2 = (CEventPropertyInfo*)((int)num3 + (int)ptr2);
+					remaining -= chunk;
+					current = (CEventPropertyInfo*)((int)byteCount + (int)current);
 				}
-				while (num4 > 0u);
+				while (remaining > 0u);
 			}
 		}
 	}
@@ -461,10 +461,10 @@ internal partial class Module1
 	}
 	internal static unsafe void ClearTimeZoneIds(TimeZoneIdList* p)
 	{
-		for (TimeZoneIdList.CNode* ptr = (TimeZoneIdList.CNode*)*(int*)((byte*)p + 4); ptr != null; ptr = (TimeZoneIdList.CNode*)*(int*)ptr)
+		for (TimeZoneIdList.CNode* node = (TimeZoneIdList.CNode*)*(int*)((byte*)p + 4); node != null; node = (TimeZoneIdList.CNode*)*(int*)node)
 		{
-			CTimeZoneId* ptr2 = (CTimeZoneId*)((byte*)ptr + 8);
-			DestructorH((ATL.ValueHandle*)ptr2);
+			CTimeZoneId* element = (CTimeZoneId*)((byte*)node + 8);
+			DestructorH((ATL.ValueHandle*)element);
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
@@ -481,54 +481,54 @@ internal partial class Module1
 		}
 		if ((*(int*)((byte*)ar + 24) & 1) == 0)
 		{
-			uint num = (uint)nCount;
-			CTimeZoneId* ptr = pElements;
+			uint remaining = (uint)nCount;
+			CTimeZoneId* current = pElements;
 			if (nCount > 0)
 			{
 				do
 				{
-					uint num2;
-					if (num < 536870911u)
+					uint chunk;
+					if (remaining < 536870911u)
 					{
-						num2 = num;
+						chunk = remaining;
 					}
 					else
 					{
-						num2 = 536870911u;
+						chunk = 536870911u;
 					}
-					WriteArchive(ar, ptr, num2 * 4u);
-					num -= num2;
-					ptr = (CTimeZoneId*)((int)(num2 * 4u) + (int)ptr);
+					WriteArchive(ar, current, chunk * 4u);
+					remaining -= chunk;
+					current = (CTimeZoneId*)((int)(chunk * 4u) + (int)current);
 				}
-				while (num > 0u);
+				while (remaining > 0u);
 			}
 		}
 		else
 		{
-			uint num3 = (uint)nCount;
-			CTimeZoneId* ptr2 = pElements;
+			uint remaining = (uint)nCount;
+			CTimeZoneId* current = pElements;
 			if (nCount > 0)
 			{
 				do
 				{
-					uint num4;
-					if (num3 < 536870911u)
+					uint chunk;
+					if (remaining < 536870911u)
 					{
-						num4 = num3;
+						chunk = remaining;
 					}
 					else
 					{
-						num4 = 536870911u;
+						chunk = 536870911u;
 					}
-					uint num5 = num4 * 4u;
-					if (ReadArchive(ar, ptr2, num5) != num5)
+					uint byteCount = chunk * 4u;
+					if (ReadArchive(ar, current, byteCount) != byteCount)
 					{
 						AfxThrowArchiveException(3, null);
 					}
-					num3 -= num4;
-					ptr2 = (CTimeZoneId*)((int)(num4 * 4u) + (int)ptr2);
+					remaining -= chunk;
+					current = (CTimeZoneId*)((int)(chunk * 4u) + (int)current);
 				}
-				while (num3 > 0u);
+				while (remaining > 0u);
 			}
 		}
 	}
@@ -645,14 +645,14 @@ internal partial class Module1
 	internal static unsafe void ClearPropertyInfoSortedList(PropertyInfoSortedList* p)
 	{
 		*(int*)((byte*)p + 28) = 0;
-		NativeBlock.CNode* ptr = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
-		if (ptr != null)
+		NativeBlock.CNode* node = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
+		if (node != null)
 		{
 			do
 			{
-				ptr = (NativeBlock.CNode*)*(int*)ptr;
+				node = (NativeBlock.CNode*)*(int*)node;
 			}
-			while (ptr != null);
+			while (node != null);
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
@@ -664,14 +664,14 @@ internal partial class Module1
 	internal static unsafe void ClearValueList(ValueList* p)
 	{
 		*(int*)((byte*)p + 28) = 0;
-		ValueRecordList.CNode* ptr = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
-		if (ptr != null)
+		ValueRecordList.CNode* node = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
+		if (node != null)
 		{
 			do
 			{
-				ptr = (ValueRecordList.CNode*)*(int*)ptr;
+				node = (ValueRecordList.CNode*)*(int*)node;
 			}
-			while (ptr != null);
+			while (node != null);
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
@@ -683,14 +683,14 @@ internal partial class Module1
 	internal static unsafe void ClearComponentList(ComponentList* p)
 	{
 		*(int*)((byte*)p + 28) = 0;
-		PointerNodeChain.CNode* ptr = (PointerNodeChain.CNode*)*(int*)((byte*)p + 4);
-		if (ptr != null)
+		PointerNodeChain.CNode* node = (PointerNodeChain.CNode*)*(int*)((byte*)p + 4);
+		if (node != null)
 		{
 			do
 			{
-				ptr = (PointerNodeChain.CNode*)*(int*)ptr;
+				node = (PointerNodeChain.CNode*)*(int*)node;
 			}
-			while (ptr != null);
+			while (node != null);
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
@@ -702,14 +702,14 @@ internal partial class Module1
 	internal static unsafe void ClearParameterList(ParameterList* p)
 	{
 		*(int*)((byte*)p + 28) = 0;
-		ParameterRecordList.CNode* ptr = (ParameterRecordList.CNode*)*(int*)((byte*)p + 4);
-		if (ptr != null)
+		ParameterRecordList.CNode* node = (ParameterRecordList.CNode*)*(int*)((byte*)p + 4);
+		if (node != null)
 		{
 			do
 			{
-				ptr = (ParameterRecordList.CNode*)*(int*)ptr;
+				node = (ParameterRecordList.CNode*)*(int*)node;
 			}
-			while (ptr != null);
+			while (node != null);
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
@@ -823,14 +823,14 @@ internal partial class Module1
 	}
 	internal static unsafe void ClearPropertyInfoList(NativeBlock* p)
 	{
-		NativeBlock.CNode* ptr = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
-		if (ptr != null)
+		NativeBlock.CNode* node = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
+		if (node != null)
 		{
 			do
 			{
-				ptr = (NativeBlock.CNode*)*(int*)ptr;
+				node = (NativeBlock.CNode*)*(int*)node;
 			}
-			while (ptr != null);
+			while (node != null);
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
@@ -849,30 +849,30 @@ internal partial class Module1
 	}
 	internal static unsafe ComparableUInt* GetNextPropertyInfoItem(NativeBlock* p, __POSITION** rPosition)
 	{
-		NativeBlock.CNode* ptr = *(NativeBlock.CNode**)rPosition;
-		ComparableUInt* result = (ComparableUInt*)((byte*)ptr + 8);
-		*(int*)rPosition = *(int*)ptr;
+		NativeBlock.CNode* node = *(NativeBlock.CNode**)rPosition;
+		ComparableUInt* result = (ComparableUInt*)((byte*)node + 8);
+		*(int*)rPosition = *(int*)node;
 		return result;
 	}
 	internal static unsafe ComparableUInt* GetNextPropertyInfoValue(NativeBlock* p, __POSITION** rPosition)
 	{
-		NativeBlock.CNode* ptr = *(NativeBlock.CNode**)rPosition;
-		ComparableUInt* result = (ComparableUInt*)((byte*)ptr + 8);
-		*(int*)rPosition = *(int*)ptr;
+		NativeBlock.CNode* node = *(NativeBlock.CNode**)rPosition;
+		ComparableUInt* result = (ComparableUInt*)((byte*)node + 8);
+		*(int*)rPosition = *(int*)node;
 		return result;
 	}
 	internal static unsafe ComparableUInt* GetPreviousPropertyInfoItem(NativeBlock* p, __POSITION** rPosition)
 	{
-		NativeBlock.CNode* ptr = *(NativeBlock.CNode**)rPosition;
-		ComparableUInt* result = (ComparableUInt*)((byte*)ptr + 8);
-		*(int*)rPosition = *(int*)((byte*)ptr + 4);
+		NativeBlock.CNode* node = *(NativeBlock.CNode**)rPosition;
+		ComparableUInt* result = (ComparableUInt*)((byte*)node + 8);
+		*(int*)rPosition = *(int*)((byte*)node + 4);
 		return result;
 	}
 	internal static unsafe ComparableUInt* GetPreviousPropertyInfoValue(NativeBlock* p, __POSITION** rPosition)
 	{
-		NativeBlock.CNode* ptr = *(NativeBlock.CNode**)rPosition;
-		ComparableUInt* result = (ComparableUInt*)((byte*)ptr + 8);
-		*(int*)rPosition = *(int*)((byte*)ptr + 4);
+		NativeBlock.CNode* node = *(NativeBlock.CNode**)rPosition;
+		ComparableUInt* result = (ComparableUInt*)((byte*)node + 8);
+		*(int*)rPosition = *(int*)((byte*)node + 4);
 		return result;
 	}
 	internal static unsafe ComparableUInt* GetPropertyInfoAt(NativeBlock* p, __POSITION* position)
@@ -885,31 +885,31 @@ internal partial class Module1
 	}
 	internal static unsafe __POSITION* FindPropertyInfo(NativeBlock* p, ComparableUInt* searchValue, __POSITION* startAfter)
 	{
-		NativeBlock.CNode* ptr;
+		NativeBlock.CNode* node;
 		// A null start position searches from the head; otherwise the search begins at the node
 		// after startAfter, so that node itself is never matched.
 		if ((IntPtr)startAfter == IntPtr.Zero)
 		{
-			ptr = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
+			node = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
 		}
 		else
 		{
-			ptr = (NativeBlock.CNode*)*(int*)startAfter;
+			node = (NativeBlock.CNode*)*(int*)startAfter;
 		}
-		for (; ptr != null; ptr = (NativeBlock.CNode*)*(int*)ptr)
+		for (; node != null; node = (NativeBlock.CNode*)*(int*)node)
 		{
-			ComparableUInt* ptr2 = (ComparableUInt*)((byte*)ptr + 8);
+			ComparableUInt* element = (ComparableUInt*)((byte*)node + 8);
 			// A null element or search value throws an invalid-argument exception. Elements match
 			// on their first 32-bit field and the first match wins, so duplicates later in the
 			// list are not reached.
-			if (ptr2 == null || searchValue == null)
+			if (element == null || searchValue == null)
 			{
 				AfxThrowInvalidArgException();
-				return (__POSITION*)ptr;
+				return (__POSITION*)node;
 			}
-			if (*(int*)ptr2 == *(int*)searchValue)
+			if (*(int*)element == *(int*)searchValue)
 			{
-				return (__POSITION*)ptr;
+				return (__POSITION*)node;
 			}
 		}
 		return null;
@@ -920,17 +920,17 @@ internal partial class Module1
 		// which costs one step per index.
 		if (nIndex < *(int*)((byte*)p + 12) && nIndex >= 0)
 		{
-			NativeBlock.CNode* ptr = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
+			NativeBlock.CNode* node = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
 			if (nIndex != 0)
 			{
 				do
 				{
 					nIndex--;
-					ptr = (NativeBlock.CNode*)*(int*)ptr;
+					node = (NativeBlock.CNode*)*(int*)node;
 				}
 				while (nIndex != 0);
 			}
-			return (__POSITION*)ptr;
+			return (__POSITION*)node;
 		}
 		return null;
 	}
@@ -938,20 +938,20 @@ internal partial class Module1
 	{
 		*(int*)s = *(int*)((byte*)p + 16);
 		*(int*)((byte*)p + 16) = (int)s;
-		int num = *(int*)((byte*)p + 12) - 1;
-		*(int*)((byte*)p + 12) = num;
+		int count = *(int*)((byte*)p + 12) - 1;
+		*(int*)((byte*)p + 12) = count;
 		// When the last element is gone, the whole list is reset and its block chain freed, so
 		// memory does not stay held by an empty list.
-		if (num == 0)
+		if (count == 0)
 		{
-			NativeBlock.CNode* ptr = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
-			if (ptr != null)
+			NativeBlock.CNode* node = (NativeBlock.CNode*)*(int*)((byte*)p + 4);
+			if (node != null)
 			{
 				do
 				{
-					ptr = (NativeBlock.CNode*)*(int*)ptr;
+					node = (NativeBlock.CNode*)*(int*)node;
 				}
-				while (ptr != null);
+				while (node != null);
 			}
 			*(int*)((byte*)p + 12) = 0;
 			*(int*)((byte*)p + 16) = 0;
@@ -997,14 +997,14 @@ internal partial class Module1
 	}
 	internal static unsafe void ClearValueRecordList(ValueRecordList* p)
 	{
-		ValueRecordList.CNode* ptr = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
-		if (ptr != null)
+		ValueRecordList.CNode* node = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
+		if (node != null)
 		{
 			do
 			{
-				ptr = (ValueRecordList.CNode*)*(int*)ptr;
+				node = (ValueRecordList.CNode*)*(int*)node;
 			}
-			while (ptr != null);
+			while (node != null);
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
@@ -1023,30 +1023,30 @@ internal partial class Module1
 	}
 	internal static unsafe ComparableWord* GetNextValueRecordItem(ValueRecordList* p, __POSITION** rPosition)
 	{
-		ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)rPosition;
-		ComparableWord* result = (ComparableWord*)((byte*)ptr + 8);
-		*(int*)rPosition = *(int*)ptr;
+		ValueRecordList.CNode* node = *(ValueRecordList.CNode**)rPosition;
+		ComparableWord* result = (ComparableWord*)((byte*)node + 8);
+		*(int*)rPosition = *(int*)node;
 		return result;
 	}
 	internal static unsafe ComparableWord* GetNextValueRecordValue(ValueRecordList* p, __POSITION** rPosition)
 	{
-		ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)rPosition;
-		ComparableWord* result = (ComparableWord*)((byte*)ptr + 8);
-		*(int*)rPosition = *(int*)ptr;
+		ValueRecordList.CNode* node = *(ValueRecordList.CNode**)rPosition;
+		ComparableWord* result = (ComparableWord*)((byte*)node + 8);
+		*(int*)rPosition = *(int*)node;
 		return result;
 	}
 	internal static unsafe ComparableWord* GetPreviousValueRecordItem(ValueRecordList* p, __POSITION** rPosition)
 	{
-		ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)rPosition;
-		ComparableWord* result = (ComparableWord*)((byte*)ptr + 8);
-		*(int*)rPosition = *(int*)((byte*)ptr + 4);
+		ValueRecordList.CNode* node = *(ValueRecordList.CNode**)rPosition;
+		ComparableWord* result = (ComparableWord*)((byte*)node + 8);
+		*(int*)rPosition = *(int*)((byte*)node + 4);
 		return result;
 	}
 	internal static unsafe ComparableWord* GetPreviousValueRecordValue(ValueRecordList* p, __POSITION** rPosition)
 	{
-		ValueRecordList.CNode* ptr = *(ValueRecordList.CNode**)rPosition;
-		ComparableWord* result = (ComparableWord*)((byte*)ptr + 8);
-		*(int*)rPosition = *(int*)((byte*)ptr + 4);
+		ValueRecordList.CNode* node = *(ValueRecordList.CNode**)rPosition;
+		ComparableWord* result = (ComparableWord*)((byte*)node + 8);
+		*(int*)rPosition = *(int*)((byte*)node + 4);
 		return result;
 	}
 	internal static unsafe ComparableWord* GetValueRecordAt(ValueRecordList* p, __POSITION* position)
@@ -1059,26 +1059,26 @@ internal partial class Module1
 	}
 	internal static unsafe __POSITION* FindValueRecord(ValueRecordList* p, ComparableWord* searchValue, __POSITION* startAfter)
 	{
-		ValueRecordList.CNode* ptr;
+		ValueRecordList.CNode* node;
 		if ((IntPtr)startAfter == IntPtr.Zero)
 		{
-			ptr = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
+			node = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
 		}
 		else
 		{
-			ptr = (ValueRecordList.CNode*)*(int*)startAfter;
+			node = (ValueRecordList.CNode*)*(int*)startAfter;
 		}
-		for (; ptr != null; ptr = (ValueRecordList.CNode*)*(int*)ptr)
+		for (; node != null; node = (ValueRecordList.CNode*)*(int*)node)
 		{
-			ComparableWord* ptr2 = (ComparableWord*)((byte*)ptr + 8);
-			if (ptr2 == null || searchValue == null)
+			ComparableWord* element = (ComparableWord*)((byte*)node + 8);
+			if (element == null || searchValue == null)
 			{
 				AfxThrowInvalidArgException();
-				return (__POSITION*)ptr;
+				return (__POSITION*)node;
 			}
-			if (*(int*)ptr2 == *(int*)searchValue)
+			if (*(int*)element == *(int*)searchValue)
 			{
-				return (__POSITION*)ptr;
+				return (__POSITION*)node;
 			}
 		}
 		return null;
@@ -1087,17 +1087,17 @@ internal partial class Module1
 	{
 		if (nIndex < *(int*)((byte*)p + 12) && nIndex >= 0)
 		{
-			ValueRecordList.CNode* ptr = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
+			ValueRecordList.CNode* node = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
 			if (nIndex != 0)
 			{
 				do
 				{
 					nIndex--;
-					ptr = (ValueRecordList.CNode*)*(int*)ptr;
+					node = (ValueRecordList.CNode*)*(int*)node;
 				}
 				while (nIndex != 0);
 			}
-			return (__POSITION*)ptr;
+			return (__POSITION*)node;
 		}
 		return null;
 	}
@@ -1105,18 +1105,18 @@ internal partial class Module1
 	{
 		*(int*)s = *(int*)((byte*)p + 16);
 		*(int*)((byte*)p + 16) = (int)s;
-		int num = *(int*)((byte*)p + 12) - 1;
-		*(int*)((byte*)p + 12) = num;
-		if (num == 0)
+		int count = *(int*)((byte*)p + 12) - 1;
+		*(int*)((byte*)p + 12) = count;
+		if (count == 0)
 		{
-			ValueRecordList.CNode* ptr = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
-			if (ptr != null)
+			ValueRecordList.CNode* node = (ValueRecordList.CNode*)*(int*)((byte*)p + 4);
+			if (node != null)
 			{
 				do
 				{
-					ptr = (ValueRecordList.CNode*)*(int*)ptr;
+					node = (ValueRecordList.CNode*)*(int*)node;
 				}
-				while (ptr != null);
+				while (node != null);
 			}
 			*(int*)((byte*)p + 12) = 0;
 			*(int*)((byte*)p + 16) = 0;
@@ -1162,14 +1162,14 @@ internal partial class Module1
 	}
 	internal static unsafe void ClearRecurrenceRecordList(PointerNodeChain* p)
 	{
-		PointerNodeChain.CNode* ptr = (PointerNodeChain.CNode*)*(int*)((byte*)p + 4);
-		if (ptr != null)
+		PointerNodeChain.CNode* node = (PointerNodeChain.CNode*)*(int*)((byte*)p + 4);
+		if (node != null)
 		{
 			do
 			{
-				ptr = (PointerNodeChain.CNode*)*(int*)ptr;
+				node = (PointerNodeChain.CNode*)*(int*)node;
 			}
-			while (ptr != null);
+			while (node != null);
 		}
 		*(int*)((byte*)p + 12) = 0;
 		*(int*)((byte*)p + 16) = 0;
