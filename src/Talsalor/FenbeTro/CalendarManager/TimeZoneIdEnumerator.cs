@@ -31,8 +31,7 @@ namespace Talsalor.FenbeTro.CalendarManager
     {
       m_pTimeZoneIdEnumerator = pOther;
       // Starts at 1601-01-01 UTC, the Windows file-time epoch.
-      DateTime v2 = new DateTime(1601, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-      m_Version = v2;
+      m_Version = new DateTime(1601, 1, 1, 0, 0, 0, DateTimeKind.Utc);
       m_Position = Module1.GetTimeZoneHeadPosition((TimeZoneIdList*)pOther);
     }
     
@@ -75,10 +74,10 @@ namespace Talsalor.FenbeTro.CalendarManager
     
     protected virtual unsafe void Dispose(bool p)
     {
-      CalendarMgr.CTimeZoneIdEnumerator* v1 = m_pTimeZoneIdEnumerator;
-      if (v1 != null)
+      CalendarMgr.CTimeZoneIdEnumerator* pEnumerator = m_pTimeZoneIdEnumerator;
+      if (pEnumerator != null)
       {
-        Module1.DestroyTimeZoneEnumerator(v1, 1u);
+        Module1.DestroyTimeZoneEnumerator(pEnumerator, 1u);
       }
       m_pTimeZoneIdEnumerator = null;
       m_Position = null;

@@ -27,13 +27,11 @@ namespace Talsalor.FenbeTro.CalendarManager
     
     private unsafe void ReleaseNativeRepository()
     {
-      CalendarMgr.CTimeZoneRepository* v1;
-      CalendarMgr.CTimeZoneRepository* v2 = m_pTimeZoneRepository;
-      if (v2 != null)
+      CalendarMgr.CTimeZoneRepository* pRepository = m_pTimeZoneRepository;
+      if (pRepository != null)
       {
-        v1 = v2;
-        Module1.CleanupTimeZoneRepository(v1);
-        Module1.operatorDelete(v1);
+        Module1.CleanupTimeZoneRepository(pRepository);
+        Module1.operatorDelete(pRepository);
       }
       // Cleared even when already null, so a repeated Dispose finds null and skips the native
       // calls.

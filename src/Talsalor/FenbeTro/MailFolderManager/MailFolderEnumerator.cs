@@ -34,10 +34,9 @@ public partial class MailFolderEnumerator : IEnumerator<string>
         // Frees with DestructMailFolderEnumeration and then operatorDelete, and nulls the field so
         // a second call does nothing. Reset, Stop and the managed Dispose path repeat this same
         // sequence.
-        CMailFolderEnumeration* ptr = m_pEnumeration;
-        if (ptr != (CMailFolderEnumeration*)0)
+        CMailFolderEnumeration* enumeration = m_pEnumeration;
+        if (enumeration != null)
         {
-            CMailFolderEnumeration* enumeration = ptr;
             Module1.DestructMailFolderEnumeration(enumeration);
             Module1.operatorDelete(enumeration);
             m_pEnumeration = null;
@@ -86,10 +85,9 @@ public partial class MailFolderEnumerator : IEnumerator<string>
 
     public unsafe virtual void Reset()
     {
-        CMailFolderEnumeration* ptr = m_pEnumeration;
-        if (ptr != (CMailFolderEnumeration*)0)
+        CMailFolderEnumeration* enumeration = m_pEnumeration;
+        if (enumeration != null)
         {
-            CMailFolderEnumeration* enumeration = ptr;
             Module1.DestructMailFolderEnumeration(enumeration);
             Module1.operatorDelete(enumeration);
             m_pEnumeration = null;
@@ -119,10 +117,9 @@ public partial class MailFolderEnumerator : IEnumerator<string>
     private unsafe bool Stop()
     {
         // Returns true whether or not a native enumeration existed.
-        CMailFolderEnumeration* ptr = m_pEnumeration;
-        if (ptr != (CMailFolderEnumeration*)0)
+        CMailFolderEnumeration* enumeration = m_pEnumeration;
+        if (enumeration != null)
         {
-            CMailFolderEnumeration* enumeration = ptr;
             Module1.DestructMailFolderEnumeration(enumeration);
             Module1.operatorDelete(enumeration);
             m_pEnumeration = null;
@@ -135,10 +132,9 @@ public partial class MailFolderEnumerator : IEnumerator<string>
     {
         if (p)
         {
-            CMailFolderEnumeration* ptr = m_pEnumeration;
-            if (ptr != (CMailFolderEnumeration*)0)
+            CMailFolderEnumeration* enumeration = m_pEnumeration;
+            if (enumeration != null)
             {
-                CMailFolderEnumeration* enumeration = ptr;
                 Module1.DestructMailFolderEnumeration(enumeration);
                 Module1.operatorDelete(enumeration);
                 m_pEnumeration = null;

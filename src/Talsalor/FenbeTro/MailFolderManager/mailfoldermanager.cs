@@ -19,10 +19,9 @@ public partial class MailOwner : MarshalByRefObject, IDisposable
     /// </summary>
     private unsafe void ReleaseNative()
     {
-        CMailOwner* ptr = m_MailOwner;
-        if (ptr != (CMailOwner*)0)
+        CMailOwner* mailOwner = m_MailOwner;
+        if (mailOwner != null)
         {
-            CMailOwner* mailOwner = ptr;
             Module1.DestructMailOwner(mailOwner);
             Module1.operatorDelete(mailOwner);
         }
@@ -242,11 +241,11 @@ public partial class MailFolder : IDisposable
 
     protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool p)
     {
-        CMailFolder* ptr = m_MailFolder;
-        if (ptr != (CMailFolder*)0)
+        CMailFolder* mailFolder = m_MailFolder;
+        if (mailFolder != null)
         {
-            Module1.CleanupMailFolder(ptr);
-            Module1.operatorDelete(ptr);
+            Module1.CleanupMailFolder(mailFolder);
+            Module1.operatorDelete(mailFolder);
             m_MailFolder = null;
         }
 

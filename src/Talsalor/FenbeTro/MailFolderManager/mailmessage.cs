@@ -102,14 +102,14 @@ public partial class MailMessage : IDisposable
         get
         {
             // A null result means failure. Each read of Structure builds a new MessageStructure.
-            _tMessageStructure* ptr = Module1.GetMessageStructure(m_MailMessage);
-            if (ptr == (_tMessageStructure*)0)
+            _tMessageStructure* pStructure = Module1.GetMessageStructure(m_MailMessage);
+            if (pStructure == null)
             {
                 throw new UnmanagedApiException("CMailMessage::GetStructure()", Module1.GetLastError());
             }
 
             var messageStructure = new MessageStructure();
-            messageStructure.Load(ptr);
+            messageStructure.Load(pStructure);
             return messageStructure;
         }
     }
@@ -122,11 +122,11 @@ public partial class MailMessage : IDisposable
 
     protected virtual unsafe void Dispose(bool p)
     {
-        CMailMessage* ptr = m_MailMessage;
-        if (ptr != (CMailMessage*)0)
+        CMailMessage* mailMessage = m_MailMessage;
+        if (mailMessage != null)
         {
-            Module1.CleanupMailMessage(ptr);
-            Module1.operatorDelete(ptr);
+            Module1.CleanupMailMessage(mailMessage);
+            Module1.operatorDelete(mailMessage);
             m_MailMessage = null;
         }
 

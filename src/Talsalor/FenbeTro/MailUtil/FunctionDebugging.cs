@@ -13,10 +13,9 @@ public partial class FunctionDebugging : IDisposable
         // Reached only from Dispose(false). The native object is still freed with
         // DestructFunctionDebugging and then operatorDelete, and the missing Dispose() call is then
         // reported by an exception with code 170.
-        CFunctionDebugging* ptr = m_pDebugging;
-        if (ptr != (CFunctionDebugging*)0)
+        CFunctionDebugging* debugging = m_pDebugging;
+        if (debugging != null)
         {
-            CFunctionDebugging* debugging = ptr;
             Module1.DestructFunctionDebugging(debugging);
             Module1.operatorDelete(debugging);
             throw new UnmanagedApiException("FunctionDebugging::~FunctionDebugging", 170u, "FunctionDebugging object not explicitly Dispose()d");
@@ -46,10 +45,9 @@ public partial class FunctionDebugging : IDisposable
     {
         if (p)
         {
-            CFunctionDebugging* ptr = m_pDebugging;
-            if (ptr != (CFunctionDebugging*)0)
+            CFunctionDebugging* debugging = m_pDebugging;
+            if (debugging != null)
             {
-                CFunctionDebugging* debugging = ptr;
                 Module1.DestructFunctionDebugging(debugging);
                 Module1.operatorDelete(debugging);
             }

@@ -53,13 +53,11 @@ public class MailAddress : IDisposable
             var text = new string(Module1.GetAnsiChars((NativeChars*)m_Address));
             if (text != string.Empty)
             {
-                var text2 = new string(Module1.GetCommentText(m_Address));
-                return text2;
+                return new string(Module1.GetCommentText(m_Address));
             }
             else
             {
-                var text3 = new string(Module1.GetFullAddressText(m_Address));
-                return text3;
+                return new string(Module1.GetFullAddressText(m_Address));
             }
         }
     }
@@ -68,8 +66,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.GetFullAddressText(m_Address));
-            return text;
+            return new string(Module1.GetFullAddressText(m_Address));
         }
     }
 
@@ -77,8 +74,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.GetNameText(m_Address));
-            return text;
+            return new string(Module1.GetNameText(m_Address));
         }
         set
         {
@@ -93,8 +89,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.GetDomainText(m_Address));
-            return text;
+            return new string(Module1.GetDomainText(m_Address));
         }
         set
         {
@@ -109,8 +104,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.GetCommentText(m_Address));
-            return text;
+            return new string(Module1.GetCommentText(m_Address));
         }
         set
         {
@@ -125,8 +119,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.GetRawFullAddressText(m_Address));
-            return text;
+            return new string(Module1.GetRawFullAddressText(m_Address));
         }
     }
 
@@ -134,8 +127,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.GetRawAddressText(m_Address));
-            return text;
+            return new string(Module1.GetRawAddressText(m_Address));
         }
     }
 
@@ -143,8 +135,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.GetAnsiChars((NativeChars*)((byte*)m_Address + 4)));
-            return text;
+            return new string(Module1.GetAnsiChars((NativeChars*)((byte*)m_Address + 4)));
         }
     }
 
@@ -152,8 +143,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.GetAnsiChars((NativeChars*)((byte*)m_Address + 8)));
-            return text;
+            return new string(Module1.GetAnsiChars((NativeChars*)((byte*)m_Address + 8)));
         }
     }
 
@@ -161,8 +151,7 @@ public class MailAddress : IDisposable
     {
         get
         {
-            var text = new string(Module1.GetAnsiChars((NativeChars*)m_Address));
-            return text;
+            return new string(Module1.GetAnsiChars((NativeChars*)m_Address));
         }
     }
 
@@ -179,10 +168,9 @@ public class MailAddress : IDisposable
     {
         if (p)
         {
-            CRfc822Address* ptr = m_Address;
-            if (ptr != (CRfc822Address*)0)
+            CRfc822Address* pAddress = m_Address;
+            if (pAddress != null)
             {
-                CRfc822Address* pAddress = ptr;
                 Module1.DestructRfc822Address(pAddress);
                 Module1.operatorDelete(pAddress);
                 m_Address = null;
@@ -194,10 +182,9 @@ public class MailAddress : IDisposable
 
     private unsafe void ReleaseNative()
     {
-        CRfc822Address* ptr = m_Address;
-        if (ptr != (CRfc822Address*)0)
+        CRfc822Address* pAddress = m_Address;
+        if (pAddress != null)
         {
-            CRfc822Address* pAddress = ptr;
             Module1.DestructRfc822Address(pAddress);
             Module1.operatorDelete(pAddress);
             m_Address = null;
@@ -225,8 +212,7 @@ public partial class MailHeader : IDisposable
         {
             // Reads the string stored 8 bytes into the native header through GetWideChars, and
             // returns a new managed copy on every read.
-            var text = new string(Module1.GetWideChars((NativeTimeZoneId*)((byte*)m_pMailHeader + 8)));
-            return text;
+            return new string(Module1.GetWideChars((NativeTimeZoneId*)((byte*)m_pMailHeader + 8)));
         }
     }
 
@@ -237,7 +223,7 @@ public partial class MailHeader : IDisposable
 
     protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool p)
     {
-        if (m_pMailHeader != (CMailHeader*)0)
+        if (m_pMailHeader != null)
         {
             Module1.DestroyMailHeader(m_pMailHeader, 1);
             m_pMailHeader = null;

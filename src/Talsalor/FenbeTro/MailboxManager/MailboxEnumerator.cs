@@ -234,7 +234,7 @@ namespace Talsalor.FenbeTro.MailServerManager
                 }
                 // Clearing the handle and flag makes repeated Stop calls from Reset, Dispose and
                 // the finalizer harmless.
-                this.m_hEnum = (_tMailboxEnum*)0;
+                this.m_hEnum = null;
                 this.m_EnumerationStarted = false;
             }
         }
