@@ -23,7 +23,7 @@ internal unsafe partial class Module1
         if (!found)
         {
             uint error = GetLastError();
-            if (error != 259)
+            if (error != ErrorNoMoreItems)
             {
                 throw new Talsalor.FenbeTro.UnmanagedApiException(source, error);
             }
