@@ -311,36 +311,36 @@ internal partial class Module1 {
     /// The date part keeps a 32-bit value at 0, a 16-bit value at 4 and a 32-bit value at 8. The
     /// getters read through GetDateRef, while the setters go through GetDate and return its result.
     /// </summary>
-    internal static unsafe uint GetLocalDateValue(iCalendar.CLocalTime* self) => (uint)*(int*)GetDateRef((iCalendar.CDateTime*)self);
+    internal static unsafe uint GetLocalDate(iCalendar.CLocalTime* self) => (uint)*(int*)GetDateRef((iCalendar.CDateTime*)self);
 
-    internal static unsafe bool SetLocalDateValue(iCalendar.CLocalTime* self, uint Value) => set_Flags(GetDate((iCalendar.CDateTime*)self), Value);
+    internal static unsafe bool SetLocalDate(iCalendar.CLocalTime* self, uint Value) => set_Flags(GetDate((iCalendar.CDateTime*)self), Value);
 
-    internal static unsafe ushort GetLocalDateShort(iCalendar.CLocalTime* self) => *(ushort*)((nint)GetDateRef((iCalendar.CDateTime*)self) + 4);
+    internal static unsafe ushort GetLocalSequence(iCalendar.CLocalTime* self) => *(ushort*)((nint)GetDateRef((iCalendar.CDateTime*)self) + 4);
 
-    internal static unsafe bool SetLocalDateShort(iCalendar.CLocalTime* self, uint Value) => set_Sequence(GetDate((iCalendar.CDateTime*)self), Value);
+    internal static unsafe bool SetLocalSequence(iCalendar.CLocalTime* self, uint Value) => set_Sequence(GetDate((iCalendar.CDateTime*)self), Value);
 
-    internal static unsafe uint GetLocalDateLong(iCalendar.CLocalTime* self) => (uint)*(int*)((nint)GetDateRef((iCalendar.CDateTime*)self) + 8);
+    internal static unsafe uint GetLocalPeriod(iCalendar.CLocalTime* self) => (uint)*(int*)((nint)GetDateRef((iCalendar.CDateTime*)self) + 8);
 
-    internal static unsafe bool SetLocalDateLong(iCalendar.CLocalTime* self, uint Value) => set_Period(GetDate((iCalendar.CDateTime*)self), Value);
+    internal static unsafe bool SetLocalPeriod(iCalendar.CLocalTime* self, uint Value) => set_Period(GetDate((iCalendar.CDateTime*)self), Value);
 
     /// <summary>
     /// Time getters read through GetTimeRef, and the matching setters write through GetTime.
     /// </summary>
-    internal static unsafe ushort GetLocalTimeShort(iCalendar.CLocalTime* self) => get_Hour(GetTimeRef((iCalendar.CDateTime*)self));
+    internal static unsafe ushort GetLocalHour(iCalendar.CLocalTime* self) => get_Hour(GetTimeRef((iCalendar.CDateTime*)self));
 
-    internal static unsafe bool SetLocalTimeShort(iCalendar.CLocalTime* self, uint Value) => set_Hour(GetTime((iCalendar.CDateTime*)self), Value);
+    internal static unsafe bool SetLocalHour(iCalendar.CLocalTime* self, uint Value) => set_Hour(GetTime((iCalendar.CDateTime*)self), Value);
 
-    internal static unsafe ushort GetLocalTimeWord(iCalendar.CLocalTime* self) => get_Minute(GetTimeRef((iCalendar.CDateTime*)self));
+    internal static unsafe ushort GetLocalMinute(iCalendar.CLocalTime* self) => get_Minute(GetTimeRef((iCalendar.CDateTime*)self));
 
-    internal static unsafe bool SetLocalTimeWord(iCalendar.CLocalTime* self, uint Value) => set_Minute(GetTime((iCalendar.CDateTime*)self), Value);
+    internal static unsafe bool SetLocalMinute(iCalendar.CLocalTime* self, uint Value) => set_Minute(GetTime((iCalendar.CDateTime*)self), Value);
 
-    internal static unsafe ushort GetLocalTimeByte(iCalendar.CLocalTime* self) => get_Second(GetTimeRef((iCalendar.CDateTime*)self));
+    internal static unsafe ushort GetLocalSecond(iCalendar.CLocalTime* self) => get_Second(GetTimeRef((iCalendar.CDateTime*)self));
 
-    internal static unsafe bool SetLocalTimeByte(iCalendar.CLocalTime* self, uint Value) => set_Second(GetTime((iCalendar.CDateTime*)self), Value);
+    internal static unsafe bool SetLocalSecond(iCalendar.CLocalTime* self, uint Value) => set_Second(GetTime((iCalendar.CDateTime*)self), Value);
 
-    internal static unsafe bool IsLocalTimeFlagSet(iCalendar.CLocalTime* self) => get_UTC(GetTimeRef((iCalendar.CDateTime*)self));
+    internal static unsafe bool IsLocalTimeUtc(iCalendar.CLocalTime* self) => get_UTC(GetTimeRef((iCalendar.CDateTime*)self));
 
-    internal static unsafe ushort GetLocalDateByte(iCalendar.CLocalTime* self) => get_Day(GetDateRef((iCalendar.CDateTime*)self));
+    internal static unsafe ushort GetLocalDay(iCalendar.CLocalTime* self) => get_Day(GetDateRef((iCalendar.CDateTime*)self));
 
     internal static unsafe iCalendar.CDateTime* AsDateTime(iCalendar.CLocalTime* self) => (iCalendar.CDateTime*)self;
 
