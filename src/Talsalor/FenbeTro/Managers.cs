@@ -33,8 +33,8 @@ namespace Talsalor.FenbeTro {
                     return;
                 }
                 {
-                    // Managers are terminated in reverse dependency order: mail folders, then
-                    // domains, then the mail server. Keep this order when adding managers.
+                    // Managers are terminated in this order: mailboxes, mail folders, domains,
+                    // then the mail server. Keep this order when adding managers.
                     Module1.TermMailboxManager();
                     Module1.TermMailFolderManager();
                     Module1.TermDomainManager();
